@@ -1,0 +1,19 @@
+using com.prirevia.mobile.client.authentication;
+using com.prirevia.mobile.component;
+using com.prirevia.mobile.core;
+using com.prirevia.mobile.core.toolbar;
+using com.prirevia.mobile.logging;
+using com.prirevia.mobile.model.conversation;
+using com.prirevia.mobile.model.request;
+
+namespace com.prirevia.mobile.client.tasks{
+/// <summary>
+/// Constants shared by the task master.
+/// </summary>
+public struct ITaskmaster_Fields{
+    /// <summary>
+    /// Shared zero-length array for returning no tasks without allocating.
+    /// </summary>
+    public static readonly TaskMeta[] EMPTY = new TaskMeta[0];
+}
+}

@@ -1,0 +1,16 @@
+namespace com.prirevia.mobile.common
+{
+
+		/// <summary>
+		/// @date 2004-07-31
+		/// </summary>
+		public interface IPromptPrompter
+		{
+				/// <summary>
+				/// Returns true when the user completed the prompts.
+				/// </summary>
+				bool prompt(com.prirevia.mobile.prompts.Prompts prompts);
+
+		}
+
+}

@@ -1,0 +1,24 @@
+namespace com.prirevia.mobile.common
+{
+	public struct ISelectListener_Fields
+	{
+		/// <summary>
+		/// Shared no-op listener for callers that need a listener but do not handle selections.
+		/// </summary>
+		public static readonly ISelectListener EMPTY = new AnonymousClassISelectListener();
+	}
+	
+	public class AnonymousClassISelectListener : ISelectListener
+	{
+		virtual public void  selected(System.Object src, System.Object item)
+		{
+		}
+	}
+
+	/// <summary>Receives selection events as appropriate. </summary>
+	public interface ISelectListener
+	{
+		/// <summary>Set the item that is selected. </summary>
+		void  selected(System.Object src, System.Object item);
+	}
+}

@@ -1,0 +1,75 @@
+namespace com.prirevia.mobile.vm
+{
+	/// <summary> Encode an instruction opcode and its operands.
+	/// 
+	/// In the opcode arg, the low byte is the instruction opcode.
+	/// 
+	/// The 1st and 2nd operands, if any, must be encoded as
+	/// code bytes &lt;MODE|OPERATOR&gt;&lt;DATUM&gt;.
+	/// 
+	/// If the instruction has one operand:
+	///		op1mode = &lt;mode&gt;
+	///     op2mode = 0
+	///
+	/// If the instruction has two operands:
+	///		op1mode = &lt;first mode&gt;
+	///     op2mode = &lt;second mode&gt;
+	/// 
+	/// </summary>
+	public class VMOpcodeHelper
+	{
+		/// <summary> Encode an instruction opcode and operands.
+		/// 
+		/// </summary>
+		public static int encodeOpcode(int instruction, int p1mode, int p2mode)
+		{
+			// Each present mode is ORed in and then shifted left by 2. For example, instruction 3
+			// with p1mode 1 encodes to (1<<2)|3 = 7; adding p2mode 2 gives ((1<<2|2)<<2)|3 = 27.
+			int opcode = 0;
+			if (p1mode > 0)
+			{
+				opcode |= p1mode;
+				opcode <<= 2;
+			}
+			if (p2mode > 0)
+			{
+				opcode |= p2mode;
+				opcode <<= 2;
+			}
+			opcode |= instruction;
+			return opcode;
+		}
+
+		public sealed class CodeRecord
+		{
+			public int instruction = - 1;
+			public int p1mode; // mode for first operand
+			public int p1; // first operand
+			public int p2mode; // mode for second operand
+			public int p2; // second operand
+		}
+
+		/// <summary> Decode an instruction opcode and operands.
+		/// 
+		/// </summary>
+		public static void  decode(int opcode, int p1, int p2, CodeRecord record)
+		{
+			record.instruction = opcode & 0xFF;
+			opcode >>= 2;
+			// The mask keeps only bit 0x4 of each shifted value.
+			record.p2mode = opcode & 0x4;
+			opcode >>= 2;
+			record.p1mode = opcode & 0x4;
+			record.p1 = p1;
+			record.p2 = p2;
+		}
+
+		/// <summary> Decode an instruction opcode, ignoring operands.
+		/// 
+		/// </summary>
+		public static int decodeOpcodeToInstruction(int opcode)
+		{
+			return opcode & 0xFF;
+		}
+	}
+}
