@@ -5,14 +5,14 @@ namespace com.prirevia.mobile.common
 {
 	/// <summary> This interface defines how the general class VM logs messages.
 	/// 
-	/// 	
+	/// @date: 2004-03-03
 	/// </summary>
 	public interface ILogger
 	{
 		/// <summary> Log a line.
 		/// 
 		/// </summary>
-		void log(System.String s);
+		void log(string s);
 		
 		/// <summary> Log bytes.
 		/// 
@@ -20,14 +20,14 @@ namespace com.prirevia.mobile.common
 		void log(byte[] b);
 		
 		/// <summary> Go to next line of output.
-		///			
+		/// Advances to the next log segment.
 		/// </summary>
 		void next();
 		
 		/// <summary> Dump out the logger's contents.
 		///			
 		/// </summary>
-		void dump(System.Text.StringBuilder sb);
+		void dump(StringBuilder sb);
 	}
 
 	public struct ILogger_Fields

@@ -15,10 +15,15 @@ namespace com.prirevia.mobile.common
 		}
 	}
 
-	/// <summary>Receives selection events as appropriate. </summary>
+	/// <summary>Receives selection events as appropriate. 
+	/// event when the user selects an item
+	/// 
+	/// </summary>
 	public interface ISelectListener
 	{
-		/// <summary>Set the item that is selected. </summary>
-		void  selected(System.Object src, System.Object item);
+		/// <summary>Set the item that is selected. 
+		/// The source lets listeners that serve several controls tell which one fired.
+		/// </summary>
+		void selected(object src, object item);
 	}
 }

@@ -1,10 +1,17 @@
 namespace com.prirevia.mobile.event_Renamed
 {
-	/// <summary>	Interface that posts and listens for events. </summary>
+	/// <summary>	Interface that posts and listens for events. 
+	/// Defines an interface for working with a manager that sends
+	/// and receives event.
+	/// 
+	/// @date: 02/28/2004
+	/// </summary>
 	public interface IEventManager
 	{
-		/// <summary>	Posts the given event to all event listeners. </summary>
-		void postEvent(IEvent evt);
+		/// <summary>	Posts the given event to all event listeners. 
+		/// Delivers the event to every added listener.
+		/// </summary>
+		void postEvent(IEvent event_Renamed);
 
 		/// <summary>	Adds the given event listener. </summary>
 		void addEventListener(IEventListener listener);

@@ -5,23 +5,23 @@ namespace com.prirevia.mobile.event_Renamed
 
     /// <summary>
     /// Members are write-only, so implementers only receive values pushed to them.
+    /// Defines an interface for handling responses from a web server.
+    /// This interface is required so that ServerObject does not have
+    /// a dependency on any particular application.
     /// </summary>
     public interface IServerResponseListener
     {
-        IConfiguration Settings
-        {
-            set;
-        }
+        /// <summary>
+        /// Setters only: the server pushes values into the listener after a response is read.
+        /// </summary>
+        IConfiguration Settings {set;}
 
-        CMIntSet S2Inbox
-        {
-            set;
-        }
+        /// <summary>
+        /// Set of inbox identifiers reported by the server.
+        /// </summary>
+        com.prirevia.mobile.common.CMIntSet S2Inbox {set;}
 
-        int NextCall
-        {
-            set;
-        }
+        int NextCall {set;}
     }
 
     public struct IServerResponseListener_Fields

@@ -3,11 +3,18 @@ using System;
 namespace com.prirevia.mobile.task
 {
 	
-	/// <summary>	Interface that supports running a monitorable task. </summary>
+	/// <summary>	Interface that supports running a monitorable task. 
+	/// An interface for a class that can run a monitorable background task,
+	/// and potentially includes error handling (lacking in WorkerThread)
+	/// and support for monitoring and, in theory, cancelling the task.
+	/// 
+	/// </summary>
 	public interface IMonitorableTaskRunner
 	{
-		/// <summary>	Executes the the given task. </summary>
-		System.Object run(IMonitorableTask task);
+		/// <summary>	Executes the the given task. 
+		/// Returns the value the task's run produced.
+		/// </summary>
+		object run(IMonitorableTask task);
 	}
 
 	public struct IMonitorableTaskRunner_Fields

@@ -1,37 +1,35 @@
 namespace com.prirevia.mobile.vm.layout
 {
-	using IVMToolkit = com.prirevia.mobile.vm.facade.IVMToolkit;
-	using IVMPainter = com.prirevia.mobile.vm.render.IVMPainter;
+	using RenderState = com.prirevia.mobile.vm.render.RenderState;
 
 	/// <summary>
-	/// Geometry layout.
+	/// @date 2004-08-05 v1.3MR1 layout hints.  no longer requests the layout
+	/// type, as layouts can now have multiple layout types which can be queried
+	/// using the LayoutStateInfo.layoutKey field.  replaced the getLayoutKeys
+	/// to accept a key.  This isn't going to win any beauty contests.
 	/// </summary>
 	public interface ILayout
 	{
 
 		/// <summary>
-		/// Gets the type of layout (see LAYOUTTYPE_XXX).
+		/// Places the node at x, y for the given state; onLayoutEnd follows once layout of the node
+		/// finishes.
 		/// </summary>
-		int LayoutType
-		{
-			get;
+		void layout(Node node, RenderState state, int x, int y);
 
-		}
+		void onLayoutEnd(Node node, RenderState state, int x, int y);
 
 		/// <summary>
-		/// Do a layout calculation, storing the results in the object's geometry.
+		/// moved from the LayoutStateInfo.getLayoutKeys()
 		/// </summary>
-		/// <param name="engine">the object doing the layout code</param>
-		/// <param name="x0">x-coordinate of anchoring point</param>
-		/// <param name="y0">y-coordinate of anchoring point</param>
-		/// <returns> true on success, false on failure </returns>
-		bool computeLayout(IVMToolkit engine, IVMPainter painter, int x0, int y0);
+		int layoutType();
+
 	}
 
     public struct ILayout_Fields
     {
         /// <summary>
-        /// Values returned by ILayout.LayoutType.
+        /// Values returned by ILayout.layoutType().
         /// </summary>
         public static readonly int LAYOUTTYPE_FLOW = 0;
 
