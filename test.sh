@@ -4,7 +4,7 @@
 set -u
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
-dotnet build tests/PrireviaMobile.Tests.csproj -nologo -v q -clp:NoSummary || { echo "0 passed, 1 failed"; exit 1; }
+dotnet build tests/PrireviaMobile.Tests.csproj -nologo -v q -clp:NoSummary -clp:ErrorsOnly || { echo "0 passed, 1 failed"; exit 1; }
 out=tests/bin/Debug/net48
 run=(mono "$out/runner/xunit.console.exe" "$out/PrireviaMobile.Tests.dll" -noshadow -parallel none -xml "$out/results.xml")
 if [ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null; then run=(xvfb-run -a "${run[@]}"); fi

@@ -2,7 +2,6 @@ namespace com.prirevia.mobile.client
 {
 	using MobileServiceProxy = com.prirevia.mobile.common.MobileServiceProxy;
 	using AtomFeedNode = com.prirevia.mobile.model.data.AtomFeedNode;
-	using TaskMonitor = com.prirevia.mobile.task.TaskMonitor;
 	using VM = com.prirevia.mobile.vm.VM;
 	
 	public sealed class AtomFeedSystem:IResourceExplorer

@@ -3,19 +3,16 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Text;
 
-using com.prirevia.mobile.util;
 using com.prirevia.mobile.task;
 using com.prirevia.mobile.event_Renamed;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.vm;
 using com.prirevia.mobile.configuration;
 using com.prirevia.mobile.request;
-using com.prirevia.mobile.controllers;
 using com.prirevia.mobile.inbox;
 using com.prirevia.mobile.model.ui;
 using com.prirevia.mobile.vm.render;
 using com.prirevia.mobile.location;
-using com.prirevia.mobile.operation;
 using com.prirevia.mobile.model.data;
 
 namespace com.prirevia.mobile.client
@@ -326,7 +323,7 @@ namespace com.prirevia.mobile.client
 
                     // Settings are fetched with false only on the very first authentication, while
                     // the state is still unset. Every later logon passes true.
-                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_UNSET)
+                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_NOT_AUTHENTICATED)
                     {
                         encodedSettings = Enclosing_Instance.mobileService.getSettings(false, taskMonitor);
                     }
@@ -349,7 +346,7 @@ namespace com.prirevia.mobile.client
 
                     // Stale files are purged only for default or demo authentication, and only
                     // when the cache is writable.
-                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_DEFAULT || Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_DEMO)
+                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_AUTHENTICATED || Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_DEMO)
                     {
                         if (Enclosing_Instance.cache.canWrite())
                         {
@@ -496,12 +493,12 @@ namespace com.prirevia.mobile.client
 
                     if (VM.wouldLog(CLASS, VM.INFO))
                     {
-                        VM.log(CLASS, VM.INFO, "Authstate: " + Enclosing_Instance.options.AuthenticationState + " =? " + VMOptions.AUTH_STATE_UNSET);
+                        VM.log(CLASS, VM.INFO, "Authstate: " + Enclosing_Instance.options.AuthenticationState + " =? " + VMOptions.AUTH_STATE_NOT_AUTHENTICATED);
                     }
 
                     // The first time the user logs in, if he cancels,
                     // return him to the initial state.
-                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_UNSET)
+                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_NOT_AUTHENTICATED)
                     {
                         return null;
                     }
@@ -517,7 +514,7 @@ namespace com.prirevia.mobile.client
 
                     // During the first logon, any runtime failure restarts the logon. That prompts
                     // for the server URL again and submits a new task, with the same options.
-                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_UNSET)
+                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_NOT_AUTHENTICATED)
                     {
                         // Instead of treating the exception as an error, re-initiate login.
                         // The most likely cause is a malformed URL!
@@ -534,7 +531,7 @@ namespace com.prirevia.mobile.client
                         VM.log(CLASS, VM.INFO, "Controller.logon(...).new SteppedMonitorableTask() {...}.run: Throwable thrown: " + ex);
                     }
 
-                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_UNSET)
+                    if (Enclosing_Instance.options.AuthenticationState == VMOptions.AUTH_STATE_NOT_AUTHENTICATED)
                     {
                         // Instead of treating the exception as an error, re-initiate login.
                         // The most likely cause is a malformed URL!
@@ -786,11 +783,11 @@ namespace com.prirevia.mobile.client
                 cache = demoCache;
             }
 
-            if (this.options.AuthenticationState == VMOptions.AUTH_STATE_DEFAULT || this.options.AuthenticationState == VMOptions.AUTH_STATE_DEMO)
+            if (this.options.AuthenticationState == VMOptions.AUTH_STATE_AUTHENTICATED || this.options.AuthenticationState == VMOptions.AUTH_STATE_DEMO)
             {
                 // With encryption on, a key must be fetched again. Any failure there is treated as
                 // an expired lease and logs off.
-                if (options.CacheEncryption == VMOptions.CACHE_ENC_TRUE)
+                if (options.CacheEncryption == VMOptions.CACHE_ENCRYPTION_ENCRYPTED)
                 {
                     // Cache Encryption is enabled, we will download a highly secret encryption key
                     try
@@ -841,7 +838,7 @@ namespace com.prirevia.mobile.client
 
             // Posted in this order: options, then inbox, then login. The true on the login event
             // lets onEvent raise the new-renders alert.
-            eventManager.postEvent(new Event(this, IEvent_Fields.CODE_OPTIONS_LOADED, this.options));
+            eventManager.postEvent(new Event(this, IEvent_Fields.CODE_OPTIONS_CHANGED, this.options));
             eventManager.postEvent(new Event(this, IEvent_Fields.CODE_INBOX_LOADED));
             eventManager.postEvent(new Event(this, IEvent_Fields.CODE_LOGIN, true));
         }
@@ -1296,7 +1293,7 @@ namespace com.prirevia.mobile.client
 
             switch (event_Renamed.Code)
             {
-                case IEvent_Fields.CODE_INBOX_UPDATED:
+                case IEvent_Fields.CODE_INBOX_NEEDS_REPAINT:
                 case IEvent_Fields.CODE_LOGIN:
                 {
                     // Only a bool true argument triggers the new-renders alert. Any other
@@ -1319,9 +1316,9 @@ namespace com.prirevia.mobile.client
                     break;
                 }
 
-                case IEvent_Fields.CODE_OPTIONS_LOADED:
+                case IEvent_Fields.CODE_OPTIONS_CHANGED:
                 {
-                    if (options.AuthenticationState == VMOptions.AUTH_STATE_DEFAULT || options.AuthenticationState == VMOptions.AUTH_STATE_DEMO)
+                    if (options.AuthenticationState == VMOptions.AUTH_STATE_AUTHENTICATED || options.AuthenticationState == VMOptions.AUTH_STATE_DEMO)
                     {
                         try
                         {
@@ -1395,8 +1392,9 @@ namespace com.prirevia.mobile.client
         private void changeSyncMethodIfNecessary(bool refreshInboxRequired)
         {
             // The effective method is always written to the session cookie. The inbox source is
-            // replaced only when the method differs from the current source's method.
-            string s = PreferredSyncHelper.getEffectiveSyncMethod(options, clientApplication, cache);
+            // replaced only when the method differs from the current source's method. The demo
+            // inbox never syncs, so in demo mode it is kept.
+            string s = options.AuthenticationState == VMOptions.AUTH_STATE_DEMO ? CMSessionCookie_Fields.SYNC_METHOD_NONE : PreferredSyncHelper.getEffectiveSyncMethod(options, clientApplication, cache);
             string r = inbox.InboxSource.SyncMethod;
 
             options.setSessionCookieProperty(CMSessionCookie_Fields.EFFECTIVE_SYNC_METHOD, s);
@@ -1429,17 +1427,17 @@ namespace com.prirevia.mobile.client
             // Set cache encryption from our newly obtained keytype
             if (krh.KeyType == null || krh.KeyType.ToUpper().Equals("NONE".ToUpper()))
             {
-                if (options.CacheEncryption != VMOptions.CACHE_ENC_FALSE)
+                if (options.CacheEncryption != VMOptions.CACHE_ENCRYPTION_UNENCRYPTED)
                 {
-                    options.CacheEncryption = VMOptions.CACHE_ENC_FALSE;
+                    options.CacheEncryption = VMOptions.CACHE_ENCRYPTION_UNENCRYPTED;
                     isChanged = true;
                 }
             }
             else
             {
-                if (options.CacheEncryption != VMOptions.CACHE_ENC_TRUE)
+                if (options.CacheEncryption != VMOptions.CACHE_ENCRYPTION_ENCRYPTED)
                 {
-                    options.CacheEncryption = VMOptions.CACHE_ENC_TRUE;
+                    options.CacheEncryption = VMOptions.CACHE_ENCRYPTION_ENCRYPTED;
                     isChanged = true;
                 }
             }
@@ -1447,7 +1445,7 @@ namespace com.prirevia.mobile.client
             if (isChanged)
             {
                 options.save();
-                eventManager.postEvent(new Event(this, IEvent_Fields.CODE_OPTIONS_LOADED, options));
+                eventManager.postEvent(new Event(this, IEvent_Fields.CODE_OPTIONS_CHANGED, options));
             }
         }
 
@@ -1462,7 +1460,7 @@ namespace com.prirevia.mobile.client
                 }
                 serverSettings = value;
                 // addition of a new event, which tells the UI the settings have been updated.
-                eventManager.postEvent(new Event(this, IEvent_Fields.CODE_SETTINGS_SAVED, value));
+                eventManager.postEvent(new Event(this, IEvent_Fields.CODE_SETTINGS_CHANGED, value));
             }
         }
 
@@ -1750,7 +1748,7 @@ namespace com.prirevia.mobile.client
             public virtual void onEvent(IEvent event_Renamed)
             {
                 int eventCode = event_Renamed.Code;
-                if (eventCode == IEvent_Fields.CODE_INBOX_UPDATED)
+                if (eventCode == IEvent_Fields.CODE_INBOX_NEEDS_REPAINT)
                 {
                     if (VM.wouldLog(CLASS, VM.DEBUG))
                     {

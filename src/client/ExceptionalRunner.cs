@@ -1,8 +1,6 @@
 using System;
 using System.Security;
-using com.prirevia.mobile.client.framework;
 using com.prirevia.mobile.client.tasks;
-using com.prirevia.mobile.reportservice;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.prompts;
 using com.prirevia.mobile.task;

@@ -15,15 +15,32 @@ namespace com.prirevia.mobile.common {
         public virtual Object LastValue { get { return (values.Count == 0) ? (Object)null : values[values.Count - 1]; } }
 
         /// <summary>
-        /// The getter reads the ordered lists, but the setter writes the base Hashtable, so a value
-        /// set here is not returned by this getter.
+        /// Reads and writes the ordered lists; the setter works like put.
         /// </summary>
-        public override object this[object key] { get { int index = keyList.IndexOf(key); return index < 0 ? null : values[keyList.IndexOf(key)]; } set { base[key] = value; } }
+        public override object this[object key] { get { int index = keyList.IndexOf(key); return index < 0 ? null : values[keyList.IndexOf(key)]; } set { put(key, value); } }
+
+        public override int Count { get { return this.keyList.Count; } }
+
+        public override ICollection Keys { get { return ArrayList.ReadOnly(this.keyList); } }
+
+        public override ICollection Values { get { return ArrayList.ReadOnly(this.values); } }
+
+        public override void Remove(object key) {
+            remove(key);
+        }
 
         /// <summary>
-        /// Counts only entries added through put, not those stored by the indexer setter.
+        /// Enumerates a copy of the entries, in insertion order.
         /// </summary>
-        public override int Count { get { return this.keyList.Count; } }
+        public override IDictionaryEnumerator GetEnumerator() {
+            lock (this) {
+                System.Collections.Specialized.OrderedDictionary entries = new System.Collections.Specialized.OrderedDictionary();
+                for (int i = 0; i < this.keyList.Count; i++) {
+                    entries.Add(this.keyList[i], this.values[i]);
+                }
+                return entries.GetEnumerator();
+            }
+        }
 
         public override void Clear() {
             this.keyList.Clear();

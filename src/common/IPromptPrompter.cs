@@ -13,4 +13,14 @@ namespace com.prirevia.mobile.common
 
 		}
 
+
+		/// <summary>
+		/// Results of processing the prompts the user answered.
+		/// </summary>
+		public struct IPromptPrompter_Fields
+		{
+				public const int RESULT_OK = 0;
+				public const int RESULT_VALIDATIONEXCEPTION = 1;
+		}
+
 }

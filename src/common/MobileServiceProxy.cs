@@ -1,13 +1,8 @@
 namespace com.prirevia.mobile.common {
     using System;
-    using CMUrlConstants = com.prirevia.mobile.common.CMUrlConstants;
-    using CMUrlHelper = com.prirevia.mobile.common.CMUrlHelper;
-    using ICMImageFactory = com.prirevia.mobile.common.ICMImageFactory;
-    using ICMXMLParserFactory = com.prirevia.mobile.common.ICMXMLParserFactory;
     using About = com.prirevia.mobile.model.data.About;
     using AtomFeedNode = com.prirevia.mobile.model.data.AtomFeedNode;
     using PortalItem = com.prirevia.mobile.model.data.PortalItem;
-    using PortalItemFolder = com.prirevia.mobile.model.data.PortalItemFolder;
     using Render = com.prirevia.mobile.model.data.Render;
     using Report = com.prirevia.mobile.model.data.Report;
     using DBResponseHandler = com.prirevia.mobile.request.DBResponseHandler;
@@ -23,10 +18,8 @@ namespace com.prirevia.mobile.common {
     using PromptHandler = com.prirevia.mobile.request.PromptHandler;
     using URI = com.prirevia.mobile.request.URI;
     using TreePromptNode = com.prirevia.mobile.prompts.TreePromptNode;
-    using PParameter = com.prirevia.mobile.prompts.PParameter;
     using PSearchAndSelect = com.prirevia.mobile.prompts.PSearchAndSelect;
     using PTree = com.prirevia.mobile.prompts.PTree;
-    using PValidationFailure = com.prirevia.mobile.prompts.PValidationFailure;
     using Prompt = com.prirevia.mobile.prompts.Prompt;
     using Prompts = com.prirevia.mobile.prompts.Prompts;
     using ICookieManager = com.prirevia.mobile.event_Renamed.ICookieManager;
@@ -35,10 +28,7 @@ namespace com.prirevia.mobile.common {
     using IServerResponseListener_Fields = com.prirevia.mobile.event_Renamed.IServerResponseListener_Fields;
     using IEventManager = com.prirevia.mobile.event_Renamed.IEventManager;
     using Event = com.prirevia.mobile.event_Renamed.Event;
-    using KeyManager = com.prirevia.mobile.client.KeyManager;
     using LeaseKeyChecker = com.prirevia.mobile.client.LeaseKeyChecker;
-    using CMException = com.prirevia.mobile.exceptions.CMException;
-    using ExceptionDecoder = com.prirevia.mobile.exceptions.ExceptionDecoder;
     using ITaskMonitor = com.prirevia.mobile.task.ITaskMonitor;
     using ITaskMonitor_Fields = com.prirevia.mobile.task.ITaskMonitor_Fields;
     using ICancellable = com.prirevia.mobile.task.ICancellable;
@@ -508,7 +498,7 @@ namespace com.prirevia.mobile.common {
             // The offset is sent to the server and is also used by the handler as the write
             // position in bytes. The buffer must have room from offset onward for what the server
             // sends.
-            request.setArgument(CMUrlConstants.PARAM_OFFSET, offset);
+            request.setArgument(CMUrlConstants.PARAM_OFFSET[0], offset);
             request.setArgument(CMUrlConstants.PARAM_COMPRESSED[0], (compressed ? CMUrlConstants.VALUE_BOOLEAN_TRUE : CMUrlConstants.VALUE_BOOLEAN_FALSE));
             DBResponseHandler db = new DBResponseHandler(bytes, offset);
             doServerCommand(request, db, taskMonitor);

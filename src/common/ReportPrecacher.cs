@@ -15,6 +15,9 @@ namespace com.prirevia.mobile.common
     using ITaskMonitor = com.prirevia.mobile.task.ITaskMonitor;
     using IClientApplication = com.prirevia.mobile.client.IClientApplication;
     using IVMImage = com.prirevia.mobile.vm.IVMImage;
+    using IVMImage_Fields = com.prirevia.mobile.vm.IVMImage_Fields;
+    using Node_Fields = com.prirevia.mobile.vm.Node_Fields;
+    using GroupNode_Fields = com.prirevia.mobile.vm.node.GroupNode_Fields;
 	
 	public class ReportPrecacher
 	{

@@ -1,17 +1,12 @@
 using com.prirevia.mobile.client;
-using com.prirevia.mobile.data;
 using com.prirevia.mobile.configuration;
 using com.prirevia.mobile.event_Renamed;
 using com.prirevia.mobile.location;
 using com.prirevia.mobile.task;
 using com.prirevia.mobile.vm;
-using com.prirevia.mobile.vm.data;
 using com.prirevia.mobile.vm.render;
 using System.Windows.Forms;
-using com.prirevia.mobile.win;
 using com.prirevia.mobile.inbox;
-using com.prirevia.mobile.www_ibm_com.lotus.smtp;
-using com.prirevia.mobile.smtp;
 
 namespace com.prirevia.mobile.common
 {

@@ -1,6 +1,5 @@
 namespace com.prirevia.mobile.common
 {
-	using CMStringBufferHelper = com.prirevia.mobile.common.CMStringBufferHelper;
 	
 	/// <summary>
 	/// Has no members.

@@ -167,6 +167,24 @@ public partial class WordWrapper {
         return nWrapPos;
     }
 
+    /**
+    * Cuts the text into the lines whose positions generateWrapPos found: the pairs from slot 1
+    * are each line's start and end, a pair of -1 is left out, and a slot 0 other than -1 puts
+    * "..." after the last line.
+    */
+    public static String[] generateWrappedStrings(Object context, int[] wrapPos, String text) {
+        System.Collections.ArrayList lines = new System.Collections.ArrayList();
+        for (int i = 1; i + 1 < wrapPos.Length; i += 2) {
+            if (wrapPos[i] >= 0) {
+                lines.Add(text.Substring(wrapPos[i], wrapPos[i + 1] - wrapPos[i]));
+            }
+        }
+        if (wrapPos.Length > 0 && wrapPos[0] >= 0 && lines.Count > 0) {
+            lines[lines.Count - 1] = (String) lines[lines.Count - 1] + "...";
+        }
+        return (String[]) lines.ToArray(typeof(String));
+    }
+
     private int generateWrapPos(Object context, String text, int maxWidth, int maxHeight, int totalLength, int usedLength, IntVector wrapPos) {
         WrapPoint wp = new WrapPoint();
         int totalLength2 = 0;

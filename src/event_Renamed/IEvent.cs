@@ -59,6 +59,7 @@ namespace com.prirevia.mobile.event_Renamed
 		public const int CODE_FIRST_SYNCHRONIZATION_STARTED = 15;
 		public const int CODE_FAVOURITES_CHANGED = 16;
 		public const int CODE_WELCOME_CHANGED = 17;
+		public const int CODE_LOGIN = 18;
 	}
 
 }

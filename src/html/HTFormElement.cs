@@ -14,6 +14,11 @@ namespace com.prirevia.mobile.html
 		public const int TYPE_HIDDEN = 3;
 		public const int TYPE_SELECT = 4;
 		public const int TYPE_INPUT_DATETIME  = 5;
+		/// <summary>
+		/// Other names of the page text and select types.
+		/// </summary>
+		public const int TYPE_PAGE_ELEMENT = TYPE_STATIC_TEXT;
+		public const int TYPE_INPUT_SELECT = TYPE_SELECT;
 
 		/// <summary>
 		/// The FORM element type 
@@ -128,5 +133,16 @@ namespace com.prirevia.mobile.html
 			Name = name;
 			Value = value_Renamed;
 		}
+	}
+
+	/// <summary>
+	/// The element types by their HTML input names.
+	/// </summary>
+	public struct HTFormElement_Fields
+	{
+		public const int INPUT = HTFormElement.TYPE_INPUT_TEXT;
+		public const int PASSWORD = HTFormElement.TYPE_INPUT_PASSWORD;
+		public const int HIDDEN = HTFormElement.TYPE_HIDDEN;
+		public const int SELECT = HTFormElement.TYPE_SELECT;
 	}
 }

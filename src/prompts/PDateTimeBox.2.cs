@@ -59,7 +59,7 @@ namespace com.prirevia.mobile.prompts
         private bool displaySeconds;
         private bool displayMilliSeconds;
         private DateTime firstDate;
-        private DateTime lastDate;
+        private DateTime lastDate = DateTime.MaxValue;
         private String dateUI;
         private String timeUI;
         private String cmode;

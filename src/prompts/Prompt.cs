@@ -157,6 +157,7 @@ namespace com.prirevia.mobile.prompts
 				if (selections == null || selections.Count == 0)
 					return "";
 				IEnumerator ite = selections.keys();
+				ite.MoveNext();
 				return (String) ite.Current;
 			}
 			
@@ -172,9 +173,7 @@ namespace com.prirevia.mobile.prompts
 				IEnumerator ite = selections.keys();
 				while (ite.MoveNext())
 				{
-					String k = (String) ite.Current;
-					String v = (String) selections[k];
-					retVal[i++] = v;
+					retVal[i++] = (String) ite.Current;
 				}
 				return retVal;
 			}

@@ -3,7 +3,6 @@ namespace com.prirevia.mobile.request
 	using System;
 	using System.IO;
 
-	using TaskExecutionException = com.prirevia.mobile.task.TaskExecutionException;
 	using ITaskMonitor = com.prirevia.mobile.task.ITaskMonitor;
 	using CMException = com.prirevia.mobile.common.CMException;
 	using ICMXMLParserFactory = com.prirevia.mobile.common.ICMXMLParserFactory;
@@ -81,7 +80,7 @@ namespace com.prirevia.mobile.request
 				{
 					VM.log(GetType(), MessageType_Fields.WARNING, e);
 				}
-				throw new CMException(MobileExceptionCodes_Fields.SM_NO_CHUNKED_RESPONSE, e);
+				throw new CMException(com.prirevia.mobile.common.CMErrors.SERVER_INVALID_RESPONSE, e);
 			}
 			catch (System.Xml.XmlException e)
 			{
@@ -94,7 +93,7 @@ namespace com.prirevia.mobile.request
                     {
                         VM.log(GetType(), MessageType_Fields.WARNING, e);
                     }
-                    throw new CMException(MobileExceptionCodes_Fields.SM_NO_CHUNKED_RESPONSE, e);
+                    throw new CMException(com.prirevia.mobile.common.CMErrors.SERVER_INVALID_RESPONSE, e);
                 }
 
                 if (casted is CMException)
@@ -110,7 +109,7 @@ namespace com.prirevia.mobile.request
                 {
 					VM.log(GetType(), MessageType_Fields.WARNING, "SAX exception '" + e.ToString() + "'", casted);
                 }
-				throw new CMException(MobileExceptionCodes_Fields.SM_NO_CHUNKED_RESPONSE, e.ToString(), casted);
+				throw new CMException(com.prirevia.mobile.common.CMErrors.SERVER_INVALID_RESPONSE, e.ToString(), casted);
             }
 		}
 

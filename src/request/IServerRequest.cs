@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using HTTPClient;
 using com.prirevia.mobile.vm;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.cam;

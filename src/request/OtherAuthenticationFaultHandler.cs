@@ -70,7 +70,7 @@ namespace com.prirevia.mobile.request
             }
 
             // for now - raise the exception.
-            throw new CMException(ErrorMessage.ERR_UNSUPPORTED_AUTH_PROTOCOL, new string[]{authenticateString});
+            throw new CMException(CMErrors.SERVER_UNSUPPORTED_AUTHENTICATION, new string[]{authenticateString});
         }
     }
 }

@@ -13,4 +13,18 @@ namespace com.prirevia.mobile.task
 
 	}
 
+	public struct ICancellable_Fields
+	{
+		/// <summary>
+		/// Cancels nothing; stands where no work is running.
+		/// </summary>
+		public static readonly ICancellable NULL = new AnonymousClassICancellable();
+	}
+
+	public class AnonymousClassICancellable : ICancellable
+	{
+		public virtual void cancel()
+		{
+		}
+	}
 }

@@ -1,6 +1,7 @@
 namespace com.prirevia.mobile.vm
 {
 	using com.prirevia.mobile.common;
+	using Painter = com.prirevia.mobile.winmo.core.Painter;
 	
 	/// <summary>
 	/// Caches one font for each combination of bold, italic and underline at a single scale; asking

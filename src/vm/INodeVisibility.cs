@@ -50,4 +50,15 @@ namespace com.prirevia.mobile.vm
 			public const int VISIBLE_FULL = 15;
 	}
 
+	/// <summary>
+	/// The visible sides under the names the default visibility gives them.
+	/// </summary>
+	public struct ViewportVisible_Fields
+	{
+			public const int NONE = INodeVisibility_Fields.VISIBLE_NONE;
+			public const int LEFT = INodeVisibility_Fields.VISIBLE_LEFT;
+			public const int TOP = INodeVisibility_Fields.VISIBLE_TOP;
+			public const int RIGHT = INodeVisibility_Fields.VISIBLE_RIGHT;
+			public const int BOTTOM = INodeVisibility_Fields.VISIBLE_BOTTOM;
+	}
 }

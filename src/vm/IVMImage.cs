@@ -48,4 +48,13 @@ namespace com.prirevia.mobile.vm
 
 	}
 
+	/// <summary>
+	/// The image types (VM.IMAGE_*) images are made from and saved in.
+	/// </summary>
+	public struct IVMImage_Fields
+	{
+		public const int IMAGE_PNG = VM.IMAGE_PNG;
+		public const int ENCODEDIMAGE_PNG = VM.IMAGE_PNG;
+		public const int ENCODEDIMAGE_JPEG = VM.IMAGE_JPEG;
+	}
 }

@@ -66,6 +66,52 @@ namespace com.prirevia.mobile.vm
 		public const int STYLE_DRILL_UP = 0x1000000;
 		public const int STYLE_DRILL_DOWN = 0x2000000;
 		
+		// node types under the names the node classes give them
+		public const int TEXT = TYPE_TEXT;
+		public const int IMAGE = TYPE_IMAGE;
+		public const int NODETYPE_BODY = TYPE_BODY;
+		public const int TABLE_NODE = TYPE_TABLE;
+		public const int NTYPE_TABLE = TYPE_TABLE;
+		public const int NTYPE_TABLE_PART = TYPE_TABLE_PART;
+		public const int NODE_TABLEPART = TYPE_TABLE_PART;
+		public const int NTYPE_CELL = TYPE_TABLE_CELL;
+		public const int NODE_CELL = TYPE_TABLE_CELL;
+		public const int NTYPE_SPOT = TYPE_SPOT;
+		
+		// styles under the names the node classes give them
+		public const int STYLE_FOCUS = STYLE_FOCUS_OBJECT;
+		public const int STYLE_URL = STYLE_FOCUS_OBJECT; // a focusable child of a node with STYLE_CONTAINS_SUBFOCUSABLE
+		public const int STYLE_IN_TABLE = STYLE_CONTAINS_SUBFOCUSABLE; // set on the parent of a table
+		public const int NODE_STYLES_BODY = STYLE_LAYOUT_DISPLAY_BLOCK;
+		public const int BLOCK_ISLINE = STYLE_LAYOUT_DISPLAY_BLOCK;
+		public const int STYLE_UNIVERSAL = STYLE_SELECT_OBJECT; // a cell
+		public const int STYLE_ZOOMABLE = STYLE_FOCUS_OBJECT; // an image, with the two below
+		public const int STYLE_PAINT_USER = STYLE_HAS_IMAGES;
+		public const int STYLE_SCENE_CACHING = STYLE_SELECT_OBJECT;
+		public const int STYLE_TABLE_MARSHALLERS = STYLE_TABLE_LAYOUT;
+		public const int TAGGED_COLLAPSE = STYLE_FOCUS_COLUMN; // the cells of the frozen rows
+		public const int TAGGED_EXPAND = STYLE_FOCUS_ROW; // the cells of the frozen columns
+		public const int STYLE_TABLE_NO_LAYOUT = STYLE_MARKABLE; // the cells outside the top left part
+		// the styles a table gives its cells
+		public const int NODE_LEVEL_MASK = STYLE_FOCUS_ROW | STYLE_FOCUS_COLUMN | STYLE_TABLE_ROW_PREV | STYLE_TABLE_ROW_NEXT | STYLE_TABLE_COL_PREV | STYLE_TABLE_COL_NEXT;
+		
+		// scene styles
+		public const int STYLE_STASHING = VMScene.STYLE_HIDE_IMAGES;
+		public const int SCENE_IS_STYLE = VMScene.STYLE_ZOOMED;
+		
+		// alignments
+		public const int HORIZONTALALIGN_LEFT = VMPage.HORIZONTAL_ALIGN_LEFT;
+		public const int HORIZONTALALIGN_CENTER = VMPage.HORIZONTAL_ALIGN_CENTER;
+		public const int HORIZONTALALIGN_RIGHT = VMPage.HORIZONTAL_ALIGN_RIGHT;
+		public const int VERTICALALIGN_TOP = VMPage.VERTICAL_ALIGN_TOP;
+		public const int VERTICALALIGN_CENTER = VM.TEXTVALIGN_MIDDLE;
+		public const int VERTICALALIGN_BOTTOM = VM.TEXTVALIGN_BOTTOM;
+		
+		// end address offsets of a build node's pop: a block closed by the next instruction ends
+		// before it, an inline node ends with its end instruction
+		public const int NODE_LEVEL_BLOCK = - 1;
+		public const int NODE_LEVEL_INLINE = 0;
+		
 		protected internal const bool DEBUG_DRAW_CLIENT_RECT = false;
 		private const bool DEBUG_LOG_STYLES = false;
 		protected internal const bool DEBUG_FORCE_BUILD_ZOOM_IMAGES = false;

@@ -22,6 +22,13 @@ namespace com.prirevia.mobile.vm
 
 		public const int PAGE_TO_LINE_DIVISOR = 4;
 
+		public const int DIR_RIGHT = 1;
+
+		// the flags of a selection made by a find, a click and a table key
+		public const int FLAG_SCROLL = FLAG_INVALIDATE;
+		public const int SELECTABLE_NODE = FLAG_INVALIDATE;
+		public const int SEARCH_SAME_COLLAPSIBILITY = FLAG_INVALIDATE;
+
 		public const int SPOTS_INIT_CAP = 20;
 
 		private static readonly Type CLASS = typeof(Selection);

@@ -21,6 +21,8 @@ namespace com.prirevia.mobile.vm {
 		/// </summary>
 		public const int FOCUS_ROW = 1;
 		public const int FOCUS_COLUMN = 1 << 1;
+		public const int FOCUS_ROW_MODE = FOCUS_ROW;
+		public const int FOCUS_COLUMN_MODE = FOCUS_COLUMN;
         
 		// key constants 
 		public const int KEY_NULL = 0x00; // 0000 0000
@@ -45,11 +47,20 @@ namespace com.prirevia.mobile.vm {
 		public const int KEY_ZOOM_OUT = 0x69; // 0110 1001
 		public const int KEY_ZOOM_GOTO = 0xc8; // 1100 1000
 		public const int KEY_PAGE_GOTO = 0xc9; // 1100 1001
+		/// <summary>
+		/// Cancel is the back key; zoom focuses the selected object.
+		/// </summary>
+		public const int KEY_CANCEL = KEY_ESCAPE;
+		public const int KEY_ZOOM = 0x6a; // 0110 1010
         
 		// mouse event constants
 		public const int MOUSE_DOWN = 1;
 		public const int MOUSE_MOVE = 2;
 		public const int MOUSE_UP = 3;
+		/// <summary>
+		/// The repeat count of a key sent from the keypad: one move.
+		/// </summary>
+		public const int LEFT_BUTTON = 1;
         
 		// font constants
 		public const int FONT_NORMAL = 0;
@@ -137,6 +148,40 @@ namespace com.prirevia.mobile.vm {
 
 		public const long COMMAND_DRILL_UP = 1L << 29;
 		public const long COMMAND_DRILL_DOWN = 1L << 30;
+
+		// the commands under the names of the menus
+		public const long CMD_FOCUS_OBJECT = COMMAND_FOCUS_OBJECT;
+		public const long CMD_FOCUS_OBJECT_TYPE = COMMAND_FOCUS_SUBOBJECT;
+		public const long CMD_FOCUS_ROW = COMMAND_FOCUS_ROW;
+		public const long CMD_FOCUS_COLUMN = COMMAND_FOCUS_COLUMN;
+		public const long CMD_ROW_PREV = COMMAND_TABLE_ROW_PREV;
+		public const long CMD_ROW_NEXT = COMMAND_TABLE_ROW_NEXT;
+		public const long CMD_COL_PREV = COMMAND_TABLE_COL_PREV;
+		public const long CMD_COL_NEXT = COMMAND_TABLE_COL_NEXT;
+		public const long CMD_TABULAR_FOCUS_ROW = COMMAND_SWITCH_TO_ROW_FOCUS;
+		public const long CMD_TABULAR_FOCUS_COL = COMMAND_SWITCH_TO_COL_FOCUS;
+		public const long CMD_TABULAR_MARK = COMMAND_MARK_CELL;
+		public const long CMD_TABULAR_UNMARK = COMMAND_UNMARK_CELL;
+		public const long CMD_GOTO_PAGE = COMMAND_PAGE;
+		public const long CMD_NEXT_PAGE = COMMAND_PAGE_NEXT;
+		public const long CMD_PREV_PAGE = COMMAND_PAGE_PREV;
+		public const long CMD_IN = COMMAND_ZOOM_IN;
+		public const long CMD_OUT = COMMAND_ZOOM_OUT;
+		public const long CMD_DO_IN_OUT = COMMAND_ZOOM;
+		public const long CMD_FIND = COMMAND_FIND;
+		public const long CMD_FIND_NEXT = COMMAND_FINDNEXT;
+		public const long CMD_DRILL_THROUGH = COMMAND_DRILL_THROUGH;
+		public const long CMD_DRILL_UP = COMMAND_DRILL_UP;
+		public const long CMD_DRILL_DOWN = COMMAND_DRILL_DOWN;
+
+		// zoom levels that fit the page into the viewport
+		public const int ZOOM_T0_FIT_WIDTH = VMScene.ZOOM_FIT_WIDTH;
+		public const int ZOOM_T0_FIT_PAGE = VMScene.ZOOM_FIT_PAGE;
+
+		/// <summary>
+		/// No scene shows a prompt, so no scene has this type.
+		/// </summary>
+		public const int CAPABILITY_REPORT_OUTPUT_TYPE_PROMPT = VMScene.TYPE_NULL;
         
 		// text inflow
 		public const int FLOW_LEFT_TO_RIGHT = 0;
@@ -149,6 +194,10 @@ namespace com.prirevia.mobile.vm {
 		/// 0x4a to 0x4f are not assigned. The opcodes stop at 0x81, which is 129.
 		/// </summary>
 		public const int INT_END = 0x0000; // 0000 0000
+		/// <summary>
+		/// The opcode is the low byte of a code record's opcode field.
+		/// </summary>
+		public const int OP_SHIFT = 8;
 		public const int INT_NOP = 0x0001; // 0000 0001
 		public const int INT_CALL = 0x0002; // 0000 0010
 		public const int INT_RETURN = 0x0003; // 0000 0011
@@ -265,6 +314,11 @@ namespace com.prirevia.mobile.vm {
 		public const int EXEC_DRILL_UPDOWN_CONTEXT = 9;
 		public const int EXEC_SPOT = 10;
 		public const int EXEC_ZOOM_PAINT = 11;
+		/// <summary>
+		/// Painting a node into its zoom image, and building that image.
+		/// </summary>
+		public const int EXEC_ASYNC = EXEC_ZOOM_PAINT;
+		public const int IMAGEBUILDER_OPERATION = EXEC_ZOOM_PAINT;
 
 		// border indices
 		public const int TOP_BORDER = 0;
@@ -303,6 +357,14 @@ namespace com.prirevia.mobile.vm {
 		public const int SEVERITY_INFORMATION = 1;
 		public const int SEVERITY_WARNING = 2;
 		public const int SEVERITY_ERROR = 3;
+		// other names the code gives the same four severities
+		public const int DEBUG = SEVERITY_DEBUG, INFO = SEVERITY_INFORMATION, WARN = SEVERITY_WARNING, ERROR = SEVERITY_ERROR;
+		public const int VERBOSE = SEVERITY_DEBUG, FATAL = SEVERITY_ERROR, SEVERITY_INFO = SEVERITY_INFORMATION, SEVERITY_WARN = SEVERITY_WARNING;
+		public const int LOG_TRACE = SEVERITY_DEBUG, LOG_DEBUG = SEVERITY_DEBUG, LOG_INFO = SEVERITY_INFORMATION, LOG_WARN = SEVERITY_WARNING, LOG_WARNING = SEVERITY_WARNING, LOG_ERROR = SEVERITY_ERROR;
+		public const int LOG_CAUGHT = SEVERITY_WARNING;
+		public const int LOGLEVEL_TRACE = SEVERITY_DEBUG, LOGLEVEL_PAINT = SEVERITY_DEBUG, LOGLEVEL_INFO = SEVERITY_INFORMATION, LOGLEVEL_WARNING = SEVERITY_WARNING, LOGLEVEL_ERROR = SEVERITY_ERROR, LOGLEVEL_SEVERE = SEVERITY_ERROR;
+		public const int LEVEL_DEBUG = SEVERITY_DEBUG, LEVEL_STATS = SEVERITY_DEBUG, LEVEL_SCREENREADER = SEVERITY_DEBUG, LEVEL_INFO = SEVERITY_INFORMATION, LEVEL_WARN = SEVERITY_WARNING;
+		public const int PRIORITY_DEBUG = SEVERITY_DEBUG, PRIORITY_ERROR = SEVERITY_ERROR, TRACE_DEBUG = SEVERITY_DEBUG, TRACE_SEVERE = SEVERITY_ERROR;
 
 		public static int LOGTREEFORMAT_REGULAR = 0;
 

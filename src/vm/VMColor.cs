@@ -73,4 +73,11 @@ namespace com.prirevia.mobile.vm
         public static int ALTERNATE_MATCHING_TEXT_COLOR = unchecked((int)0xffffff);
         
     }
+
+    /// <summary>The colour of a node without a background of its own</summary>
+    ///
+    public struct IVMColor_Fields
+    {
+        public const int NODE_CLEAR_COLOR = VMColor.NULL;
+    }
 }

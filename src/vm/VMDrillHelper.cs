@@ -3,7 +3,6 @@ using System.Collections;
 
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.drill;
-using com.prirevia.mobile.tracing;
 
 namespace com.prirevia.mobile.vm
 {

@@ -1,7 +1,6 @@
 using System;
 
 using com.prirevia.mobile.common;
-using com.prirevia.mobile.tracing;
 using com.prirevia.mobile.vm.render;
 
 namespace com.prirevia.mobile.vm

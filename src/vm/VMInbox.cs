@@ -15,6 +15,8 @@ namespace com.prirevia.mobile.vm
 	{
 		
 		private const int CURRENT_VERSION = 2;
+		/// <summary>Milliseconds between two looks for a render the server is still producing.</summary>
+		public const int INBOX_POLLING_TIME = 1000;
 		private static readonly System.Type CLASS;
 		private RangeList openedRendersList = new RangeList();
 		private CMIntSet deletedRenderIds = new CMIntSet(16);

@@ -18,6 +18,37 @@ namespace com.prirevia.mobile.vm
 	/// </summary>
 	public class VMOpcodeHelper
 	{
+		// instructions
+		public const int INSTRUCTION_NOP = VM.INT_NOP;
+		public const int INSTRUCTION_META = VM.INT_META;
+		public const int INSTRUCTION_SOP = VM.INT_PAGE_BEGIN;
+		public const int INSTRUCTION_EOP = VM.INT_PAGE_END;
+
+		// meta keys
+		public const int OPCODE_META_VERSION = VM.P1_META_VERSION;
+		public const int OPCODE_META_RENDERLABEL = VM.P1_META_TITLE;
+		public const int OPCODE_META_TIMESTAMP = VM.P1_META_TIMESTAMP;
+		public const int OPCODE_META_PAGECOUNT = VM.P1_META_PAGECOUNT;
+		public const int OPCODE_META_PATH = VM.P1_META_SOURCEPATH;
+		public const int OPCODE_META_GATEWAYURL = VM.P1_META_GATEWAYURL;
+		public const int OPCODE_META_CMPATH = VM.P1_META_CMPATH;
+		public const int OPCODE_META_STATUS = VM.P1_META_STATUS;
+		public const int OPCODE_META_DRILLPARAMSSTRING = VM.P1_META_DRILLPARAMS;
+		public const int OPCODE_META_RENDERSOURCECODE = VM.P1_META_SOURCECODE;
+		public const int OPCODE_META_IDENTIFIER = VM.P1_META_IDENTIFIER;
+		public const int OPCODE_META_RENDERTHUMBNAIL = VM.P1_META_THUMBNAIL_SMALL;
+		public const int OPCODE_META_DASHBOARDTHUMBNAIL = VM.P1_META_DASHBOARD;
+		public const int OPCODE_META_DESCRIPTION = VM.P1_META_DESCRIPTION;
+
+		// node types the selection looks into: the body wrapping a page, groups, and the
+		// spots of a chart, whose image is left out
+		public const int ELEM_WRAPPER = Node.TYPE_BODY;
+		public const int ELEM_GROUP = Node.TYPE_GROUP;
+		public const int ELEM_SPOT = Node.TYPE_SPOT;
+		public const int ELEM_ROWS = Node.TYPE_GROUP;
+		public const int ELEM_MEMBERS = Node.TYPE_IMAGE;
+		public const int GROUP_SINGLE_MEASURE = com.prirevia.mobile.vm.node.GroupNode.GROUPTYPE_CHART;
+
 		/// <summary> Encode an instruction opcode and operands.
 		/// 
 		/// </summary>

@@ -9,7 +9,6 @@ using com.prirevia.mobile.configuration;
 using com.prirevia.mobile.event_Renamed;
 using com.prirevia.mobile.model.data;
 using com.prirevia.mobile.request;
-using com.prirevia.mobile.tracing;
 using com.prirevia.mobile.xml;
 
 using RenderComparator = com.prirevia.mobile.xml.XML.RenderComparator;

@@ -261,9 +261,7 @@ namespace com.prirevia.mobile.vm
 		public virtual VMScene buildPageScene(int pageIndex, int cxViewport, int cyViewport, IVMPainter painter, IVMSceneHost host, IClientApplication clientApplication, IVMCache cache, ITaskMonitor taskMonitor)
 		{
 
-			// Page lookup here always uses index 0; pageIndex is only passed to the scene and the
-			// error text.
-			Page page = findPage(0);
+			Page page = findPage(pageIndex);
 			if (page == null)
 			{
 				throw new CMException(1200, "invalid page number: " + pageIndex);

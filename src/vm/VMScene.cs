@@ -3,7 +3,6 @@ using System.Collections;
 
 using com.prirevia.mobile.task;
 using com.prirevia.mobile.common;
-using com.prirevia.mobile.vm.cache;
 using com.prirevia.mobile.vm.render;
 using com.prirevia.mobile.vm.node;
 
@@ -477,9 +476,9 @@ namespace com.prirevia.mobile.vm {
 					long t0 = (System.DateTime.Now.Ticks - 621355968000000000L) / 10000;
 					state = new DrillTargetState(render.reader);
 					// Drill targets are always read from page 0's start address, whatever page
-					// this scene shows, and execution stops at the first OP_SECTION.
+					// this scene shows, and execution stops at the end of that page.
 					int pageStartAddress = render.getPageStartAddress(0);
-                    Executive.executeProgram(state, pageStartAddress, - 1, Program.OP_SECTION);
+                    Executive.executeProgram(state, pageStartAddress, - 1, VMOpcodeHelper.INSTRUCTION_EOP);
 					long t1 = (System.DateTime.Now.Ticks - 621355968000000000L) / 10000;
 					if (VM.wouldLog(CLASS, VM.LEVEL_INFO)) 
 					    VM.log(CLASS, VM.LEVEL_INFO, "load drillDrillTargetInfo in " + System.Convert.ToString(t1 - t0) + "ms");
@@ -597,9 +596,9 @@ namespace com.prirevia.mobile.vm {
 		}
 		
 		public virtual bool isKeySupported(int key) {
-			// Keys are treated as supported by numeric range, so this relies on KEY_UP through
-			// KEY_ESCAPE being consecutive values in Key.
-			if ((key >= Key.KEY_UP) && (key <= Key.KEY_ESCAPE)) {
+			// Keys are treated as supported by numeric range: the navigation keys, KEY_LEFT through
+			// KEY_DOWN, which the scene's key handlers move the selection with.
+			if ((key >= VM.KEY_LEFT) && (key <= VM.KEY_DOWN)) {
 				return true;
 			}
 			return false;
@@ -636,7 +635,7 @@ namespace com.prirevia.mobile.vm {
 						node = node.Parent;
 					}
 				} else if (Type == TYPE_OBJECT || Type == TYPE_FOCUS) {
-					if (RootNode.Type == NodeType.NODE_ROOT_OBJECT && RootNode.getChild(0) != null) {
+					if (RootNode.Type == Node.TYPE_ROOT && RootNode.getChild(0) != null) {
 						mouseHandler = RootNode.getChild(0).MouseHandler;
 					} else {
 				        mouseHandler = RootNode.MouseHandler;
@@ -650,7 +649,7 @@ namespace com.prirevia.mobile.vm {
 			mouseHandler.sendMouse(mouse, x, y);
 			// The handler chosen at the first event is kept for every later move until MOUSE_UP,
 			// so a drag stays with the node it started on even when the pointer leaves it.
-			if (mouse == Mouse.MOUSE_UP) {
+			if (mouse == VM.MOUSE_UP) {
 				mouseHandler = null;
 			}
 		}

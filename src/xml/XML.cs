@@ -3,8 +3,6 @@ using System.Collections;
 
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.model.data;
-using com.prirevia.mobile.model.settings;
-using com.prirevia.mobile.model.types;
 
 namespace com.prirevia.mobile.xml
 {

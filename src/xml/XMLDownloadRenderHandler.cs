@@ -87,7 +87,7 @@ namespace com.prirevia.mobile.xml {
                     if(VM.wouldLog(CLASS, VMLogger_Fields.FATAL)) {
                         VM.log(CLASS, VMLogger_Fields.FATAL, message);
                     }
-                    throw new CMException(ErrorValues.UNKNOWN, e.ToString());
+                    throw new CMException(CMErrors.GENERIC, e.ToString());
                 }
                 break;
             case STATE_CHUNK:
@@ -102,7 +102,7 @@ namespace com.prirevia.mobile.xml {
                 // Chunks must arrive in strict sequence 0, 1, 2...; a gap, repeat or reorder
                 // aborts the whole download.
                 if(index != (m_chunkIndex + 1)) {
-                    throw new CMException(ErrorValues.UNKNOWN, "index out of order");
+                    throw new CMException(CMErrors.GENERIC, "index out of order");
                 }
                 m_chunkIndex = index;
                 break;
@@ -189,7 +189,7 @@ namespace com.prirevia.mobile.xml {
                 if(VM.wouldLog(CLASS, VMLogger_Fields.FATAL)) {
                     VM.log(CLASS, VMLogger_Fields.FATAL, message);
                 }
-                throw new CMException(ErrorValues.UNKNOWN, message);
+                throw new CMException(CMErrors.GENERIC, message);
             }
         }
 
@@ -213,7 +213,7 @@ namespace com.prirevia.mobile.xml {
                 if(VM.wouldLog(CLASS, VMLogger_Fields.FATAL)) {
                     VM.log(CLASS, VMLogger_Fields.FATAL, message);
                 }
-                throw new CMException(ErrorValues.UNKNOWN, message);
+                throw new CMException(CMErrors.GENERIC, message);
             }
         }
 
@@ -240,7 +240,7 @@ namespace com.prirevia.mobile.xml {
                     if(VM.wouldLog(CLASS, VMLogger_Fields.FATAL)) {
                         VM.log(CLASS, VMLogger_Fields.FATAL, s);
                     }
-                    throw new CMException(ErrorValues.UNKNOWN, s);
+                    throw new CMException(CMErrors.GENERIC, s);
                 }
                 
                 // new ID?
@@ -271,7 +271,7 @@ namespace com.prirevia.mobile.xml {
                 if(VM.wouldLog(CLASS, VMLogger_Fields.FATAL)) {
                     VM.log(CLASS, VMLogger_Fields.FATAL, message);
                 }
-                throw new CMException(ErrorValues.UNKNOWN, message);
+                throw new CMException(CMErrors.GENERIC, message);
             }
         }
         

@@ -35,7 +35,7 @@ namespace com.prirevia.mobile.xml
             this.nameValue = nameValue;
             // selectOption is only recognized inside selectChoices, so options outside that
             // wrapper are not processed.
-            addStateTransition("selectChoices", INIT, STATE_DRILL_SELECTCHOICES);
+            addStateTransition("selectChoices", STATE_START, STATE_DRILL_SELECTCHOICES);
             addStateTransition("selectOption", STATE_DRILL_SELECTCHOICES, STATE_DRILL_SELECTOPTION);
         }
 

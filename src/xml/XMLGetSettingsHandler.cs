@@ -18,9 +18,8 @@ namespace com.prirevia.mobile.xml
 
         public XMLGetSettingsHandler()
         {
-            // A setting element is accepted only in the DONE state, which the base handler
-            // defines.
-            addStateTransition("setting", DONE, STATE_SETTING);
+            // A setting element is accepted directly inside the response element.
+            addStateTransition("setting", STATE_RESPONSE, STATE_SETTING);
 
             // The synchronized wrapper lets the table be read from other threads while parsing
             // fills it.

@@ -4,7 +4,6 @@ using com.prirevia.mobile.common;
 using com.prirevia.mobile.prompts;
 using com.prirevia.mobile.request;
 using com.prirevia.mobile.task;
-using com.prirevia.mobile.server;
 using com.prirevia.mobile.vm;
 using System.Xml;
 

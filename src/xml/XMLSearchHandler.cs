@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 
 using com.prirevia.mobile.common;
-using com.prirevia.mobile.common.xml;
 using com.prirevia.mobile.model.data;
 
 

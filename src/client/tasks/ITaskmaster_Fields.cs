@@ -1,10 +1,5 @@
-using com.prirevia.mobile.client.authentication;
-using com.prirevia.mobile.component;
 using com.prirevia.mobile.core;
-using com.prirevia.mobile.core.toolbar;
 using com.prirevia.mobile.logging;
-using com.prirevia.mobile.model.conversation;
-using com.prirevia.mobile.model.request;
 
 namespace com.prirevia.mobile.client.tasks{
 /// <summary>

@@ -7,6 +7,8 @@ namespace com.prirevia.mobile.model.data
     {
         public string storeID, label, cmPath, sourcePath;
         public int itemType;
+        /// <summary>itemType of an item whose type XMLHelper.crackItemType doesn't know.</summary>
+        public const int UNKNOWN = 0;
         public PortalItem(){
         }
     }

@@ -2,7 +2,6 @@ using System;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.vm;
 using com.prirevia.mobile.vm.render;
-using com.prirevia.mobile.layout;
 
 namespace com.prirevia.mobile.model.ui
 {

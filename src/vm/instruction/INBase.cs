@@ -6,6 +6,19 @@ namespace com.prirevia.mobile.vm.instruction
     /// 
     public abstract class INBase
     {
+        // opcodes under the names the instructions give them
+        public const int INCODE_COMMENT = VM.INT_NOP;
+        public const int INCODE_CHART_END = VM.INT_CHART_END;
+        public const int INCODE_DRILL_INDEX = VM.INT_DRILL_INDEX;
+        public const int IN_CHART_BEGIN = VM.INT_CHART_BEGIN;
+
+        // exec modes under the names the instructions give them
+        public const int EXEC_BUILD = VM.EXEC_BUILD;
+        public const int EXEC_CONTEXT_DRILL = VM.EXEC_DRILL_CONTEXT;
+        public const int EXEC_TARGET_DRILLUP = VM.EXEC_DRILL_TARGET_INFO;
+        public const int EXEC_CONTEXT_MAIL = VM.EXEC_MAILTO_CONTEXT;
+        public const int EXEC_BUILD_DRILLUPDOWN = VM.EXEC_DRILL_UPDOWN_CONTEXT;
+
         /// <summary>The opcode of the instruction</summary>
         /// 
         private int instruction;

@@ -1,5 +1,3 @@
-using com.prirevia.mobile.util;
-using com.prirevia.mobile.vm.data;
 using com.prirevia.mobile.vm.node;
 using com.prirevia.mobile.vm.render;
 
@@ -26,7 +24,7 @@ namespace com.prirevia.mobile.vm.instruction
                     {
                         BuildState buildState = (BuildState)state;
                         //Chart textNode
-                        buildState.pushBuildNode(new GroupNode(Node.NODE_CHART), true);
+                        buildState.pushBuildNode(new GroupNode(GroupNode.GROUPTYPE_CHART), true);
                         break;
                     }
             }

@@ -24,7 +24,7 @@ namespace com.prirevia.mobile.vm.instruction
 				
 				case com.prirevia.mobile.vm.render.State_Fields.EXEC_BUILD: 
 					BuildState bs = (BuildState) state;
-					if (bs.CurrentNode.Type != Node_Fields.NODE_CHART)
+					if (bs.CurrentNode.Type != Node.TYPE_GROUP)
 					{
 						throw new com.prirevia.mobile.common.CMException(CMException.INTERNAL_ERROR, "mismatched chart end");
 					}

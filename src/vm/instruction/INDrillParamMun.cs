@@ -10,7 +10,7 @@ namespace com.prirevia.mobile.vm.instruction
 	public class INDrillParamMun : INBase
 	{
 
-		public INDrillParamMun() : base(VM.INSTRUCTION_DRILL_PARAMETER_MUN, "DrillParameterMun")
+		public INDrillParamMun() : base(VM.INT_DRILL_PARAMETER_MUN, "DrillParameterMun")
 		{
 		}
 

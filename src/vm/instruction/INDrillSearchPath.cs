@@ -1,6 +1,5 @@
 using System;
 
-using com.prirevia.mobile.vm.dbinfo;
 using com.prirevia.mobile.vm.node;
 using com.prirevia.mobile.vm.render;
 

@@ -7,7 +7,7 @@ namespace com.prirevia.mobile.vm.instruction {
     public class INDrillUpDownWidget : INBase {
 
         /// <summary> INDrillUpDownWidget</summary>
-        public INDrillUpDownWidget() : base(IVMWriter_Fields.INSTRUCTION_DRILLUPDOWNWIDGET, "DrillWidget") {
+        public INDrillUpDownWidget() : base(VM.INT_DRILL_WIDGET, "DrillWidget") {
         }
 
         /// <summary> execute</summary>

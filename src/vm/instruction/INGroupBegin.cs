@@ -1,7 +1,5 @@
-using com.prirevia.mobile.vm.xml;
 using com.prirevia.mobile.vm.node;
 using com.prirevia.mobile.vm.render;
-using com.prirevia.mobile.vm.properties;
 using com.prirevia.mobile.common;
 
 namespace com.prirevia.mobile.vm.instruction
@@ -14,7 +12,7 @@ namespace com.prirevia.mobile.vm.instruction
         /// <summary>Create the instruction </summary>
         /// 
         public INGroupBegin()
-            : base(Opcodes.GROUP_BEGIN, "GroupBegin")
+            : base(VM.INT_GROUP_BEGIN, "GroupBegin")
         {
         }
 

@@ -1,8 +1,6 @@
 using System;
-using com.prirevia.mobile.vm.xml;
 using com.prirevia.mobile.vm.node;
 using com.prirevia.mobile.vm.render;
-using com.prirevia.mobile.vm.properties;
 using com.prirevia.mobile.common;
 
 namespace com.prirevia.mobile.vm.instruction
@@ -13,7 +11,7 @@ namespace com.prirevia.mobile.vm.instruction
         /// <summary>Create the instruction </summary>
         /// 
         public INGroupEnd()
-            : base(Opcodes.GROUP_END, "GroupEnd")
+            : base(VM.INT_GROUP_END, "GroupEnd")
         {
         }
 

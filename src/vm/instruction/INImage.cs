@@ -2,13 +2,12 @@ namespace com.prirevia.mobile.vm.instruction {
     using com.prirevia.mobile.vm;
     using com.prirevia.mobile.vm.render;
     using com.prirevia.mobile.vm.node;
-    using com.prirevia.mobile.util;
 
     /// <summary> INImage</summary>
     public class INImage : INBase {
 
         /// <summary> constructor</summary>
-        public INImage() : base(IVMWriter_Fields.INSTRUCTION_IMAGE, "Image") {
+        public INImage() : base(VM.INT_IMAGE, "Image") {
         }
 
         /// <summary> execute</summary>

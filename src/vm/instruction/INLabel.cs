@@ -9,7 +9,7 @@ namespace com.prirevia.mobile.vm.instruction {
     public class INLabel : INBase {
 
         /// <summary> constructor</summary>
-        public INLabel() : base(IVMWriter_Fields.INSTRUCTION_LABEL, "Label") {
+        public INLabel() : base(VM.INT_LABEL, "Label") {
         }
 
         /// <summary> execute</summary>

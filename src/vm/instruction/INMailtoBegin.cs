@@ -1,4 +1,3 @@
-using com.prirevia.mobile.vm.dbinfo;
 using com.prirevia.mobile.vm.node;
 using com.prirevia.mobile.vm.render;
 

@@ -7,7 +7,7 @@ namespace com.prirevia.mobile.vm.instruction {
     public class INMailtoEnd : INBase {
 
         /// <summary> INMailtoEnd</summary>
-        public INMailtoEnd() : base(IVMWriter_Fields.INSTRUCTION_MAILTOEND, "MailToEnd") {
+        public INMailtoEnd() : base(VM.INT_MAILTO_END, "MailToEnd") {
         }
 
         /// <summary> execute</summary>

@@ -21,10 +21,10 @@ namespace com.prirevia.mobile.vm.instruction
 
 		public override void execute(State state, int p1, int p2)
 		{
-			// Spots are created only in the rendering pass; every other pass ignores this
+			// Spots are created only in the build pass; every other pass ignores this
 			// instruction.
 			int exec = state.exec;
-			if (exec != BucketTypes_Fields.RENDERING)
+			if (exec != State.EXEC_BUILD)
 			{
 				return;
 			}

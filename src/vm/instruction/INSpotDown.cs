@@ -1,9 +1,6 @@
 using System;
-using com.prirevia.mobile.vm.xml;
 using com.prirevia.mobile.vm.node;
 using com.prirevia.mobile.vm.render;
-using com.prirevia.mobile.vm.properties;
-using com.prirevia.mobile.log;
 
 namespace com.prirevia.mobile.vm.instruction
 {
@@ -20,7 +17,7 @@ namespace com.prirevia.mobile.vm.instruction
         /// <summary>Create the instruction </summary>
         /// 
         public INSpotDown()
-            : base(Opcodes.SPOT_DOWN, "SpotDown")
+            : base(VM.INT_SPOT_DOWN, "SpotDown")
         {
         }
 

@@ -2,7 +2,7 @@ namespace com.prirevia.mobile.vm.instruction
 {
 	using VM = com.prirevia.mobile.vm.VM;
 	using State = com.prirevia.mobile.vm.render.State;
-	using Node = com.prirevia.mobile.vm.node.Node;
+	using Node = com.prirevia.mobile.vm.Node;
 	using CMException = com.prirevia.mobile.common.CMException;
 
 	/// <summary>
@@ -11,7 +11,7 @@ namespace com.prirevia.mobile.vm.instruction
 	public class INSpotEnd : INBase
 	{
 
-		public INSpotEnd() : base(VM.INSTRUCTION_SPOT_END, "SpotEnd")
+		public INSpotEnd() : base(VM.INT_SPOT_END, "SpotEnd")
 		{
 		}
 

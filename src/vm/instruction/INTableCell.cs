@@ -2,7 +2,7 @@ namespace com.prirevia.mobile.vm.instruction
 {
 	using VM = com.prirevia.mobile.vm.VM;
 	using BuildState = com.prirevia.mobile.vm.render.BuildState;
-	using Node = com.prirevia.mobile.vm.node.Node;
+	using Node = com.prirevia.mobile.vm.Node;
 	using TableNode = com.prirevia.mobile.vm.node.TableNode;
 	using CellNode = com.prirevia.mobile.vm.node.CellNode;
 	using State = com.prirevia.mobile.vm.render.State;
@@ -14,7 +14,7 @@ namespace com.prirevia.mobile.vm.instruction
 	public class INTableCell : INBase
 	{
 
-		public INTableCell() : base(VM.INSTRUCTION_TABLE_CELL, "TableCell")
+		public INTableCell() : base(VM.INT_TABLE_CELL, "TableCell")
 		{
 		}
 

@@ -1,7 +1,6 @@
 using System;
 using InstructionBase = com.prirevia.mobile.vm.InstructionBase;
 using BuildState = com.prirevia.mobile.vm.render.BuildState;
-using render = com.prirevia.mobile.vm.node;
 using State = com.prirevia.mobile.vm.render.State;
 namespace com.prirevia.mobile.vm.instruction
 {
@@ -19,19 +18,19 @@ namespace com.prirevia.mobile.vm.instruction
 				
 				case State.EXEC_BUILD: 
 					BuildState bstate = (BuildState) state;
-					// Ending inside a part pops the part first, so the table's STYLE_IN_TABLE is
-					// cleared and the table popped either way.
+					// Ending inside the last cell pops the cell first, so the table's parent gets
+					// STYLE_IN_TABLE and the table is popped either way.
 					switch ((bstate.CurrentNode).Type)
 					{
 						
-						case render.Node.TABLEPART_NODE: 
+						case Node.TYPE_TABLE_CELL: 
 							bstate.popCurrentNode(VMState.INTRO_NO_OP);
-							render.Node.setStyle_Parent(bstate.CurrentNode, render.Node.STYLE_IN_TABLE, false);
+							Node.setStyle_Parent(bstate.CurrentNode, Node.STYLE_IN_TABLE, false);
 							bstate.popCurrentNode(VMState.INTRO_UPDATE_FULL);
 							break;
 						
-						case render.Node.TABLE_NODE: 
-							render.Node.setStyle_Parent(bstate.CurrentNode, render.Node.STYLE_IN_TABLE, false);
+						case Node.TABLE_NODE: 
+							Node.setStyle_Parent(bstate.CurrentNode, Node.STYLE_IN_TABLE, false);
 							bstate.popCurrentNode(VMState.INTRO_UPDATE_FULL);
 							break;
 						

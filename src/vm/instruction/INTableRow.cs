@@ -2,7 +2,7 @@ namespace com.prirevia.mobile.vm.instruction
 {
 	using VM = com.prirevia.mobile.vm.VM;
 	using BuildState = com.prirevia.mobile.vm.render.BuildState;
-	using Node = com.prirevia.mobile.vm.node.Node;
+	using Node = com.prirevia.mobile.vm.Node;
 	using TableNode = com.prirevia.mobile.vm.node.TableNode;
 	using State = com.prirevia.mobile.vm.render.State;
 	using CMException = com.prirevia.mobile.common.CMException;
@@ -13,7 +13,7 @@ namespace com.prirevia.mobile.vm.instruction
 	public class INTableRow : INBase
 	{
 
-		public INTableRow() : base(VM.INSTRUCTION_TABLE_ROW, "TableRow")
+		public INTableRow() : base(VM.INT_TABLE_ROW, "TableRow")
 		{
 		}
 

@@ -7,7 +7,7 @@ namespace com.prirevia.mobile.vm.instruction
     /// </summary>
     public class INTextColor : INBase
     {
-        public INTextColor() : base(Instruction.IN_TEXTCOLOR, "TextColor")
+        public INTextColor() : base(VM.INT_TEXT_COLOR, "TextColor")
         {
         }
 

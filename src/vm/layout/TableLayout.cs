@@ -14,7 +14,7 @@ namespace com.prirevia.mobile.vm.layout
 			}
 			return singleton;
 		}
-		public virtual void layout(com.prirevia.mobile.vm.node.Node node, com.prirevia.mobile.vm.render.RenderState state, int x, int y)
+		public virtual void layout(com.prirevia.mobile.vm.Node node, com.prirevia.mobile.vm.render.RenderState state, int x, int y)
 		{
 			com.prirevia.mobile.vm.node.TableNode table = (com.prirevia.mobile.vm.node.TableNode) node;
 			com.prirevia.mobile.vm.node.TablePartNode topLeftPart = table.TopLeftPart;
@@ -228,7 +228,7 @@ namespace com.prirevia.mobile.vm.layout
 			}
 		}
 
-		public virtual void onLayoutEnd(com.prirevia.mobile.vm.node.Node node, com.prirevia.mobile.vm.render.RenderState state, int x, int y)
+		public virtual void onLayoutEnd(com.prirevia.mobile.vm.Node node, com.prirevia.mobile.vm.render.RenderState state, int x, int y)
 		{
 			com.prirevia.mobile.vm.node.TableNode table = (com.prirevia.mobile.vm.node.TableNode) node;
 			com.prirevia.mobile.vm.node.TablePartNode topLeftPart = table.TopLeftPart;

@@ -1,7 +1,6 @@
 namespace com.prirevia.mobile.vm.node
 {
     using System;
-    using CMLogger = com.prirevia.mobile.common.CMLogger;
     using INBase = com.prirevia.mobile.vm.instruction.INBase;
     using VM = com.prirevia.mobile.vm.VM;
     using VMPoint = com.prirevia.mobile.vm.VMPoint;
@@ -22,7 +21,7 @@ namespace com.prirevia.mobile.vm.node
             
         }
 
-        public BlockNode() : base(com.prirevia.mobile.vm.instruction.INBase.INCODE_BLOCK_BEGIN, BLOCK_ISLINE)
+        public BlockNode() : base(TYPE_BLOCK, BLOCK_ISLINE)
         {
         }
         

@@ -10,6 +10,8 @@ namespace com.prirevia.mobile.vm.node {
         public const  int GROUPTYPE_FOOTER = 3;
         public const  int GROUPTYPE_IMAGE = 4;
         public const  int GROUPTYPE_CHART = 5;
+        /// <summary>A group of the code, which shows nothing of its own</summary>
+        public const  int INVISIBLE = GROUPTYPE_EXPLICIT;
         private  int groupType;
         private  SpotKeyHandler keyHandler;
         private  DefaultMouseHandler mouseHandler;
@@ -163,5 +165,13 @@ namespace com.prirevia.mobile.vm.node {
                 return false;
             }
         }
+    }
+
+    /// <summary>
+    /// The group types of charts.
+    /// </summary>
+    public struct GroupNode_Fields {
+        public const int XY = GroupNode.GROUPTYPE_CHART;
+        public const int XP = GroupNode.GROUPTYPE_CHART;
     }
 }

@@ -4,7 +4,7 @@ namespace com.prirevia.mobile.vm.node
 	using VM = com.prirevia.mobile.vm.VM;
 	using VMPoint = com.prirevia.mobile.vm.VMPoint;
 	using VMRect = com.prirevia.mobile.vm.VMRect;
-	using IVMImage = com.prirevia.mobile.vm.device.IVMImage;
+	using IVMImage = com.prirevia.mobile.vm.IVMImage;
 	using com.prirevia.mobile.vm.render;
 	
 	/// <summary>
@@ -32,7 +32,7 @@ namespace com.prirevia.mobile.vm.node
 			}
 			
 		}
-		public ImageNode(int blobID):base(com.prirevia.mobile.vm.node.Node.IMAGE, STYLE_ZOOMABLE | STYLE_PAINT_USER | STYLE_SCENE_CACHING)
+		public ImageNode(int blobID):base(com.prirevia.mobile.vm.Node.IMAGE, STYLE_ZOOMABLE | STYLE_PAINT_USER | STYLE_SCENE_CACHING)
 		{
 			this.blobID = blobID;
 		}

@@ -2,8 +2,6 @@ namespace com.prirevia.mobile.vm.node
 {
     using System;
     using CMException = com.prirevia.mobile.common.CMException;
-    using CMLogger = com.prirevia.mobile.common.CMLogger;
-    using CMPattern = com.prirevia.mobile.common.CMPattern;
     using INBase = com.prirevia.mobile.vm.instruction.INBase;
     using VM = com.prirevia.mobile.vm.VM;
     using VMPoint = com.prirevia.mobile.vm.VMPoint;

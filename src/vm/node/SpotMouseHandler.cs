@@ -21,7 +21,7 @@ namespace com.prirevia.mobile.vm.node
         {
             // no tooltips on a spot chart - way too many tooltips
 
-            if (mouse == MouseConstants.VM_MOUSE_UP && scene.Type != VMScene.ZOOM)
+            if (mouse == MouseConstants.VM_MOUSE_UP && scene.Type != VMScene.TYPE_NULL)
             {
                 isMouseDown = false;
 

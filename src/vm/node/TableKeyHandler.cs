@@ -1,7 +1,6 @@
 using System;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.log;
-using com.prirevia.mobile.vm.properties;
 
 namespace com.prirevia.mobile.vm.node
 {

@@ -12,6 +12,14 @@ namespace com.prirevia.mobile.vm.node
 	/// </summary>
 	public class TableNode : Node
 	{
+		/// <summary>
+		/// The focus of a table: none for a table of the report, vertical for a table of focused
+		/// rows (moving from row to row), horizontal for a table of focused columns.
+		/// </summary>
+		public const int FOCUS_NONE = VM.FOCUS_NULL;
+		public const int FOCUS_VERTICAL = VM.FOCUS_ROW;
+		public const int FOCUS_HORIZONTAL = VM.FOCUS_COLUMN;
+
 		public virtual int Focus
 		{
 			get

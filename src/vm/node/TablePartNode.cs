@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections;
 using VM = com.prirevia.mobile.vm.VM;
-using com.prirevia.mobile.vm.util;
 
 namespace com.prirevia.mobile.vm.node
 {

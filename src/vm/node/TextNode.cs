@@ -5,7 +5,7 @@ namespace com.prirevia.mobile.vm.node
 	using VMColor = com.prirevia.mobile.vm.VMColor;
 	using VMPoint = com.prirevia.mobile.vm.VMPoint;
 	using VMRect = com.prirevia.mobile.vm.VMRect;
-	using IVMPainter = com.prirevia.mobile.vm.device.IVMPainter;
+	using IVMPainter = com.prirevia.mobile.vm.IVMPainter;
 	using com.prirevia.mobile.vm.render;
 	using WordWrapper = com.prirevia.mobile.common.WordWrapper;
 	
@@ -81,7 +81,7 @@ namespace com.prirevia.mobile.vm.node
 			}
 			
 		}
-		public TextNode(string text):base(com.prirevia.mobile.vm.node.Node.TEXT, 16432)
+		public TextNode(string text):base(com.prirevia.mobile.vm.Node.TEXT, 16432)
 		{
 			this.text = text;
 			linePos = new ScaleMap();
@@ -189,7 +189,7 @@ namespace com.prirevia.mobile.vm.node
                 bool autoWrap;
                 // Cells of a table that is not using table layout wrap to a narrow minimum width,
                 // so a column can start narrow and grow to fit its content.
-                if (Parent != null && Parent.Type == com.prirevia.mobile.vm.node.Node.TABLE && !Parent.checkStyle(Node.STYLE_TABLE_LAYOUT))
+                if (Parent != null && Parent.Type == com.prirevia.mobile.vm.Node.TYPE_TABLE_CELL && !Parent.checkStyle(Node.STYLE_TABLE_LAYOUT))
                     autoWrap = true;
                 else
                     autoWrap = false;
@@ -433,7 +433,7 @@ namespace com.prirevia.mobile.vm.node
 			// Handle minHeight and minWidth in table cells and tablerows!
 			//
 			Node tableRow = this.Parent;
-			if (tableRow != null && tableRow.Type == Node.TABLE)
+			if (tableRow != null && tableRow.Type == Node.TYPE_TABLE_CELL)
 			{
 				//
 				// Set the preferred width to span the tableRow table cell
@@ -690,7 +690,7 @@ namespace com.prirevia.mobile.vm.node
 		/// output styles.
 		/// 
 		/// The <tt>Object</tt> parameter to all these methods is expected to be an instance
-		/// of {@link com.prirevia.mobile.vm.device.IVMPainter}.
+		/// of {@link com.prirevia.mobile.vm.IVMPainter}.
 		/// 
 		/// </summary>
 		/// <param name="context"> an instance of IVMPainter
@@ -712,7 +712,7 @@ namespace com.prirevia.mobile.vm.node
 		/// output styles.
 		/// 
 		/// The <tt>Object</tt> parameter to all these methods is expected to be an instance
-		/// of {@link com.prirevia.mobile.vm.device.IVMPainter}.
+		/// of {@link com.prirevia.mobile.vm.IVMPainter}.
 		/// 
 		/// </summary>
 		/// <seealso cref="com.prirevia.mobile.common.ITextSizer">
@@ -735,7 +735,7 @@ namespace com.prirevia.mobile.vm.node
 		/// output styles.
 		/// 
 		/// The <tt>Object</tt> parameter to all these methods is expected to be an instance
-		/// of {@link com.prirevia.mobile.vm.device.IVMPainter}.
+		/// of {@link com.prirevia.mobile.vm.IVMPainter}.
 		/// 
 		/// </summary>
 		/// <seealso cref="com.prirevia.mobile.common.ITextSizer">

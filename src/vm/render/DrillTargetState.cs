@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using com.prirevia.mobile.drill;
-using com.prirevia.mobile.vm.xml;
 using com.prirevia.mobile.vm.node;
 
 namespace com.prirevia.mobile.vm.render

@@ -2,8 +2,6 @@ using System;
 
 using com.prirevia.mobile.common;
 
-using com.prirevia.mobile.vm.xml;
-using com.prirevia.mobile.vm.properties;
 using com.prirevia.mobile.vm.node;
 
 

@@ -223,20 +223,20 @@ namespace com.prirevia.mobile.vm.render
 
         /// <summary>
         /// Fills the opcode table once per type. Several opcodes share INNop, so they are accepted
-        /// but do nothing.
+        /// but do nothing: the page markers, which every pass steps over, among them.
         /// </summary>
         static Executive()
         {
-            s_instructions[VM.INT_CHT_BG_COLOR] = new INBackColor();
-            s_instructions[VM.INT_BLOCK_START] = new INBlockBegin();
+            s_instructions[VM.INT_BACK_COLOR] = new INBackColor();
+            s_instructions[VM.INT_BLOCK_BEGIN] = new INBlockBegin();
             s_instructions[VM.INT_BLOCK_END] = new INBlockEnd();
             s_instructions[VM.INT_BODY_BEGIN] = new INBodyBegin();
             s_instructions[VM.INT_BODY_END] = new INBodyEnd();
-            s_instructions[VM.INT_TABLE_CELL_BGC] = new INBorderColor();
-            s_instructions[VM.INT_CHART_START] = new INChartBegin();
+            s_instructions[VM.INT_BORDER_COLOR] = new INBorderColor();
+            s_instructions[VM.INT_CHART_BEGIN] = new INChartBegin();
             s_instructions[VM.INT_CHART_END] = new INChartEnd();
             s_instructions[VM.INT_CLEAR_STYLE] = new INClearStyle();
-            s_instructions[VM.INT_FONT_FAMILY] = new INFont();
+            s_instructions[VM.INT_FONT] = new INFont();
             s_instructions[VM.INT_FLOW] = new INFlow();
             s_instructions[VM.INT_FOOTER_BEGIN] = new INFooterBegin();
             s_instructions[VM.INT_FOOTER_END] = new INFooterEnd();
@@ -244,12 +244,12 @@ namespace com.prirevia.mobile.vm.render
             s_instructions[VM.INT_GROUP_END] = new INGroupEnd();
             s_instructions[VM.INT_HEADER_BEGIN] = new INHeaderBegin();
             s_instructions[VM.INT_HEADER_END] = new INHeaderEnd();            
-            s_instructions[VM.INT_IMG] = new INImage();
+            s_instructions[VM.INT_IMAGE] = new INImage();
             s_instructions[VM.INT_LABEL] = new INLabel();
-            s_instructions[VM.INT_NEWLINE] = new INNextLine();
-            s_instructions[VM.INT_NOOP] = new INNop();
-            s_instructions[VM.INT_STRING_TEXT_END] = new INNop();
-            s_instructions[VM.INT_STRING_TEXT_BEGIN] = new INNop();
+            s_instructions[VM.INT_NEXT_LINE] = new INNextLine();
+            s_instructions[VM.INT_NOP] = new INNop();
+            s_instructions[VM.INT_PAGE_END] = new INNop();
+            s_instructions[VM.INT_PAGE_BEGIN] = new INNop();
             s_instructions[VM.INT_TABLE_BEGIN] = new INTableBegin();
             s_instructions[VM.INT_TABLE_CELL] = new INTableCell();
             s_instructions[VM.INT_TABLE_END] = new INTableEnd();
@@ -258,8 +258,8 @@ namespace com.prirevia.mobile.vm.render
             s_instructions[VM.INT_TEXT] = new INText();
             s_instructions[VM.INT_TEXT_ALIGN] = new INTextAlign();
             s_instructions[VM.INT_TEXT_COLOR] = new INTextColor();
-            s_instructions[VM.INT_USE_STYLE] = new INSetStyle();
-            s_instructions[VM.INT_SPOT_START] = new INSpotBegin();
+            s_instructions[VM.INT_SET_STYLE] = new INSetStyle();
+            s_instructions[VM.INT_SPOT_BEGIN] = new INSpotBegin();
             s_instructions[VM.INT_SPOT_INDEX] = new INSpotIndex();
             s_instructions[VM.INT_SPOT_LEFT] = new INSpotLeft();
             s_instructions[VM.INT_SPOT_UP] = new INSpotUp();
@@ -267,27 +267,27 @@ namespace com.prirevia.mobile.vm.render
             s_instructions[VM.INT_SPOT_DOWN] = new INSpotDown();
             s_instructions[VM.INT_SPOT_END] = new INSpotEnd();
             s_instructions[VM.INT_DRILL_INDEX] = new INDrillIndex();
-            s_instructions[VM.INT_DRILL_PARAM] = new INDrillParameters();
-            s_instructions[VM.INT_DRILL_START] = new INDrillBegin();
+            s_instructions[VM.INT_DRILL_PARAMETER] = new INDrillParameters();
+            s_instructions[VM.INT_DRILL_BEGIN] = new INDrillBegin();
             s_instructions[VM.INT_DRILL_END] = new INDrillEnd();
             s_instructions[VM.INT_DRILL_CMPATH] = new INDrillCMPath();
             s_instructions[VM.INT_DRILL_LABEL] = new INDrillLabel();
-            s_instructions[VM.INT_DRILL_NMTYPE] = new INDrillNameType();
-            s_instructions[VM.INT_DRILL_SPATH] = new INDrillSearchPath();
-            s_instructions[VM.INT_DRILL_CONTEXT_START] = new INDrillContextBegin();
+            s_instructions[VM.INT_DRILL_NAMETYPE] = new INDrillNameType();
+            s_instructions[VM.INT_DRILL_SEARCHPATH] = new INDrillSearchPath();
+            s_instructions[VM.INT_DRILL_CONTEXT_BEGIN] = new INDrillContextBegin();
             s_instructions[VM.INT_DRILL_CONTEXT_END] = new INDrillContextEnd();
-            s_instructions[VM.INT_DRILL_PARAM_NUMARRAY] = new INDrillParamMun();
+            s_instructions[VM.INT_DRILL_PARAMETER_MUN] = new INDrillParamMun();
             s_instructions[VM.INT_BORDER_DISPLAY] = new INBorderDisplay();
             s_instructions[VM.INT_MAILTO_BEGIN] = new INMailtoBegin();
             s_instructions[VM.INT_MAILTO_END] = new INMailtoEnd();
             s_instructions[VM.INT_MAILTO_TO] = new INMailtoTo();
             s_instructions[VM.INT_MAILTO_CC] = new INMailtoCC();
             s_instructions[VM.INT_MAILTO_BCC] = new INMailtoBCC();
-            s_instructions[VM.INT_MAILTO_SUBBODY] = new INMailtoSubBody();
+            s_instructions[VM.INT_MAILTO_SUBJECT_BODY] = new INMailtoSubBody();
             s_instructions[VM.INT_DRILL_UPDOWN_CONTEXT] = new INDrillUpDownContext();
-            s_instructions[VM.INT_DRILL_UPDOWN_WIDGET] = new INDrillUpDownWidget();
-            s_instructions[VM.INT_TABLE_CELL_BGC_HORIZONTAL] = new INBorderHorizontalColor();
-            s_instructions[VM.INT_TABLE_CELL_BGC_VERTICAL] = new INBorderVerticalColor();
+            s_instructions[VM.INT_DRILL_WIDGET] = new INDrillUpDownWidget();
+            s_instructions[VM.INT_BORDER_HORIZONTAL_COLOR] = new INBorderHorizontalColor();
+            s_instructions[VM.INT_BORDER_VERTICAL_COLOR] = new INBorderVerticalColor();
             s_instructions[VM.INT_SIZE] = new INSize();
         }
     }

@@ -2,8 +2,6 @@ using System;
 using System.Threading;
 
 using com.prirevia.mobile.common;
-using com.prirevia.mobile.model.settings;
-using com.prirevia.mobile.model.layout;
 using com.prirevia.mobile.task;
 using com.prirevia.mobile.vm.node;
 

@@ -2,10 +2,10 @@ namespace com.prirevia.mobile.vm.render
 {
 	using System;
 
-	using ViewportSize = com.prirevia.mobile.common.ViewportSize;
 	using IResourceManager = com.prirevia.mobile.common.IResourceManager;
 	using MobileServiceProxy = com.prirevia.mobile.common.MobileServiceProxy;
 	using ITaskMonitor = com.prirevia.mobile.task.ITaskMonitor;
+	using ITaskMonitor_Fields = com.prirevia.mobile.task.ITaskMonitor_Fields;
 	using IMonitorableTaskRunner = com.prirevia.mobile.task.IMonitorableTaskRunner;
 	using IClientApplication = com.prirevia.mobile.client.IClientApplication;
 	using GotoPageTask = com.prirevia.mobile.client.tasks.GotoPageTask;
@@ -13,7 +13,6 @@ namespace com.prirevia.mobile.vm.render
 	using ZoomSceneInTask = com.prirevia.mobile.client.tasks.ZoomSceneInTask;
 	using CellNode = com.prirevia.mobile.vm.node.CellNode;
 	using GroupNode = com.prirevia.mobile.vm.node.GroupNode;
-	using RowNode = com.prirevia.mobile.vm.node.RowNode;
 	using TableNode = com.prirevia.mobile.vm.node.TableNode;
 
 	/// <summary>
@@ -489,12 +488,12 @@ namespace com.prirevia.mobile.vm.render
 
 			switch (key)
 			{
-				case User32.VK_BACK :
+				case VM.KEY_ESCAPE :
 					// Back closes the top scene; the returned value is the closed scene, not the
 					// newly visible one.
 					return closeScene();
 
-				case User32.VK_LEFT :
+				case VM.KEY_PAGE_PREV :
 					commands = currentScene.EnabledCommands;
 					if (0 != (commands & StandardCommand_Fields.PREVPAGE))
 					{
@@ -505,7 +504,7 @@ namespace com.prirevia.mobile.vm.render
 					}
 					return currentScene;
 
-				case User32.VK_RIGHT :
+				case VM.KEY_PAGE_NEXT :
 					commands = currentScene.EnabledCommands;
 					if (0 != (commands & StandardCommand_Fields.NEXTPAGE))
 					{
@@ -514,7 +513,7 @@ namespace com.prirevia.mobile.vm.render
 					}
 					return currentScene;
 
-				case User32.VK_RETURN :
+				case VM.KEY_ENTER :
 					commands = currentScene.EnabledCommands;
 					// The order sets priority: object focus beats column focus, which beats row
 					// focus, then marking, then unmarking; only the first enabled command runs.
@@ -540,7 +539,7 @@ namespace com.prirevia.mobile.vm.render
 					}
 					return currentScene;
 
-				case User32.VK_TAB :
+				case VM.KEY_TOGGLE_MARK :
 					commands = currentScene.EnabledCommands;
 					if (0 != (commands & StandardCommand_Fields.MARKCELLS))
 					{
@@ -552,7 +551,7 @@ namespace com.prirevia.mobile.vm.render
 					}
 					return currentScene;
                 
-				case User32.VK_ADD :
+				case VM.KEY_ZOOM_IN :
 					commands = currentScene.EnabledCommands;
 					if (0 != (commands & StandardCommand_Fields.ZOOMIN))
 					{
@@ -560,7 +559,7 @@ namespace com.prirevia.mobile.vm.render
                     }
 					return currentScene;
 
-				case User32.VK_SUBTRACT :
+				case VM.KEY_ZOOM_OUT :
 					commands = currentScene.EnabledCommands;
 					if (0 != (commands & StandardCommand_Fields.ZOOMOUT))
 					{

@@ -2,7 +2,6 @@ using System.Collections;
 
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.client;
-using com.prirevia.mobile.vm.xml;
 
 
 namespace com.prirevia.mobile.vm.render

@@ -2,7 +2,6 @@ namespace com.prirevia.mobile.vm.render
 {
 	
 	using CMException = com.prirevia.mobile.common.CMException;
-	using CMLogger = com.prirevia.mobile.common.CMLogger;
 	using CMMathHelper = com.prirevia.mobile.common.CMMathHelper;
 	using MobileServiceProxy = com.prirevia.mobile.common.MobileServiceProxy;
 	using ITaskMonitor = com.prirevia.mobile.task.ITaskMonitor;
@@ -13,6 +12,11 @@ namespace com.prirevia.mobile.vm.render
 	
 	public class SceneZoomer
 	{
+		/// <summary>
+		/// The direction of zoomSceneByPageSize that fits the page width.
+		/// </summary>
+		public const int ZOOM_PAGE_WIDTH = VMScene.ZOOM_ON_WIDTH;
+
 		public virtual int ZoomLevel
 		{
 			get
@@ -179,7 +183,7 @@ namespace com.prirevia.mobile.vm.render
 			return newLevel;
 		}
 		
-		/// <param name="zoomLevel">as a percentage, or one of the special VMPanel constants
+		/// <param name="zoomLevel">as a percentage, or one of the special VMScene constants
 		/// (-1 for zoom to width, -2 for zoom to fit)
 		/// </param>
 		public virtual void  zoomSceneByZoomLevel(IVMPainter painter, int zoomLevel, MobileServiceProxy mobileServiceProxy, int tileSize, ITaskMonitor taskMonitor)
@@ -189,8 +193,8 @@ namespace com.prirevia.mobile.vm.render
 			switch (zoomLevel)
 			{
 				
-				case VMPanel.ZOOM_TO_WIDTH: 
-				case VMPanel.ZOOM_TO_FIT: 
+				case VMScene.ZOOM_FIT_WIDTH: 
+				case VMScene.ZOOM_FIT_PAGE: 
 					 break;
 				
 				default: 
@@ -205,12 +209,12 @@ namespace com.prirevia.mobile.vm.render
 			switch (zoomLevel)
 			{
 				
-				case VMPanel.ZOOM_TO_WIDTH: 
+				case VMScene.ZOOM_FIT_WIDTH: 
 					workWith = scene.Viewport.ViewportWidth;
 					fudge = ZOOM_SCALE_FUDGE;
 					break;
 				
-				case VMPanel.ZOOM_TO_FIT: 
+				case VMScene.ZOOM_FIT_PAGE: 
 					
 					// Compares aspect ratios. A scene narrower than the viewport is sized from the
 					// viewport height times its own width/height ratio.
@@ -258,11 +262,11 @@ namespace com.prirevia.mobile.vm.render
 			switch (zoomLevel)
 			{
 				
-				case VMPanel.ZOOM_TO_WIDTH: 
+				case VMScene.ZOOM_FIT_WIDTH: 
 					req_x = scene.RootNode.Rect.cx;
 					break;
 				
-				case VMPanel.ZOOM_TO_FIT: 
+				case VMScene.ZOOM_FIT_PAGE: 
 					req_x = scene.RootNode.Rect.cx;
 					req_y = scene.RootNode.Rect.cy;
 					break;

@@ -11,6 +11,23 @@ namespace com.prirevia.mobile.vm.render
     public class State
     {
 	
+	// the exec modes (VM.EXEC_*) under the names the instructions give them
+	public const int EXEC_BUILD = VM.EXEC_BUILD;
+	public const int EXECUTE = VM.EXEC_BUILD;
+	public const int EXEC_RENDER = VM.EXEC_SIZE;
+	public const int EXEC_DEBUG = VM.EXEC_SIZE;
+	public const int EXEC_PAINT = VM.EXEC_PAINT;
+	public const int EXEC_ZOOM = VM.EXEC_ZOOM_PAINT;
+	public const int EXECUTE_FOCUS = VM.EXEC_ZOOM_PAINT;
+	public const int EXECUTE_LOAD_STRINGS = VM.EXEC_DRILL_CONTEXT;
+	public const int STATE_DRILLCONTEXT = VM.EXEC_DRILL_CONTEXT;
+	public const int TOKEN_TEXT = VM.EXEC_TEXT;
+
+	// text alignments
+	public const int ALIGN_LEFT = VM.TEXTALIGN_LEFT;
+	public const int ALIGN_CENTER = VM.TEXTALIGN_CENTER;
+	public const int ALIGN_RIGHT = VM.TEXTALIGN_RIGHT;
+
 	/// <summary>The class which defines the logger</summary>
 	///
 	private static readonly System.Type CLASS;
@@ -132,5 +149,11 @@ namespace com.prirevia.mobile.vm.render
                 CLASS = typeof(State);
             }
         }
+    }
+
+    public struct State_Fields
+    {
+	public const int EXEC_BUILD = VM.EXEC_BUILD;
+	public const int EXEC_DRILLCONTEXT = VM.EXEC_DRILL_CONTEXT;
     }
 }

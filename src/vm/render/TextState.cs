@@ -1,5 +1,4 @@
 using System;
-using com.prirevia.mobile.simpml;
 using com.prirevia.mobile.common;
 
 namespace com.prirevia.mobile.vm.render

@@ -122,7 +122,10 @@ namespace com.prirevia.mobile.winmo.core
 
                 if (crypto != null)
                 {
-                    cis = new CryptoStream(fis, crypto.CreateDecryptor(crypto.Key, crypto.IV), CryptoStreamMode.Read);
+                    // writeDB put the IV in front of the encrypted bytes.
+                    byte[] iv = new byte[crypto.IV.Length];
+                    fis.Read(iv, 0, iv.Length);
+                    cis = new CryptoStream(fis, crypto.CreateDecryptor(crypto.Key, iv), CryptoStreamMode.Read);
                     dataIs = cis;
                 }
 
@@ -193,6 +196,7 @@ namespace com.prirevia.mobile.winmo.core
 
                 if (crypto != null)
                 {
+                    fs.Write(crypto.IV, 0, crypto.IV.Length);
                     cs = new CryptoStream(fs, crypto.CreateEncryptor(crypto.Key, crypto.IV), CryptoStreamMode.Write);
                     cs.Write(bytes, 0, bytes.Length);
                     // The final block must be flushed or the last padded block of ciphertext is

@@ -1,21 +1,17 @@
 using System;
 using System.Runtime.InteropServices;
 using com.prirevia.mobile.client;
-using com.prirevia.mobile.data;
+using com.prirevia.mobile.common;
 using com.prirevia.mobile.configuration;
 using com.prirevia.mobile.event_Renamed;
 using com.prirevia.mobile.location;
 using com.prirevia.mobile.task;
 using com.prirevia.mobile.vm;
-using com.prirevia.mobile.vm.data;
 using com.prirevia.mobile.vm.render;
 using System.Drawing;
 using System.Windows.Forms;
-using com.prirevia.mobile.win;
 using com.prirevia.mobile.inbox;
 using System.Text;
-using com.prirevia.mobile.www_ibm_com.lotus.smtp;
-using com.prirevia.mobile.smtp;
 using com.prirevia.mobile.winmo.ui;
 
 namespace com.prirevia.mobile.winmo.core
@@ -43,12 +39,6 @@ namespace com.prirevia.mobile.winmo.core
         private ThreadPool threadPool;
 
 
-        /// <summary>
-        /// P/Invoke into coredll; the device ID it returns depends on the application data passed
-        /// in, so the same app string must be used every time to get a stable ID.
-        /// </summary>
-        [DllImport("coredll.dll", EntryPoint = "GetDeviceUniqueID")]
-        private static extern int GetDeviceUniqueID([In, Out]byte[] appdata, int cbApplictionData, int dwDeviceIDVersion, [In, Out] byte[] deviceIDOuput, out uint pcbDeviceIDOutput);
         public ClientApplication(MobileServiceProxy mobileService, IEventManager eventManager, Options options, IResourceManager resourceManager, IMonitorableTaskRunner monitorableTaskRunner, FontCache fontCache, ThreadPool threadPool)
         {
             this.mobileService = mobileService;
@@ -247,7 +237,7 @@ namespace com.prirevia.mobile.winmo.core
             Byte[] deviceID = new Byte[20];
             uint cbDeviceID = 20;
 
-            GetDeviceUniqueID(appdata, cbAppData, 1, deviceID, out cbDeviceID);
+            device.CoreDll.GetDeviceUniqueID(appdata, cbAppData, 1, deviceID, out cbDeviceID);
             return deviceID;
 
         }

@@ -36,9 +36,9 @@ namespace com.prirevia.mobile.winmo.core
             this.severity = severity;
             this.prefixesToIgnore = prefixesToIgnore;
 
-            // CodeBase gives the path of the executing assembly, so the log file sits in the
+            // CodeBase gives the URI of the executing assembly, so the log file sits in the
             // application's own directory.
-            String fullPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            String fullPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
             // Subscribe to the eventManager
             eventManager.addEventListener(this);
@@ -173,7 +173,7 @@ namespace com.prirevia.mobile.winmo.core
             {
                 // Only option-change events matter; they carry the new options as the argument,
                 // and the new minimum takes effect on the next log call.
-                case VMOptions.EVENT_VMOPTION_CHANGED:
+                case IEvent_Fields.CODE_OPTIONS_CHANGED:
                     VMOptions options = (VMOptions)e.Argument;
                     severity = options.MinSeverity;
                     break;

@@ -1,6 +1,5 @@
 using System;
 
-using com.prirevia.mobile.model.layout;
 using com.prirevia.mobile.common;
 
 namespace com.prirevia.mobile.winmo.core

@@ -61,9 +61,8 @@ namespace com.prirevia.mobile.winmo.core
                 {
                     // The color we get back contains the alpha portion - we mask it out to zero
                     int color = (rgb[rgbp] & 0xFFFFFF);
-                    // FromArgb takes the top byte as alpha, so the Color passed here always has an
-                    // alpha of zero.
-                    bitmap.SetPixel(x + q, y + r, System.Drawing.Color.FromArgb(color));
+                    // FromArgb takes the top byte as alpha, so the pixel is set fully opaque.
+                    bitmap.SetPixel(x + q, y + r, System.Drawing.Color.FromArgb(unchecked((int) 0xFF000000) | color));
                     rgbp++;
                 }
             }

@@ -103,7 +103,6 @@ namespace com.prirevia.mobile.winmo.core
 		private void  ensureInputStreamIsPopulated()
 		{
 			responseInputStream = new System.IO.MemoryStream();
-			responsePeek = null;
 			byte[] buffer = new byte[1024];
 			int done = - 1;
 
@@ -111,26 +110,18 @@ namespace com.prirevia.mobile.winmo.core
 			// only the in-memory copy exists.
 			using (System.IO.BinaryReader reader = new System.IO.BinaryReader(this.response.GetResponseStream()))
 			{
-				bool firstTime = true;
-
 				// Read returns 0 at end of stream, which ends the loop; each chunk is at most 1024
 				// bytes.
 				while ((done = reader.Read(buffer, 0, buffer.Length)) > 0)
 				{
 					responseInputStream.Write(buffer, 0, done);
-					// Only the first chunk feeds the peek, so responseBodyContains searches at
-					// most NUMBER_OF_BYTES_TO_PEEK_IN_RESPONSE characters from the start of the
-					// body.
-					if (firstTime)
-					{
-						System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-						String directResponse = encoding.GetString(buffer, 0, buffer.Length);
-						responsePeek = directResponse.Substring(0, (System.Math.Min(directResponse.Length, IServerResponse_Fields.NUMBER_OF_BYTES_TO_PEEK_IN_RESPONSE)));
-						firstTime = false;
-						VM.wouldLog(GetType(), 1);
-					}
 				}
 			}
+			// The peek holds the first NUMBER_OF_BYTES_TO_PEEK_IN_RESPONSE bytes of the body, however
+			// the reads were split; an empty body gives an empty peek.
+			byte[] body = ((System.IO.MemoryStream) responseInputStream).ToArray();
+			System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
+			responsePeek = encoding.GetString(body, 0, System.Math.Min(body.Length, IServerResponse_Fields.NUMBER_OF_BYTES_TO_PEEK_IN_RESPONSE));
 			// Rewind so callers of InputStream start reading at the first byte.
 			responseInputStream.Seek(0, System.IO.SeekOrigin.Begin);
 		}

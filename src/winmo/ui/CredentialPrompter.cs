@@ -1,7 +1,6 @@
 using System;
 
 using com.prirevia.mobile.html;
-using com.prirevia.mobile.win;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.winmo.core;
 using System.Windows.Forms;

@@ -57,7 +57,7 @@ namespace com.prirevia.mobile.winmo.ui
 				}
 
 				// Clamping to FirstDate..LastDate only happens when the prompt has no defaults.
-				if (def.Length == 0)
+				if (def == null || def.Length == 0)
 				{
 					System.DateTime max = item.LastDate;
 					System.DateTime min = item.FirstDate;

@@ -39,8 +39,8 @@ namespace com.prirevia.mobile.winmo.ui
 		}
 
 		/// <summary>
-		/// A multi-select prompt gets its own MultiSelectForm and never creates fieldLabel or
-		/// field. Only the single-select path builds the inline list.
+		/// A multi-select prompt gets its own MultiSelectForm and never creates field. Only the
+		/// single-select path builds the inline list.
 		/// </summary>
 		public ListControl(IResourceManager rm, ThreadPool tp, Form form, PListBox item):base(form)
 		{
@@ -49,6 +49,10 @@ namespace com.prirevia.mobile.winmo.ui
 			this.item = item;
 
 			NONE = rm.loadString("PROMPTS_SELECT_FROM_FOLLOWING");
+
+			fieldLabel = new Label();
+			fieldLabel.Text = ((PListBox) item).Label + ": ";
+			add(fieldLabel);
 
 			if (((PListBox) item).MultiSelect)
 			{
@@ -63,10 +67,6 @@ namespace com.prirevia.mobile.winmo.ui
 				strs[0] = NONE;
 
 				((PListBox) item).listValues().CopyTo(strs, 1);
-
-				fieldLabel = new Label();
-				fieldLabel.Text = ((PListBox) item).Label + ": ";
-				add(fieldLabel);
 
 				field = new BaseListView(form.Width,false);
 				

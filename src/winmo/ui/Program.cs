@@ -26,7 +26,7 @@ namespace com.prirevia.mobile.winmo.ui
     /// </summary>
     static class Program
     {
-        [MTAThread]
+        [STAThread]
         static void Main()
         {
             // The thread pool is shared by the event manager, prompter, client application and
@@ -35,7 +35,7 @@ namespace com.prirevia.mobile.winmo.ui
             EventManager eventManager = new EventManager(tpool);
             // The logger goes in first so every later step, including the option load, can log.
             VM.logger = new FileSystemLogger(eventManager, 3, null, "prirevia_mobile.log");
-            VM.log(Type.GetType("Program"), VM.LOGLEVEL_TRACE, "loggers started");
+            VM.log(typeof(Program), VM.LOGLEVEL_TRACE, "loggers started");
 
             ISerializer serializer = new RegistrySerializer();
 
@@ -104,11 +104,11 @@ namespace com.prirevia.mobile.winmo.ui
 
             try
             {
-                string codeLocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                string codeLocation = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
                 #region For published server settings
                 // Preset server settings are only applied while the sign-in state is still
                 // unknown, so they never overwrite settings the user already has.
-                if (options.AuthenticationState == MobileVMOptions.AUTHENTICATION_STATE_UNKNOWN)
+                if (options.AuthenticationState == VMOptions.AUTH_STATE_NOT_AUTHENTICATED)
                 {
                     try
                     {

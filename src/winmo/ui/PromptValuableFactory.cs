@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using com.prirevia.mobile;
-using com.prirevia.mobile.client.framework;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.prompts;
-using com.prirevia.mobile.reportservice;
 using com.prirevia.mobile.task;
 
 namespace com.prirevia.mobile.winmo.ui
@@ -81,12 +79,16 @@ namespace com.prirevia.mobile.winmo.ui
                 // fixed array.
                 PromptItem[] promptItems = toPromptItems(items);
 
-                // Data binding must happen on the thread that owns the control.
-                promptList.BeginInvoke(new System.Threading.ThreadStart(
-                    delegate
-                    {
-                        promptList.DataSource = promptItems;
-                    }));
+                // Data binding must happen on the thread that owns the control; before the list has
+                // a window it is bound here.
+                if (promptList.IsHandleCreated)
+                    promptList.BeginInvoke(new System.Threading.ThreadStart(
+                        delegate
+                        {
+                            promptList.DataSource = promptItems;
+                        }));
+                else
+                    promptList.DataSource = promptItems;
             }
             catch (Exception e)
             {
@@ -113,9 +115,9 @@ namespace com.prirevia.mobile.winmo.ui
             {
                 control = new RangeControl(rm, tp, form, item);
             }
-            else if (!item.isRange() && item.MultiSelect && item.type() != PromptTypes.TYPE_SEARCHANDSELECT
-                                                    && item.type() != PromptTypes.TYPE_TREE
-                                                    && item.type() != PromptTypes.TYPE_LISTBOX)
+            else if (!item.isRange() && item.MultiSelect && item.type() != Prompt.SEARCHANDSELECT
+                                                    && item.type() != Prompt.TREE
+                                                    && item.type() != Prompt.LIST)
             {
                 control = new MultiSelectControl(rm, tp, form, item);
             }
@@ -123,7 +125,7 @@ namespace com.prirevia.mobile.winmo.ui
             {
                 switch (item.type())
                 {
-                    case PromptTypes.TYPE_TIMEBOX:
+                    case Prompt.DATETIME:
                         PDateTimeBox dt = (PDateTimeBox)item;
                         if (dt.ValueType == "INTERVAL")
                         {
@@ -138,7 +140,7 @@ namespace com.prirevia.mobile.winmo.ui
                         }
                         break;
 
-                    case PromptTypes.TYPE_LISTBOX:
+                    case Prompt.LIST:
                         PListBox p = (PListBox)item;
                         // A list box with no options gets no control, so create returns null and
                         // no row is added.
@@ -148,19 +150,19 @@ namespace com.prirevia.mobile.winmo.ui
                         }
                         break;
 
-                    case PromptTypes.TYPE_TEXTBOX:
+                    case Prompt.TEXT:
                         control = new TextControl(form, (PTextBox)item, null);
                         break;
 
-                    case PromptTypes.TYPE_DATASOURCE:
+                    case Prompt.DATASOURCE:
                         control = new DataSourceControl(form, (PDataSource)item, rm);
                         break;
 
-                    case PromptTypes.TYPE_TREE:
+                    case Prompt.TREE:
                         control = new TreeControl(prompts, form, (PTree)item, tp, mobileService, rm);
                         break;
 
-                    case PromptTypes.TYPE_SEARCHANDSELECT:
+                    case Prompt.SEARCHANDSELECT:
                         control = new SearchAndSelectControl(prompts, form, (PSearchAndSelect)item, tp, mobileService, rm);
                         break;
                 }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using com.prirevia.mobile.prompts;
-using com.prirevia.mobile.util;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.task;
 

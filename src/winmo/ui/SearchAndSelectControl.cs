@@ -17,11 +17,12 @@ namespace com.prirevia.mobile.winmo.ui {
         public SearchAndSelectControl(com.prirevia.mobile.prompts.Prompts p, System.Windows.Forms.Form parent, com.prirevia.mobile.prompts.PSearchAndSelect item, com.prirevia.mobile.task.ThreadPool threadPool, com.prirevia.mobile.common.MobileServiceProxy serverManager, com.prirevia.mobile.common.IResourceManager resourceManager) : base(parent) 
         {
             this.item = item;
+            fieldLabel = new System.Windows.Forms.Label();
+            fieldLabel.Text = LabeliousControl.createLabelText(item);
+            add(fieldLabel);
             // The search form is built up front and holds the selections that value_Renamed reads
             // back.
             ssForm = new SearchAndSelectForm((ControlForm)parent, p, serverManager, resourceManager, threadPool, item);
-            fieldLabel = new System.Windows.Forms.Label();
-            fieldLabel.Text = LabeliousControl.createLabelText(item);
         }
         
         public override void  reportProblem(System.String msg) 

@@ -26,12 +26,13 @@ namespace com.prirevia.mobile.winmo.ui
 
         public TreeControl(Prompts p, Form parent, PTree item, ThreadPool threadPool, MobileServiceProxy serverManager, IResourceManager resourceManager):base(parent) {
             this.item = item;
+            fieldLabel = new System.Windows.Forms.Label();
+            fieldLabel.Text = LabeliousControl.createLabelText(item);
+            add(fieldLabel);
+
             // The parent form is cast through object to ControlForm, so this control must only be
             // placed on a ControlForm or construction throws.
             treeForm = new TreeForm((ControlForm)(object)parent, p, serverManager, resourceManager, threadPool, item);
-            
-            fieldLabel = new System.Windows.Forms.Label();
-            fieldLabel.Text = LabeliousControl.createLabelText(item);
         }
 
         public override void reportProblem(string msg) {

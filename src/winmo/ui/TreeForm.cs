@@ -135,7 +135,7 @@ namespace com.prirevia.mobile.winmo.ui
 		}
 
 		private Hashtable populatingNodes = new Hashtable();
-		private Timer timer = new Timer();
+		private System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 
 		public TreeForm(ControlForm parent, Prompts prompts, MobileServiceProxy serverManager, IResourceManager rm, ThreadPool tp, PTree roots)
 		{

@@ -7,8 +7,6 @@ namespace com.prirevia.mobile.winmo.ui
 	using System.Threading;
 	using com.prirevia.mobile.model.ui;
 	using com.prirevia.mobile.task;
-	using com.prirevia.mobile.winmo.ui.picture;
-	using com.prirevia.mobile.esd;
 	using com.prirevia.mobile.common;
 	using com.prirevia.mobile.vm;
 	using com.prirevia.mobile.model.data;
@@ -109,7 +107,7 @@ namespace com.prirevia.mobile.winmo.ui
 		/// </summary>
 		static public void InitAsync()
 		{
-			ThreadPool.QueueUserWorkItem(delegate(object state)
+			System.Threading.ThreadPool.QueueUserWorkItem(delegate(object state)
 										 {
 											bitmaps[0] = global::com.prirevia.mobile.winmo.Properties.Resources.progress01_16;
 											bitmaps[1] = global::com.prirevia.mobile.winmo.Properties.Resources.progress02_16;
@@ -498,7 +496,7 @@ namespace com.prirevia.mobile.winmo.ui
 			// front of other windows.
 			restoreFocusTimer.Tick += new EventHandler(delegate(Object s, EventArgs ea) 
 				{
-					SetActiveWindow(Handle);  
+					Activate();
 				}); 
   
 			restoreFocusTimer.Enabled = true; 
@@ -506,12 +504,6 @@ namespace com.prirevia.mobile.winmo.ui
 		}
 
 
-		[DllImport("coredll.dll", EntryPoint="GetActiveWindow", SetLastError=true)]
-		private static extern IntPtr GetActiveWindow();
-
-		[DllImport("coredll.dll", EntryPoint="SetActiveWindow", SetLastError=true)]
-		private static extern IntPtr SetActiveWindow(IntPtr handle);
-  
 		System.Windows.Forms.Timer restoreFocusTimer = new System.Windows.Forms.Timer(); 
 
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)

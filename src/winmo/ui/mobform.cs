@@ -23,25 +23,14 @@ namespace com.prirevia.mobile.winmo.ui
         private string text;
 
 
-        // gets the title of the forms current window from the OS
-        [DllImport("coredll.dll", SetLastError = true)]
-        static extern int GetWindowText(IntPtr hWnd, StringBuilder sb, int maxCount);
         /// <summary>
-        /// Reads a native window title of up to 256 characters, for when the managed Text property
+        /// Reads the title of the window behind the handle, for when the managed Text property
         /// comes back empty.
         /// </summary>
         private static string GetWindowText(IntPtr handle)
         {
-            StringBuilder result = new StringBuilder(256);
-
-            int size = GetWindowText(handle, result, result.Capacity);
-
-            // GetWindowText returns the number of characters copied, so trim the buffer to that
-            // length; on zero the result is empty.
-            if (size > 0)
-                result.Length = size;
-
-            return result.ToString();
+            Control window = Control.FromHandle(handle);
+            return window == null ? "" : window.Text;
         }
 
         /// <summary>

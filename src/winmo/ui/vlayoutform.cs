@@ -52,18 +52,6 @@ namespace com.prirevia.mobile.winmo.ui
         /// Y coordinate for the next added control; it only grows as controls are added.
         /// </summary>
         private int pos;
-	
-        [DllImport("coredll.dll")]
-        public static extern System.IntPtr GetDC(System.IntPtr hwnd);
-
-        [DllImport("coredll.dll")]
-        public static extern int ReleaseDC(System.IntPtr hwnd, System.IntPtr hdc);
-
-        [DllImport("coredll.dll")]
-        public static extern System.IntPtr SelectObject(System.IntPtr hdc, System.IntPtr gdiObject);
-
-        [DllImport("coredll.dll")]
-        public static extern int DrawText(System.IntPtr hdc, string lpString, int nCount, ref RECT lpRect, uint uFormat);
 
         public VLayoutForm()
             : base()
@@ -84,24 +72,9 @@ namespace com.prirevia.mobile.winmo.ui
             // one line.
             if (control is Label)
             {
-                IntPtr hdc = GetDC(System.IntPtr.Zero);
-                try
-                {
-                    // The label's font must be selected into the device context, or the
-                    // measurement would use the default font.
-                    SelectObject(hdc, control.Font.ToHfont());
-
-                    VLayoutForm.RECT size = new VLayoutForm.RECT(0, 0, control.Width, 0);
-                    // DT_CALCRECT measures without drawing: the width stays fixed and Bottom
-                    // becomes the wrapped text height.
-                    DrawText(hdc, control.Text, control.Text.Length, ref size, DT_LEFT | DT_WORDBREAK | DT_CALCRECT);
-                    control.Height = size.Bottom;
-                }
-                finally
-                {
-                    // The screen device context is released even when measuring throws.
-                    ReleaseDC(IntPtr.Zero, hdc);
-                }
+                // Measured in the label's font at the label's width: the height of the wrapped
+                // text.
+                control.Height = TextRenderer.MeasureText(control.Text, control.Font, new Size(control.Width, 0), TextFormatFlags.Left | TextFormatFlags.WordBreak).Height;
             }
 
             // Controls are stacked with no gap between them; padding applies only above the first

@@ -1,0 +1,99 @@
+using System.Collections;
+using System.Windows.Forms;
+using com.prirevia.mobile.common;
+using com.prirevia.mobile.event_Renamed;
+using com.prirevia.mobile.model.ui;
+using com.prirevia.mobile.winmo.core;
+using com.prirevia.mobile.winmo.ui;
+using Xunit;
+
+namespace com.prirevia.mobile.tests
+{
+    public class PlatformTests
+    {
+        private const string OPTIONS_NAME = "PlatformTests.opt";
+
+        [Fact]
+        public void OptionsSavedInTheRegistryLoadBackIntoNewOptions()
+        {
+            ResourceManager resources = new ResourceManager();
+            RegistrySerializer serializer = new RegistrySerializer();
+            Options saved = new Options(IEventManager_Fields.NULL, resources, serializer);
+            saved.setServerUrl("http://127.0.0.1:8080/mobile", false);
+            saved.FontSize = 14;
+            saved.PageInitialZoom = 150;
+            saved.EmailSubject = "weekly sales";
+            saved.ForceLocale = "fr";
+            try
+            {
+                serializer.save(saved, OPTIONS_NAME);
+
+                Options loaded = new Options(IEventManager_Fields.NULL, resources, serializer);
+                serializer.load(loaded, OPTIONS_NAME);
+
+                Assert.Equal("http://127.0.0.1:8080/mobile", loaded.getServerUrl());
+                Assert.Equal(14, loaded.FontSize);
+                Assert.Equal(150, loaded.PageInitialZoom);
+                Assert.Equal("weekly sales", loaded.EmailSubject);
+                Assert.Equal("fr", loaded.ForceLocale);
+            }
+            finally
+            {
+                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\" + com.prirevia.mobile.common.CMProductName.PRODUCT_NAME, true);
+                if (key != null)
+                {
+                    key.DeleteValue(OPTIONS_NAME, false);
+                    key.Close();
+                }
+            }
+            Assert.Throws<CMException>(() => serializer.load(new Options(IEventManager_Fields.NULL, resources, serializer), OPTIONS_NAME));
+        }
+
+        [Fact]
+        public void StringsOfAnotherLocaleFallBackToEnglishAndFollowTheMappings()
+        {
+            ResourceManager resources = new ResourceManager();
+            resources.Locale = "fr";
+            resources.Mappings = new string[][] { new string[] { "DOWNLOADING_1", "DOWNLOADING_INBOX_1" } };
+
+            Assert.Equal("Refreshing the inbox", resources.loadString("DOWNLOADING_1"));
+            Assert.Equal("Downloading: 40% complete", resources.formatString("SYNC_DOWNLOADING_X_PERCENT_COMPLETE", "40"));
+            Assert.Equal("MOB-ERR-1404 A value is required for Region.", new CMException(1404, new string[] { "Region" }).getLocalizedMessage(resources));
+        }
+
+        private class KeyedServerList : ServerListControl
+        {
+            public void press(Keys key)
+            {
+                OnKeyDown(new KeyEventArgs(key));
+            }
+        }
+
+        [Fact]
+        public void OwnerDrawnListMovesItsSelectionByKeys()
+        {
+            using (KeyedServerList list = new KeyedServerList())
+            {
+                list.ItemHeight = 20;
+                list.Height = 2 + 3 * 20;
+                ArrayList servers = new ArrayList();
+                for (int i = 0; i < 10; i++)
+                    servers.Add(new IntChoice("server " + i, i));
+                list.DataSource = servers;
+                Assert.Null(list.SelectedValue);
+
+                list.press(Keys.Down);
+                list.press(Keys.Down);
+                Assert.Equal(1, list.SelectedValue.value_Renamed);
+                list.press(Keys.PageDown);
+                Assert.Equal(4, list.SelectedIndex);
+                list.press(Keys.End);
+                list.press(Keys.Down);
+                Assert.Equal("server 9", list.SelectedValue.label);
+                list.press(Keys.Home);
+                list.press(Keys.Up);
+                Assert.Equal(0, list.SelectedIndex);
+            }
+        }
+    }
+}
