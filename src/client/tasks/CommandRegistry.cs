@@ -58,9 +58,7 @@ namespace com.prirevia.mobile.client.tasks
 		
 		public virtual BaseCommand[] getCommands(int mask)
 		{
-			// Checks values rather than keys, so an array is never found this way and the result
-			// is rebuilt on every call.
-			if (commandsForMaskCache.ContainsValue(mask))
+			if (commandsForMaskCache.ContainsKey(mask))
 				return (BaseCommand[])commandsForMaskCache[mask];
 
 			TaskMeta[] tasks = taskmaster.taskMetasForMask(mask);

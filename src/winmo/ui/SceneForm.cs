@@ -46,6 +46,8 @@ namespace com.prirevia.mobile.winmo.ui
 
             this.BackColor = Color.White;
             this.DoubleBuffered = true;
+            // The first scene is laid out for the whole screen, as the device shows every form.
+            this.Bounds = Screen.PrimaryScreen.WorkingArea;
 
             leftMenu = new MenuItem();
             rightMenu = new MenuItem();
