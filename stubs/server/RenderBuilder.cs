@@ -125,7 +125,7 @@ namespace com.prirevia.mobile.standin
                     text(note);
                 }
                 if (page == 0 && r.ChartColumn != null && table.Count > 0)
-                    chart(table, columns, r.ChartColumn);
+                    chart(table, columns, r.ChartColumn, r.Levels.Length > 0 ? render.Level : 0);
                 List<string[]> slice = table.Skip(page * ROWS_PER_PAGE).Take(ROWS_PER_PAGE).ToList();
                 if (slice.Count == 0)
                 {
@@ -199,13 +199,13 @@ namespace com.prirevia.mobile.standin
             code(VM.INT_TABLE_END);
         }
 
-        /// <summary>A bar chart of the column summed by the first column, with a spot per bar</summary>
-        private void chart(List<string[]> rows, string[] columns, string column)
+        /// <summary>A bar chart of the column summed by the category column, with a spot per bar</summary>
+        private void chart(List<string[]> rows, string[] columns, string column, int category)
         {
             int c = Array.IndexOf(columns, column);
             if (c < 0)
                 return;
-            List<KeyValuePair<string, double>> bars = rows.GroupBy(row => row[0])
+            List<KeyValuePair<string, double>> bars = rows.GroupBy(row => row[category])
                 .Select(g => new KeyValuePair<string, double>(g.Key, g.Sum(row => double.Parse(row[c], CultureInfo.InvariantCulture)))).ToList();
             double max = Math.Max(1, bars.Max(b => b.Value));
             int slot = CHART_WIDTH / bars.Count, floor = CHART_HEIGHT - 10;

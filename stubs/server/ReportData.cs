@@ -186,7 +186,7 @@ namespace com.prirevia.mobile.standin
         public List<string[]> list(string path)
         {
             path = "/" + path.Trim('/');
-            if (path != "/" && !Directory.Exists(Folder + path))
+            if (path.Contains("..") || (path != "/" && !Directory.Exists(Folder + path)))
                 return null;
             List<string[]> items = new List<string[]>();
             foreach (string dir in Directory.GetDirectories(Folder + path).OrderBy(d => d, StringComparer.Ordinal))
@@ -221,7 +221,8 @@ namespace com.prirevia.mobile.standin
                 case "datetime":
                 case "time":
                 case "interval":
-                    StringBuilder sb = new StringBuilder("<PDateTimeBox>" + common + "<valueType>" + p.Type.ToUpperInvariant() + "</valueType><displaySeconds>true</displaySeconds>");
+                    StringBuilder sb = new StringBuilder("<PDateTimeBox>" + common + "<valueType>" + p.Type.ToUpperInvariant() + "</valueType><displaySeconds>true</displaySeconds><displayMilliSeconds>"
+                        + (p.Type == "interval" ? "true" : "false") + "</displayMilliSeconds>");
                     if (p.Type == "date" || p.Type == "datetime")
                     {
                         List<DateTime> dates = r.values(p.Column).Select(v => DateTime.Parse(v, CultureInfo.InvariantCulture)).ToList();

@@ -42,8 +42,6 @@ namespace com.prirevia.mobile.standin
     {
         public const string SERVICE_PATH = "/prirevia/mobile";
         public const string VERSION = "10.1.0";
-        /// <summary>downloadDB serves a page at most this many bytes at a time</summary>
-        public const int DB_CHUNK = 8192;
 
         private ReportData data;
         private bool basic;
@@ -307,6 +305,7 @@ namespace com.prirevia.mobile.standin
             s[CMServerSettings.CREDENTIAL_CACHE_DURATION_HOURS] = "8";
             s[CMServerSettings.LOCATION_ENABLED] = "true";
             s[CMServerSettings.CACHE_WINMO_STORAGE_ENC] = "false";
+            s[CMServerSettings.REPORTS_WINMOMAXMESSAGESIZEBYTES] = "512";
             foreach (KeyValuePair<string, string> e in u.Settings)
                 s[e.Key] = e.Value;
             return s;
@@ -499,7 +498,8 @@ namespace com.prirevia.mobile.standin
             }
             byte[] bytes = render.page(page, q.arg(CMUrlConstants.PARAM_COMPRESSED[0]) == CMUrlConstants.VALUE_BOOLEAN_TRUE);
             int.TryParse(q.arg(CMUrlConstants.PARAM_OFFSET[0]), out offset);
-            int length = Math.Max(0, Math.Min(DB_CHUNK, bytes.Length - offset));
+            // a page goes in pieces no longer than the largest message the device takes
+            int length = Math.Max(0, Math.Min(int.Parse(settings(q.User)[CMServerSettings.REPORTS_WINMOMAXMESSAGESIZEBYTES]), bytes.Length - offset));
             q.Context.Response.AddHeader(CMUrlConstants.HEADER_DB_LENGTH, bytes.Length.ToString());
             q.Context.Response.AddHeader(CMUrlConstants.HEADER_OFFSET, offset.ToString());
             send(q, 200, CMUrlConstants.CONTENT_TYPE_MOB_DB, bytes.Skip(offset).Take(length).ToArray());
@@ -537,11 +537,11 @@ namespace com.prirevia.mobile.standin
                 failure(q, 1137, resource);
                 return;
             }
-            StringComparison cmp = ReportData.child(search, "caseInsensitive") == "false" ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
-            bool anywhere = ReportData.child(search, "matchAnywhere") == "true";
+            StringComparison cmp = string.Equals(ReportData.child(search, "caseInsensitive"), "false", StringComparison.OrdinalIgnoreCase) ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            bool anywhere = string.Equals(ReportData.child(search, "matchAnywhere"), "true", StringComparison.OrdinalIgnoreCase);
             string[] words = (ReportData.child(search, "value") ?? "").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             Func<string, string, bool> matches = (v, w) => anywhere ? v.IndexOf(w, cmp) >= 0 : v.Split(' ').Any(part => part.StartsWith(w, cmp));
-            List<string> found = r.values(p.Column).Where(v => ReportData.child(search, "matchAll") == "true" ? words.All(w => matches(v, w)) : words.Any(w => matches(v, w))).ToList();
+            List<string> found = r.values(p.Column).Where(v => string.Equals(ReportData.child(search, "matchAll"), "true", StringComparison.OrdinalIgnoreCase) ? words.All(w => matches(v, w)) : words.Any(w => matches(v, w))).ToList();
             success(q, "<rds:GetPromptDescriptionResponse xmlns:rds=\"http://developer.prirevia.com/schemas/rds/types/2\"><prompts label=\"" + ReportData.esc(CMUrlHelper.encodeUrl(r.Title))
                 + "\" storeid=\"" + r.StoreId + "\"><conversationID>" + ReportData.esc(ReportData.child(doc.DocumentElement, "conversationID")) + "</conversationID>"
                 + ReportData.promptXml(r, p, found, q.User.Name) + "</prompts></rds:GetPromptDescriptionResponse>");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Windows.Forms;
 
 using com.prirevia.mobile.common;
@@ -7,17 +8,25 @@ using com.prirevia.mobile.winmo.core;
 namespace com.prirevia.mobile.winmo.ui
 {
     /// <summary>
-    /// Asks for the server address, with the reason the last attempt failed when there is one.
-    /// Connect closes with DialogResult.OK, Cancel with DialogResult.Cancel.
+    /// Asks for the server address, with the reason the last attempt failed when there is one; the
+    /// addresses used lately are offered in the drop-down. Connect closes with DialogResult.OK,
+    /// Cancel with DialogResult.Cancel.
     /// </summary>
     public class LogonForm : VLayoutForm
     {
-        private TextBox urlField;
+        private ComboBox urlField;
 
         public LogonForm(Options options, IResourceManager resourceManager, string serverUrl, Exception lastException)
         {
+            ArrayList recentUrls = new ArrayList();
+            IEnumerator urls = options.URLCache.elements();
+            while (urls.MoveNext())
+                recentUrls.Add(urls.Current);
+
             if (serverUrl == null || serverUrl.Length == 0)
                 serverUrl = options.getServerUrl();
+            if ((serverUrl == null || serverUrl.Length == 0) && recentUrls.Count > 0)
+                serverUrl = (string) recentUrls[0];
             if (serverUrl == null || serverUrl.Length == 0)
                 serverUrl = "http://";
 
@@ -45,7 +54,8 @@ namespace com.prirevia.mobile.winmo.ui
             label.Text = resourceManager.loadString("SERVER_ENTER_URL");
             Add(label);
 
-            urlField = new TextBox();
+            urlField = new ComboBox();
+            urlField.Items.AddRange(recentUrls.ToArray());
             urlField.Text = serverUrl;
             Add(urlField);
         }
