@@ -338,8 +338,9 @@ namespace com.prirevia.mobile.client
                     // the cache is cleaned, because both of those steps need it.
                     Enclosing_Instance.cache = Enclosing_Instance.clientApplication.createCache(krh.KeyType, krh.Key);
 
-                    // This may save the options and post an options-loaded event. That event in
-                    // turn can run changeSyncMethodIfNecessary(true) through onEvent.
+                    // This may save the options and post an options-changed event for the other
+                    // listeners; the event manager hands no event back to its source, so the sync
+                    // method is chosen below.
                     Enclosing_Instance.setCacheEncryptionValue(krh, Enclosing_Instance.options);
 
                     Enclosing_Instance.Settings = new HashtableConfiguration(encodedSettings);
@@ -836,8 +837,8 @@ namespace com.prirevia.mobile.client
 
             locationServices.refreshState(this.options.UseLocation);
 
-            // Posted in this order: options, then inbox, then login. The true on the login event
-            // lets onEvent raise the new-renders alert.
+            // Posted in this order: options, then inbox, then login, for the other listeners; the
+            // event manager hands none of them back to this controller.
             eventManager.postEvent(new Event(this, IEvent_Fields.CODE_OPTIONS_CHANGED, this.options));
             eventManager.postEvent(new Event(this, IEvent_Fields.CODE_INBOX_LOADED));
             eventManager.postEvent(new Event(this, IEvent_Fields.CODE_LOGIN, true));

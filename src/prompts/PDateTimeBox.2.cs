@@ -539,10 +539,16 @@ namespace com.prirevia.mobile.prompts
         }
         /// <summary>
         /// DATE values, and values shown without seconds, lose their seconds and milliseconds.
-        /// Values shown with seconds but without milliseconds lose only milliseconds.
+        /// Values shown with seconds but without milliseconds lose only milliseconds. An interval
+        /// holds milliseconds in its ticks, so its parts are cut in those units.
         /// </summary>
         public virtual DateTime zeroOutFields(ref DateTime d)
         {
+            if ((Object)this.ValueType == (Object)INTERVAL)
+            {
+                long unit = !displaySeconds ? CMStringHelper.M : !displayMilliSeconds ? 1000 : 1;
+                return new DateTime(d.Ticks - d.Ticks % unit);
+            }
             if ((Object)this.ValueType == (Object)DATE)
             {
                 return zeroFields(ref d, CALENDAR_FIELDS_SEC_MILLI);
@@ -561,7 +567,8 @@ namespace com.prirevia.mobile.prompts
 
         /// <summary>
         /// Accepts "&lt;days&gt; &lt;time&gt;" or a bare time. The day count is scaled by
-        /// CMStringHelper.D and added to the time of day from getTimeInMillis.
+        /// CMStringHelper.D and added to the time of day from getTimeInMillis; a bare time gives
+        /// its milliseconds alone.
         /// </summary>
         public static DateTime parseInterval(String key)
         {
@@ -584,6 +591,7 @@ namespace com.prirevia.mobile.prompts
             else
             {
                 d = CMStringHelper.parseTime(key);
+                d = new DateTime(getTimeInMillis(ref d));
             }
             return d;
         }

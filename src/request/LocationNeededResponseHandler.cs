@@ -58,6 +58,12 @@ namespace com.prirevia.mobile.request {
 					} finally {
 						taskMonitor.setDescriptions(tmpDescriptions[0], tmpDescriptions[1], tmpDescriptions[2]);
 					}
+					// With no location provider there is no location to send, so the reply is a
+					// refusal.
+					if (location == null) {
+						result.setArgument(CMUrlConstants.PARAM_LOCATION_AVAILABLE[0], "false");
+						break;
+					}
 					// The availability flag is removed so that the reply carries only the
 					// coordinates.
 					result.removeArgument(CMUrlConstants.PARAM_LOCATION_AVAILABLE[0]);

@@ -484,8 +484,9 @@ namespace com.prirevia.mobile.vm
 
 		/// <summary>
 		/// Pages are found by scanning for start-of-page instructions and are cached in order, so a
-		/// lookup past the cache resumes from the end of the last cached page. A page beyond the
-		/// last one found returns null.
+		/// lookup past the cache resumes from the end of the last cached page. A page is the one
+		/// whose start-of-page carries its number, which finds it in a database of the whole render
+		/// and in the database of that one page alike. A page not found returns null.
 		/// </summary>
 		private Page findPage(int pageIndex)
 		{
@@ -497,10 +498,13 @@ namespace com.prirevia.mobile.vm
 
 			// try retrieving the cached CMList entry
 			Page page;
-			if (pageIndex < m_pageList.size())
+			for (int i = 0; i < m_pageList.size(); i++)
 			{
-				page = (Page)m_pageList.elementAt(pageIndex);
-				return page;
+				page = (Page)m_pageList.elementAt(i);
+				if (page.pageNumber == pageIndex)
+				{
+					return page;
+				}
 			}
 
 			// find page; page pointers are cached
@@ -527,7 +531,7 @@ namespace com.prirevia.mobile.vm
 				page.endAddress = findInstruction(startAddress, VMOpcodeHelper.INSTRUCTION_EOP, 0);
 
 				m_pageList.pushLast(page);
-				if (m_pageList.size() - 1 == pageIndex)
+				if (page.pageNumber == pageIndex)
 				{
 					return page;
 				}

@@ -599,7 +599,8 @@ namespace com.prirevia.mobile.standin
                 passports[passport] = q.User.Name;
                 CMPropertiesCookie session = new CMPropertiesCookie();
                 session.setProperty(CMSessionCookie_Fields.USER_NAME, q.User.Name);
-                session.setProperty(CMSessionCookie_Fields.USER_ID, q.User.Name);
+                // the client names its cached pages renderID.userID.page and reads the user id back as a number
+                session.setProperty(CMSessionCookie_Fields.USER_ID, (data.Users.Keys.ToList().IndexOf(q.User.Name) + 1).ToString());
                 session.setProperty(CMSessionCookie_Fields.DISPLAY_NAME, q.User.Display);
                 session.setProperty(CMSessionCookie_Fields.AVAILABLE_SERVICE_MONIKERS, CMSessionCookie_Fields.SYNC_METHOD_S2 + "," + CMSessionCookie_Fields.LOCATION);
                 session.setProperty(CMSessionCookie_Fields.EFFECTIVE_SYNC_METHOD, CMSessionCookie_Fields.SYNC_METHOD_S2);

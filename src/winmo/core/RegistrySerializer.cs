@@ -14,6 +14,10 @@ namespace com.prirevia.mobile.winmo.core
     {
         private const string KEY = "Software\\" + CMProductName.PRODUCT_NAME;
 
+        // Mono's registry fails a write that overlaps another on the same key, so the options
+        // saved from the logon task and from an event handler take turns.
+        private static readonly object registryLock = new object();
+
         public void save(IVMSerializable object_Renamed, string name)
         {
             try
@@ -23,14 +27,17 @@ namespace com.prirevia.mobile.winmo.core
                 object_Renamed.onSerializableSave(writer);
                 writer.Flush();
 
-                RegistryKey key = Registry.CurrentUser.CreateSubKey(KEY);
-                try
+                lock (registryLock)
                 {
-                    key.SetValue(name, bytes.ToArray(), RegistryValueKind.Binary);
-                }
-                finally
-                {
-                    key.Close();
+                    RegistryKey key = Registry.CurrentUser.CreateSubKey(KEY);
+                    try
+                    {
+                        key.SetValue(name, bytes.ToArray(), RegistryValueKind.Binary);
+                    }
+                    finally
+                    {
+                        key.Close();
+                    }
                 }
             }
             catch (CMException)
@@ -48,16 +55,19 @@ namespace com.prirevia.mobile.winmo.core
             byte[] bytes = null;
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey(KEY, false);
-                if (key != null)
+                lock (registryLock)
                 {
-                    try
+                    RegistryKey key = Registry.CurrentUser.OpenSubKey(KEY, false);
+                    if (key != null)
                     {
-                        bytes = key.GetValue(name) as byte[];
-                    }
-                    finally
-                    {
-                        key.Close();
+                        try
+                        {
+                            bytes = key.GetValue(name) as byte[];
+                        }
+                        finally
+                        {
+                            key.Close();
+                        }
                     }
                 }
             }

@@ -12,14 +12,25 @@ namespace com.prirevia.mobile.winmo.ui
         private static Type CLASS = typeof(CredentialPrompter);
         private IResourceManager resourceManager;
         private Options options;
+        /// <summary>
+        /// Made on the UI thread; prompts asked from other threads are shown on its thread.
+        /// </summary>
+        private Control uiThread = new Control();
+
+        private delegate string PromptServerUrl(string serverUrl, Exception lastException);
+        private delegate int PromptCredentials(string pageTitle, HTFormElement[] formElements, int displayOptions);
+
         public CredentialPrompter(Options options, IResourceManager resourceManager)
         {
             this.resourceManager = resourceManager;
             this.options = options;
+            IntPtr handle = uiThread.Handle;
         }
 
         public string promptServerUrl(string serverUrl, Exception lastException)
         {
+            if (uiThread.InvokeRequired)
+                return (string)uiThread.Invoke(new PromptServerUrl(promptServerUrl), serverUrl, lastException);
             string retVal = null;
             LogonForm frm = new LogonForm(options, resourceManager, serverUrl, lastException);
             do
@@ -39,6 +50,8 @@ namespace com.prirevia.mobile.winmo.ui
         /// </summary>
         public int promptCredentials(string pageTitle, HTFormElement[] formElements, int displayOptions)
         {
+            if (uiThread.InvokeRequired)
+                return (int)uiThread.Invoke(new PromptCredentials(promptCredentials), pageTitle, formElements, displayOptions);
             FlowedForm form = new FlowedForm(resourceManager, pageTitle, formElements, displayOptions);
             form.ShowDialog();
             return form.Result;

@@ -493,10 +493,11 @@ namespace com.prirevia.mobile.winmo.ui
 
 
 			// Takes back window activation once a second while the dialog is open, so it stays in
-			// front of other windows.
+			// front of other windows; a form opened over it, such as a sign-in prompt, keeps it.
 			restoreFocusTimer.Tick += new EventHandler(delegate(Object s, EventArgs ea) 
 				{
-					Activate();
+					if (IsTopMost)
+						Activate();
 				}); 
   
 			restoreFocusTimer.Enabled = true; 
