@@ -15,12 +15,19 @@ namespace com.prirevia.mobile.winmo.ui
 	    private IResourceManager res;
 	    private ThreadPool tp;
 	    private com.prirevia.mobile.common.MobileServiceProxy mobileService;
+		/// <summary>
+		/// Made on the UI thread; prompting asked for from other threads is done on its thread.
+		/// </summary>
+		private System.Windows.Forms.Control uiThread = new System.Windows.Forms.Control();
+		
+		private delegate bool PromptDelegate(Prompts prompts);
 		
 		public PromptPrompter(IResourceManager res, ThreadPool tp, com.prirevia.mobile.common.MobileServiceProxy mobileService) 
 		{
 		    this.res = res;
 		    this.tp = tp;
 		    this.mobileService = mobileService;
+		    System.IntPtr handle = uiThread.Handle;
 		}
 		
 		/// <summary>
@@ -29,6 +36,8 @@ namespace com.prirevia.mobile.winmo.ui
 		/// </summary>
 		public virtual bool  prompt(Prompts prompts)
 		{
+			if (uiThread.InvokeRequired)
+				return (bool) uiThread.Invoke(new PromptDelegate(prompt), prompts);
 			Prompt[] prompts2 = prompts.listPromptItems();
 			bool autoPrompt = true;
 			// One prompt of another type, or one with options, is enough to send the whole set to
