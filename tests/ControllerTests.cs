@@ -307,7 +307,7 @@ namespace com.prirevia.mobile.tests
                 }
 
                 VMDrillHelper through = new VMDrillHelper(h.cell("Bikes"));
-                Assert.Equal(new string[] { "Orders by product" }, through.DrillTargetLabels);
+                Assert.Equal(new string[] { "Orders by product", "Quarterly summary" }, through.DrillTargetLabels);
                 h.Controller.drillThrough(h.Resources, through.getSelectedTargetXML(0));
                 string text = ClientHarness.text(h.Shown);
                 Assert.Contains("Product: Bikes|", text);

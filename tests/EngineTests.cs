@@ -213,7 +213,7 @@ namespace com.prirevia.mobile.tests
             SceneManager manager = sceneManager(open(EngineReport.sales()));
             VMScene scene = tableScene(manager, "Region");
 
-            scene.sendKey(VM.KEY_RIGHT, VM.LEFT_BUTTON, 5);
+            scene.sendKey(VM.KEY_RIGHT, 1, 5);
             Assert.Equal("0,1", cell(scene));
             scene.sendKey(VM.KEY_DOWN, 2, 5);
             Assert.Equal("2,1", cell(scene));

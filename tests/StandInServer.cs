@@ -18,13 +18,17 @@ namespace com.prirevia.mobile.tests
 
         public int Port { get; private set; }
 
+        /// <summary>The lines the server printed: its address, then "METHOD path op=operation" per request</summary>
+        public readonly System.Collections.Generic.List<string> Log = new System.Collections.Generic.List<string>();
+
         public string Url
         {
             get { return "http://127.0.0.1:" + Port + "/prirevia/mobile"; }
         }
 
         /// <param name="basic">sign-in by HTTP Basic instead of the HTML login form</param>
-        public StandInServer(bool basic = false)
+        /// <param name="schedules">with the renders the data's schedules deliver to the users' inboxes at start</param>
+        public StandInServer(bool basic = false, bool schedules = false)
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (root != null && !Directory.Exists(Path.Combine(root, "stubs/server/data")))
@@ -47,14 +51,22 @@ namespace com.prirevia.mobile.tests
             probe.Stop();
 
             ManualResetEvent started = new ManualResetEvent(false);
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" " + Port + " \"" + Path.Combine(root, "stubs/server/data") + "\"" + (basic ? " --basic" : ""));
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" " + Port + " \"" + Path.Combine(root, "stubs/server/data") + "\"" + (basic ? " --basic" : "") + (schedules ? "" : " --no-schedules"));
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             info.RedirectStandardError = true;
             process = new Process();
             process.StartInfo = info;
             // the server names its address once it listens, then logs each request
-            process.OutputDataReceived += (sender, e) => { if (e.Data != null && e.Data.StartsWith("stand-in server at")) started.Set(); };
+            process.OutputDataReceived += (sender, e) =>
+            {
+                if (e.Data == null)
+                    return;
+                lock (Log)
+                    Log.Add(e.Data);
+                if (e.Data.StartsWith("stand-in server at"))
+                    started.Set();
+            };
             process.ErrorDataReceived += (sender, e) => { };
             process.Start();
             process.BeginOutputReadLine();

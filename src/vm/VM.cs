@@ -57,10 +57,6 @@ namespace com.prirevia.mobile.vm {
 		public const int MOUSE_DOWN = 1;
 		public const int MOUSE_MOVE = 2;
 		public const int MOUSE_UP = 3;
-		/// <summary>
-		/// The repeat count of a key sent from the keypad: one move.
-		/// </summary>
-		public const int LEFT_BUTTON = 1;
         
 		// font constants
 		public const int FONT_NORMAL = 0;

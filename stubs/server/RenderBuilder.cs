@@ -76,7 +76,7 @@ namespace com.prirevia.mobile.standin
         /// the levels down to the render's level with numeric columns summed; else the rows as
         /// they are.
         /// </summary>
-        public void build(Render render, List<string[]> rows, string[] notes, Report drillTarget)
+        public void build(Render render, List<string[]> rows, string[] notes, Report[] drillTargets)
         {
             Report r = render.Report;
             string[] columns = r.Columns;
@@ -106,7 +106,7 @@ namespace com.prirevia.mobile.standin
                 code(VM.INT_META, VM.P1_META_DRILLPARAMS, str(render.DrillParams));
                 code(VM.INT_META, VM.P1_META_DESCRIPTION, str(r.Description));
                 code(VM.INT_PAGE_BEGIN, page, 0);
-                if (drillTarget != null)
+                foreach (Report drillTarget in drillTargets)
                 {
                     code(VM.INT_DRILL_BEGIN);
                     code(VM.INT_DRILL_CMPATH, str(drillTarget.CmPath), 0);
@@ -133,7 +133,7 @@ namespace com.prirevia.mobile.standin
                     text("No rows match the prompts.");
                 }
                 else
-                    this.table(render, columns, slice, drillTarget);
+                    this.table(render, columns, slice, drillTargets);
                 code(VM.INT_BODY_END);
                 code(VM.INT_FOOTER_BEGIN);
                 text("Page " + (page + 1) + " of " + pageCount);
@@ -151,10 +151,10 @@ namespace com.prirevia.mobile.standin
             return d.ToString("0.##", CultureInfo.InvariantCulture);
         }
 
-        private void table(Render render, string[] columns, List<string[]> rows, Report drillTarget)
+        private void table(Render render, string[] columns, List<string[]> rows, Report[] drillTargets)
         {
             Report r = render.Report;
-            int drill = drillTarget == null ? -1 : Array.IndexOf(columns, r.DrillColumn);
+            int drill = drillTargets.Length == 0 ? -1 : Array.IndexOf(columns, r.DrillColumn);
             int level = r.Levels.Length > 0 ? render.Level : -1;
             code(VM.INT_TABLE_BEGIN);
             code(VM.INT_TABLE_FREEZE, 0, 1);
@@ -180,10 +180,11 @@ namespace com.prirevia.mobile.standin
                     }
                     // the cell itself carries the drill styles and contexts, as the selection is a cell
                     code(VM.INT_SET_STYLE, style, 0);
-                    if ((style & 8) != 0)
+                    for (int t = 0; (style & 8) != 0 && t < drillTargets.Length; t++)
                     {
+                        // a context per target, by its index among the page's targets
                         code(VM.INT_DRILL_CONTEXT_BEGIN);
-                        code(VM.INT_DRILL_INDEX, 0, 0);
+                        code(VM.INT_DRILL_INDEX, t, 0);
                         code(VM.INT_DRILL_PARAMETER, str(r.DrillColumn), str(row[c]));
                         code(VM.INT_DRILL_CONTEXT_END);
                     }

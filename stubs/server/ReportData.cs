@@ -48,8 +48,12 @@ namespace com.prirevia.mobile.standin
     {
         public string Title, Description = "", SourcePath, CmPath, StoreId;
         public List<PromptDef> Prompts = new List<PromptDef>();
-        public string DrillTarget, DrillColumn, ChartColumn;
+        public string DrillColumn, ChartColumn;
+        /// <summary>The drill-through targets, one "drill" line each, all on the drill column</summary>
+        public List<string> DrillTargets = new List<string>();
         public string[] Levels = new string[0];
+        /// <summary>The users whose inboxes a schedule delivers the report to</summary>
+        public string[] Deliver = new string[0];
         public bool NeedsLocation;
         public string[] Columns;
         public List<string[]> Rows = new List<string[]>();
@@ -91,9 +95,10 @@ namespace com.prirevia.mobile.standin
                         case "chart": r.ChartColumn = value; break;
                         case "location": r.NeedsLocation = value == "yes"; break;
                         case "levels": r.Levels = value.Split('>').Select(s => s.Trim()).ToArray(); break;
+                        case "deliver": r.Deliver = value.Split(',').Select(s => s.Trim()).ToArray(); break;
                         case "drill":
                             int comma = value.LastIndexOf(',');
-                            r.DrillTarget = "/" + value.Substring(0, comma).Trim();
+                            r.DrillTargets.Add("/" + value.Substring(0, comma).Trim());
                             r.DrillColumn = value.Substring(comma + 1).Trim();
                             break;
                         case "prompt":

@@ -3,10 +3,11 @@
 // common/MobileServiceProxy.cs over HttpListener on 127.0.0.1, from a folder of report data
 // (see ReportData.cs), and builds renders with the client's own report database writer.
 //
-//     mono StandInServer.exe <port> <datafolder> [--basic]
+//     mono StandInServer.exe <port> <datafolder> [--basic] [--no-schedules]
 //
 // The service answers at http://127.0.0.1:<port>/prirevia/mobile. Sign-in is an HTML login form
-// checked against the folder's users.txt, or HTTP Basic with --basic.
+// checked against the folder's users.txt, or HTTP Basic with --basic. At start the reports
+// scheduled for users are run into their inboxes, unless --no-schedules.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -55,12 +56,14 @@ namespace com.prirevia.mobile.standin
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: StandInServer.exe <port> <datafolder> [--basic]");
+                Console.Error.WriteLine("usage: StandInServer.exe <port> <datafolder> [--basic] [--no-schedules]");
                 Environment.Exit(2);
             }
             StandInServer server = new StandInServer();
             server.data = new ReportData(args[1]);
             server.basic = args.Contains("--basic");
+            if (!args.Contains("--no-schedules"))
+                server.runSchedules();
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + int.Parse(args[0]) + "/");
             listener.Start();
@@ -412,6 +415,20 @@ namespace com.prirevia.mobile.standin
                 notes.Add(latitude == null ? "Your location is not available." : "Your location: " + latitude + ", "
                     + q.arg(CMUrlConstants.PARAM_LOCATION_LONGITUDE[0]) + " (within " + q.arg(CMUrlConstants.PARAM_LOCATION_ACCURACY[0]) + " m)");
             }
+            deliver(render, q.User, notes);
+            success(q, "<render><renderID>" + render.Id + "</renderID><label>" + ReportData.esc(r.Title) + "</label><renderTime>"
+                + render.Time.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "</renderTime><size>" + render.Pages.Length + "</size><cmPath>"
+                + ReportData.esc(render.CmPath) + "</cmPath><sourcePath>" + ReportData.esc(r.SourcePath) + "</sourcePath><sourceCode>0</sourceCode><description>"
+                + ReportData.esc(r.Description) + "</description></render>");
+        }
+
+        /// <summary>
+        /// Builds the render from the rows its answers, fixed values and level path leave, and puts
+        /// it in the user's inbox.
+        /// </summary>
+        private void deliver(Render render, User user, List<string> notes)
+        {
+            Report r = render.Report;
             List<string[]> rows = r.Rows.Where(row => r.Prompts.All(p => ReportData.accepts(r, p, render.Answers.ContainsKey(p.Column) ? render.Answers[p.Column] : null, row))
                 && render.Fixed.All(f => row[r.col(f.Key)] == f.Value)
                 && (render.LevelPath.Length == 0 || (r.path(row, r.Levels.Length) + "/").StartsWith(string.Join("/", render.LevelPath) + "/"))).ToList();
@@ -422,14 +439,26 @@ namespace com.prirevia.mobile.standin
             if (render.LevelPath.Length > 0)
                 notes.Add(string.Join(" > ", r.Levels.Take(render.LevelPath.Length)) + ": " + string.Join(" > ", render.LevelPath));
             render.Id = nextId++;
-            render.Owner = q.User.Name;
-            new RenderBuilder().build(render, rows, notes.ToArray(), r.DrillTarget == null ? null : data.find(r.DrillTarget));
+            render.Owner = user.Name;
+            new RenderBuilder().build(render, rows, notes.ToArray(), r.DrillTargets.Select(t => data.find(t)).ToArray());
             renders[render.Id] = render;
-            q.User.Inbox.Add(render.Id);
-            success(q, "<render><renderID>" + render.Id + "</renderID><label>" + ReportData.esc(r.Title) + "</label><renderTime>"
-                + render.Time.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "</renderTime><size>" + render.Pages.Length + "</size><cmPath>"
-                + ReportData.esc(render.CmPath) + "</cmPath><sourcePath>" + ReportData.esc(r.SourcePath) + "</sourcePath><sourceCode>0</sourceCode><description>"
-                + ReportData.esc(r.Description) + "</description></render>");
+            user.Inbox.Add(render.Id);
+        }
+
+        /// <summary>
+        /// Runs each report scheduled for users ("deliver = alice, bob" in its file) once, with no
+        /// answers, into their inboxes, as the schedule's run delivers it.
+        /// </summary>
+        private void runSchedules()
+        {
+            foreach (Report r in data.Reports)
+                foreach (string name in r.Deliver.Where(n => data.Users.ContainsKey(n)))
+                {
+                    Render render = new Render();
+                    render.Report = r;
+                    render.CmPath = r.CmPath;
+                    deliver(render, data.Users[name], new List<string>());
+                }
         }
 
         /// <summary>The context (DrillHelper.getSelectedTargetXML) names the target and its parameters</summary>

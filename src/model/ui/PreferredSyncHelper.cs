@@ -13,16 +13,14 @@ namespace com.prirevia.mobile.model.ui {
 			String allClientSupportedMethods = clientApplication.SupportedSyncMethods;
 			ArrayList v = ArrayList.Synchronized(new ArrayList(10));
 			StringChoiceResponse result = new StringChoiceResponse();
-			// The S2 choice is stored at index 0, but the selected index becomes 1 after the
-			// increment, so the two positions differ by one.
 			int i = 0;
 			result.selectedIndex = i;
 			if (allClientSupportedMethods.IndexOf(CMSessionCookie_Fields.SYNC_METHOD_S2) != -1) {
-				i++;
 				v.Add(new StringChoice(res.loadString("GEEKOPTIONS_SYNC_METHOD_S2"), com.prirevia.mobile.common.CMSessionCookie_Fields.SYNC_METHOD_S2));
 				if (options.PreferredSyncMethod.Equals(CMSessionCookie_Fields.SYNC_METHOD_S2)) {
 					result.selectedIndex = i;
 				}
+				i++;
 			}
 			// The list is empty when the client does not support S2.
 			result.choices = new StringChoice[v.Count];

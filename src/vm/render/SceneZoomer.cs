@@ -21,8 +21,13 @@ namespace com.prirevia.mobile.vm.render
 		{
 			get
 			{
-				// Derived from scale rather than the stored level. For example, scale 0.75 gives
-				// 75.
+				// A level asked for in percent is the level itself, as the scale of its layout is
+				// cut to whole pixels; a fit is derived from the scale. For example, scale 0.75
+				// gives 75.
+				if (level > 0)
+				{
+					return level;
+				}
 				int width = com.prirevia.mobile.common.CMMathHelper.multiplyIntByDouble(100, scale);
 				return width;
 			}

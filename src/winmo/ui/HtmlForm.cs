@@ -6,8 +6,8 @@ using com.prirevia.mobile.common;
 namespace com.prirevia.mobile.winmo.ui
 {
     /// <summary>
-    /// Shows a short HTML page, such as help or about, as read-only text: paragraphs, line breaks
-    /// and list items start new lines and the tags are stripped.
+    /// Shows a short HTML page, such as help or about, as read-only text: paragraphs, lists, line
+    /// breaks and list items start new lines and the tags are stripped.
     /// </summary>
     public class HtmlForm : MobForm
     {
@@ -21,7 +21,7 @@ namespace com.prirevia.mobile.winmo.ui
             close.Click += new EventHandler(this.OnClickClose);
             Menu.MenuItems.Add(close);
 
-            string text = body.Replace("</p>", "</p>\r\n").Replace("<br>", "<br>\r\n").Replace("<li>", "\r\n - ");
+            string text = body.Replace("</p>", "</p>\r\n").Replace("</ul>", "</ul>\r\n").Replace("<br>", "<br>\r\n").Replace("<li>", "\r\n - ");
 
             TextBox page = new TextBox();
             page.Multiline = true;

@@ -98,11 +98,14 @@ namespace com.prirevia.mobile.winmo.ui
 		/// <summary>
 		/// Selected is read before DataSource is assigned. If the rebuild changes the list
 		/// selection, OnSelectedIndexChanged copies it back to the inbox, and reading first keeps
-		/// the inbox's value for the restore.
+		/// the inbox's value for the restore. A list with nothing selected, as after the first
+		/// sync, gets its first item selected.
 		/// </summary>
 		public void  rebuildInbox()
 		{
 			InboxItem[] items = inbox.Items;
+			if (inbox.Selected == - 1)
+				inbox.Selected = 0;
 			int selected = inbox.Selected;
 			
 			DataSource = items;

@@ -115,7 +115,8 @@ namespace com.prirevia.mobile.winmo.ui
 
         /// <summary>
         /// Events come from any thread; the form is refreshed on its own thread once it has a
-        /// window, and refreshes itself when it gets one.
+        /// window, and refreshes itself when it gets one. A detail, such as the inbox sync's
+        /// progress, shows as a tooltip over the list.
         /// </summary>
         public void onEvent(IEvent event_Renamed)
         {
@@ -128,6 +129,11 @@ namespace com.prirevia.mobile.winmo.ui
                 if (IsHandleCreated && !IsDisposed)
                 {
                     BeginInvoke(new System.Threading.ThreadStart(refresh));
+                    if (event_Renamed.Code == IEvent_Fields.CODE_DETAIL && event_Renamed.Argument is string)
+                    {
+                        string message = (string) event_Renamed.Argument;
+                        BeginInvoke(new System.Threading.ThreadStart(delegate { inboxControl.showTooltip(message); }));
+                    }
                 }
             }
             catch (Exception e)
@@ -155,8 +161,13 @@ namespace com.prirevia.mobile.winmo.ui
             leftMenu.Enabled = defaultCommand != null;
         }
 
+        /// <summary>
+        /// The list tells of a new selection before it hands it to the inbox, so it is handed
+        /// over here first.
+        /// </summary>
         private void inboxControl_SelectedIndexChanged(object sender, EventArgs e)
         {
+            inbox.Selected = inboxControl.SelectedIndex;
             updateCommands();
         }
 
@@ -340,27 +351,23 @@ namespace com.prirevia.mobile.winmo.ui
         }
 
         /// <summary>
-        /// The dashboard is the render whose ID the session cookie names; 0 names none.
+        /// The dashboard is kept by the server, which names its render in the session cookie it
+        /// sends back.
         /// </summary>
         private void menuSetDashboard_Click(object sender, EventArgs e)
         {
             Render render = inbox.SelectedRender;
             if (render == null)
                 return;
-            run("set dashboard", delegate
-            {
-                options.setSessionCookieProperty(CMSessionCookie_Fields.DASHBOARD_ID, Convert.ToString(render.renderID));
-                options.save();
-            });
+            run("set dashboard", delegate { mobileServices.setDashboard(render.renderID, "set"); });
         }
 
         private void menuRemoveDashboard_Click(object sender, EventArgs e)
         {
-            run("remove dashboard", delegate
-            {
-                options.setSessionCookieProperty(CMSessionCookie_Fields.DASHBOARD_ID, "0");
-                options.save();
-            });
+            Render render = inbox.SelectedRender;
+            if (render == null)
+                return;
+            run("remove dashboard", delegate { mobileServices.setDashboard(render.renderID, "remove"); });
         }
 
         private void menuSetFavourite_Click(object sender, EventArgs e)

@@ -13,6 +13,7 @@ namespace com.prirevia.mobile.winmo.ui
 	/// </summary>
 	public class IntervalControl : LabeliousControl
 	{
+		private PDateTimeBox item;
 		private Label textLabel;
 		private NumericUpDown[] fields = new NumericUpDown[5];
 
@@ -35,6 +36,7 @@ namespace com.prirevia.mobile.winmo.ui
 		/// </summary>
 		public IntervalControl(Form form, PDateTimeBox item, IResourceManager rm, ref System.DateTime d) : base(form)
 		{
+			this.item = item;
 			System.DateTime[] def = item.DefaultsValuesAsDates;
 			if (def != null && def.Length >= 1)
 			{
@@ -74,7 +76,8 @@ namespace com.prirevia.mobile.winmo.ui
 		}
 
 		/// <summary>
-		/// A one-element array holding the interval, as PDateTimeBox and RangeControl read it.
+		/// A one-element array holding the interval, as PDateTimeBox and RangeControl read it. Until
+		/// the prompt has been viewed, its defaults, so an interval left untouched sends none.
 		/// </summary>
 		public override System.Object value_Renamed()
 		{
@@ -82,12 +85,28 @@ namespace com.prirevia.mobile.winmo.ui
 			{
 				return null;
 			}
-			long ticks = (long) fields[0].Value * CMStringHelper.D
-				+ (long) fields[1].Value * CMStringHelper.H
-				+ (long) fields[2].Value * CMStringHelper.M
-				+ (long) fields[3].Value * 1000
-				+ (long) fields[4].Value;
+			if (!isViewed())
+			{
+				return item.DefaultsValuesAsDates;
+			}
+			long ticks = fieldValue(0) * CMStringHelper.D
+				+ fieldValue(1) * CMStringHelper.H
+				+ fieldValue(2) * CMStringHelper.M
+				+ fieldValue(3) * 1000
+				+ fieldValue(4);
 			return new System.DateTime[] { new System.DateTime(ticks) };
+		}
+
+		/// <summary>
+		/// The number the field shows, kept within its bounds. Read from the text: under Mono a
+		/// field's Value misses the first edit typed into it.
+		/// </summary>
+		private long fieldValue(int i)
+		{
+			decimal value;
+			if (!decimal.TryParse(fields[i].Text, out value))
+				value = fields[i].Value;
+			return (long) System.Math.Min(fields[i].Maximum, System.Math.Max(fields[i].Minimum, System.Math.Floor(value)));
 		}
 
 		public override void Focus()

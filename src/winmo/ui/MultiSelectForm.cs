@@ -71,6 +71,8 @@ namespace com.prirevia.mobile.winmo.ui
 						dateField = new IntervalControl(parent, dt, rm, ref d);
 					else
 						dateField = new DateTimeControl(parent, dt, ref d, true);
+					// the field is read only when its value is inserted
+					dateField.setViewed();
 					foreach (DateTime value in dt.DefaultsValuesAsDates)
 					{
 						options.Add(value);

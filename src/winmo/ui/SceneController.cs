@@ -227,7 +227,7 @@ namespace com.prirevia.mobile.winmo.ui
             {
                 // Keys the scene handles itself bypass runSceneTask, so the menus are not rebuilt
                 // here. Menu updates then depend on the scene's selection-changed callback.
-                scene.sendKey(vmKey, VM.LEFT_BUTTON, 5);
+                scene.sendKey(vmKey, 1, 5);
             }
             else
             {

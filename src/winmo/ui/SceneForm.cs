@@ -46,14 +46,18 @@ namespace com.prirevia.mobile.winmo.ui
 
             this.BackColor = Color.White;
             this.DoubleBuffered = true;
+            this.StartPosition = FormStartPosition.Manual;
             // The first scene is laid out for the whole screen, as the device shows every form.
             this.Bounds = Screen.PrimaryScreen.WorkingArea;
 
             leftMenu = new MenuItem();
             rightMenu = new MenuItem();
-            this.Menu = new MainMenu();
-            this.Menu.MenuItems.Add(leftMenu);
-            this.Menu.MenuItems.Add(rightMenu);
+            MainMenu menu = new MainMenu();
+            menu.MenuItems.Add(leftMenu);
+            menu.MenuItems.Add(rightMenu);
+            // The keys come back to the screen when its menu closes, as after a dialog.
+            menu.Collapse += delegate { Application.Idle += takeFocus; };
+            this.Menu = menu;
 
             tooltip = new Tooltip(new TooltipPainter(this), TOOLTIP_MARGIN, timer);
         }
@@ -155,12 +159,44 @@ namespace com.prirevia.mobile.winmo.ui
         protected override void OnKeyDown(KeyEventArgs e)
         {
             int vmKey = toVMKey(e.KeyData);
-            if (vmKey != VM.KEY_NULL)
+            if (vmKey == VM.KEY_PAGE_PREV || vmKey == VM.KEY_PAGE_NEXT)
+            {
+                // A page is opened again from the inbox, as the page menu does: the render holds
+                // only the page it was opened at.
+                e.Handled = true;
+                long command = vmKey == VM.KEY_PAGE_PREV ? VM.CMD_PREV_PAGE : VM.CMD_NEXT_PAGE;
+                if (scene != null && (scene.EnabledCommands & command) != 0)
+                {
+                    sceneController.gotoPage(sceneStackManager.peek().CurrentPage + (vmKey == VM.KEY_PAGE_PREV ? -1 : 1));
+                }
+            }
+            else if (vmKey != VM.KEY_NULL)
             {
                 e.Handled = true;
                 sceneController.sendKey(vmKey);
             }
             base.OnKeyDown(e);
+        }
+
+        /// <summary>
+        /// The screen is enabled again when a dialog over it closes. Once the dialog is gone it
+        /// takes back the keys, which nothing else gives it where no window manager activates it.
+        /// </summary>
+        protected override void OnEnabledChanged(EventArgs e)
+        {
+            base.OnEnabledChanged(e);
+            if (Enabled)
+            {
+                Application.Idle += takeFocus;
+            }
+        }
+
+        private void takeFocus(object sender, EventArgs e)
+        {
+            if (IsDisposed || !Visible || Focus())
+            {
+                Application.Idle -= takeFocus;
+            }
         }
 
         protected override void OnMouseDown(MouseEventArgs e)

@@ -83,6 +83,7 @@ namespace com.prirevia.mobile.winmo.ui
 		private Hashtable nodesTable;
 		private bool isSmartPhone;
 		private ControlForm parent;
+		private TreeNode selectedNode;
 
 		public virtual TreePromptNode[] SelectedNode
 		{
@@ -98,10 +99,10 @@ namespace com.prirevia.mobile.winmo.ui
 					selectedNodes.CopyTo(selected);
 					return selected;
 				}
-				else if (tree.SelectedNode != null)
+				else if (selectedNode != null)
 				{
 					TreePromptNode[] retnode = new TreePromptNode[1];
-					Entry tag = (Entry)tree.SelectedNode.Tag;
+					Entry tag = (Entry)selectedNode.Tag;
 					retnode[0] = tag.cookie.Item;				
 					return retnode;
 				}
@@ -161,8 +162,10 @@ namespace com.prirevia.mobile.winmo.ui
 
 			// Initialize Tree
 			tree = new BrowsePortalTree();
+			// The tree forgets its selection when the page closes and drops its window, so the
+			// last node selected is kept.
 			tree.Selected += new EventHandler( 
-				(o, a) => { } 
+				(o, a) => { selectedNode = tree.SelectedNode; } 
 			);
 			
 			tree.Location = new Point(0, 0);

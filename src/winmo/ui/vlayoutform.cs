@@ -62,12 +62,12 @@ namespace com.prirevia.mobile.winmo.ui
         /// <summary>Add a control to the bottom of the window</summary>
         public void Add(Control control)
         {
-            // Adds the control at the current bottom, using the form width less padding on both
-            // sides.
+            // Adds the control at the current bottom, using the form's client width less padding on
+            // both sides.
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
             control.Location = new Point(PADDING_IN_PIXELS, pos);
-            control.Width = this.Width - (PADDING_IN_PIXELS * 2);
+            control.Width = this.ClientSize.Width - (PADDING_IN_PIXELS * 2);
             // Labels are resized to fit their word-wrapped text, so long text is not cut off at
             // one line.
             if (control is Label)

@@ -1,0 +1,198 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using com.prirevia.mobile.common;
+using com.prirevia.mobile.vm;
+using com.prirevia.mobile.winmo.core;
+using com.prirevia.mobile.winmo.ui;
+using Xunit;
+
+namespace com.prirevia.mobile.tests
+{
+    /// <summary>
+    /// The inbox screen as Program.Main starts it: the real InboxForm over the program's objects
+    /// (ClientHarness), against a stand-in server whose schedules have delivered alice's renders,
+    /// driven through its menus as the user drives them.
+    /// </summary>
+    public class InboxTests : IDisposable
+    {
+        private StandInServer server = new StandInServer(schedules: true);
+        private ClientHarness h;
+        private InboxForm form;
+        private InboxControl list;
+
+        public InboxTests()
+        {
+            h = new ClientHarness(server: server);
+            h.Controller.start(null, null, null);
+            form = new InboxForm(h.App, h.Controller, h.Inbox, h.Options, h.Resources, h.Events, h.Proxy,
+                ClientHarness.make<ITimer>("winmo.core.Timer"), h.Runner, h.Credentials);
+            form.Show();
+            list = form.Controls.OfType<InboxControl>().Single();
+        }
+
+        public void Dispose()
+        {
+            form.Close();
+            form.Dispose();
+            h.Dispose();
+            server.Dispose();
+        }
+
+        /// <summary>Pumps the form's messages until the condition holds, 20 seconds at most</summary>
+        private static void until(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    throw new TimeoutException("waited in vain for " + what);
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Application.DoEvents();
+        }
+
+        private MenuItem LeftMenu
+        {
+            get { return form.Menu.MenuItems[0]; }
+        }
+
+        /// <summary>The task of the right menu with the label of the key, or null</summary>
+        private MenuItem task(string key)
+        {
+            return form.Menu.MenuItems[1].MenuItems.Cast<MenuItem>().FirstOrDefault(i => i.Text == h.Resources.loadString(key));
+        }
+
+        private void click(string key)
+        {
+            task(key).PerformClick();
+            Application.DoEvents();
+        }
+
+        private string[] Labels
+        {
+            get { return ((InboxItem[]) list.DataSource).Select(i => i.Metadata.label).ToArray(); }
+        }
+
+        /// <summary>Log On, the left soft key before the first sign-in, then the two renders synced</summary>
+        private void signIn()
+        {
+            LeftMenu.PerformClick();
+            until(() => list.DataSource != null && Labels.Length == 2, "the delivered renders in the list");
+        }
+
+        [Fact]
+        public void SigningInFromTheInboxFillsItWithTheRendersTheServerHoldsAndSelectsOne()
+        {
+            Assert.Equal(h.Resources.loadString("MENU_LOG_ON"), LeftMenu.Text);
+
+            signIn();
+
+            Assert.Equal(VMOptions.AUTH_STATE_AUTHENTICATED, h.Options.AuthenticationState);
+            Assert.Equal(new[] { "Quarterly summary", "Revenue by region" }, Labels.OrderBy(l => l));
+            Assert.InRange(list.SelectedIndex, 0, 1);
+            Assert.Equal(h.Resources.loadString("MENU_OPEN"), LeftMenu.Text);
+            Assert.NotNull(task("MENU_DELETE"));
+        }
+
+        [Fact]
+        public void DeleteRemovesTheSelectedRenderHereAndOnTheServer()
+        {
+            signIn();
+            list.SelectedIndex = 1;
+            int id = ((InboxItem[]) list.DataSource)[1].Metadata.renderID;
+
+            click("MENU_DELETE");
+
+            Assert.Equal(1, Labels.Length);
+            Assert.DoesNotContain(id, h.Inbox.AllRenders);
+            // the next request tells the server, whose inbox list then leaves the render out
+            click("MENU_REFRESH_INBOX");
+            until(() => !h.Inbox.InboxSource.listRenders().Contains(id), "the server's list without the render");
+        }
+
+        [Fact]
+        public void MarkReadAndUnreadFlipTheSelectedItemAndMarkAllReadMarksEvery()
+        {
+            signIn();
+            list.SelectedIndex = 0;
+            int[] ids = ((InboxItem[]) list.DataSource).Select(i => i.Metadata.renderID).ToArray();
+            Func<int, bool> opened = id => (h.Inbox.Items.Single(i => i.Metadata.renderID == id).getFlags() & InboxItem.FLAG_ALREADY_OPENED) != 0;
+            Assert.Null(task("MENU_MARK_UNREAD"));
+
+            click("MENU_MARK_READ");
+            Assert.True(opened(ids[0]));
+            Assert.False(opened(ids[1]));
+            Assert.Null(task("MENU_MARK_READ"));
+
+            click("MENU_MARK_UNREAD");
+            Assert.False(opened(ids[0]));
+
+            click("MENU_MARK_ALL_READ");
+            Assert.True(opened(ids[0]) && opened(ids[1]));
+            Assert.Null(task("MENU_MARK_ALL_READ"));
+        }
+
+        [Fact]
+        public void TheWelcomeReportIsSetAndRemovedOnTheServer()
+        {
+            signIn();
+            int id = h.Inbox.SelectedRender.renderID;
+
+            click("MENU_SET_WELCOME");
+
+            Assert.Equal(id, h.Inbox.getWelcomeItem(h.Options).Metadata.renderID);
+            Assert.Null(task("MENU_SET_WELCOME"));
+            using (ClientHarness device = new ClientHarness(server: server).logon())
+                Assert.Equal(id.ToString(), device.Options.getSessionCookieProperty(CMSessionCookie_Fields.DASHBOARD_ID));
+            click("MENU_REMOVE_WELCOME");
+            Assert.Null(h.Inbox.getWelcomeItem(h.Options));
+            Assert.NotNull(task("MENU_SET_WELCOME"));
+        }
+
+        [Fact]
+        public void LogOffEmptiesTheInboxAndOffersLogOnAgain()
+        {
+            signIn();
+
+            click("MENU_LOG_OFF");
+
+            Assert.Equal(VMOptions.AUTH_STATE_NOT_AUTHENTICATED, h.Options.AuthenticationState);
+            Assert.Empty(Labels);
+            Assert.Equal(h.Resources.loadString("MENU_LOG_ON"), LeftMenu.Text);
+            Assert.Null(task("MENU_LOG_OFF"));
+        }
+
+        [Fact]
+        public void OptionsShowTheirChoicesInTheFormAndOkSavesThem()
+        {
+            ComboBox[] choices = null;
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer();
+            answer.Interval = 50;
+            answer.Tick += delegate
+            {
+                OptionsForm options = Application.OpenForms.OfType<OptionsForm>().FirstOrDefault(f => f.Visible);
+                if (options == null)
+                    return;
+                answer.Stop();
+                choices = options.Controls.OfType<ComboBox>().ToArray();
+                choices[1].SelectedItem = choices[1].Items.Cast<model.ui.IntChoice>().Single(c => c.value_Renamed == 150);
+                options.Menu.MenuItems[0].PerformClick();
+            };
+            answer.Start();
+
+            click("MENU_OPTIONS");
+            answer.Dispose();
+
+            // text zoom, then the sync method's one choice, shown selected, all inside the form
+            Assert.Equal(150, h.Options.TextInitialZoom);
+            Assert.NotNull(choices[4].SelectedItem);
+            Assert.All(choices, c => Assert.True(c.Right <= c.Parent.ClientSize.Width));
+            Options saved = new Options(h.Events, h.Resources, h.Serializer);
+            h.Serializer.load(saved, VMOptions.SERIALIZED_NAME);
+            Assert.Equal(150, saved.TextInitialZoom);
+        }
+    }
+}
