@@ -17,16 +17,12 @@ namespace com.prirevia.mobile.client.tasks {
             /* Count the bits in a fast way:
              * http://aggregate.org/MAGIC/#Population%20Count%20(Ones%20Count) */
             int count = 0;
-            // A negative mask has its sign bit cleared first, because >> on a negative int shifts
-            // in ones and the counting loop would never reach zero. A task on the top bit is
-            // therefore never offered.
-            int mask = _mask;
-            if(mask < 0) {
-                mask ^= int.MinValue;
-            }
+            // The mask is shifted unsigned, so a task on the top bit (a negative mask) is counted
+            // and offered too.
+            uint mask = (uint) _mask;
             // Counts set bits one at a time. For mask 0x6 this gives count 2.
-            for (int x = mask; x != 0; x >>= 1) {
-                count += x & 0x1;
+            for (uint x = mask; x != 0; x >>= 1) {
+                count += (int) (x & 0x1);
             }
         
             /* let's assign all the taks we need! */
@@ -35,7 +31,7 @@ namespace com.prirevia.mobile.client.tasks {
             int bitPos = 0;
             // Bit n asks for task id 1 << n. For mask 0x6 that means createTaskMeta(0x2) and
             // createTaskMeta(0x4).
-            for (int x = mask; x > 0; x >>= 1) {
+            for (uint x = mask; x > 0; x >>= 1) {
                 if((x & 0x1) > 0) {
                     TaskMeta taskMeta = createTaskMeta(0x1 << bitPos) ;
                     // A subclass returns null for ids it does not know, so fewer slots than count

@@ -189,7 +189,12 @@ namespace com.prirevia.mobile.client.tasks {
                         tasks |= TASK_SET_AS_DASHBOARD;
                     }
 
-                    tasks |= TASK_SET_AS_FAVOURITE;
+                    // A favourite can only be removed; any other item can be added.
+                    if (this.inbox.isFavourite(r)) {
+                        tasks |= TASK_REMOVE_FAVOURITE;
+                    } else {
+                        tasks |= TASK_SET_AS_FAVOURITE;
+                    }
 
                     //bug 13632. delete is not offered in the demo
                     if (authState != 3) {
@@ -205,15 +210,15 @@ namespace com.prirevia.mobile.client.tasks {
             } //end if (o != null) propagated from 6.1		
 
             //add the common tasks
-            tasks |= TASK_OPTIONS | TASK_ABOUT | TASK_EXIT;
+            tasks |= TASK_OPTIONS | TASK_ABOUT | TASK_EXIT | TASK_BROWSE_FILESYSTEM;
 
             //If we have a valid serverurl we should have Help available
             if (options.getServerUrl() != null && options.getServerUrl().Length != 0) {
                 tasks |= TASK_HTML_HELP;
             }
 
-            // State 2 adds log off and then falls through to state 1's tasks; other states add
-            // neither.
+            // State 2 adds log off and then falls through to state 1's tasks; the demo (state 3)
+            // offers its exit.
             switch (authState) {
                 case 2: 
                     tasks |= TASK_LOG_OFF;
@@ -227,6 +232,9 @@ namespace com.prirevia.mobile.client.tasks {
                         tasks |= TASK_REFRESH_INBOX;
                     }
 
+                    break;
+                case 3: 
+                    tasks |= TASK_EXIT_DEMO_INBOX;
                     break;
             }
 

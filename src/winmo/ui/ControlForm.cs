@@ -17,6 +17,9 @@ namespace com.prirevia.mobile.winmo.ui
 			if (title == null)
 				title = "";
 			this.promptList = promptList;
+			// The controls are laid out for the whole screen, as the device shows every form.
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+			this.Bounds = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
 			
 			this.Menu = new MainMenu();
 			this.AutoScaleMode = AutoScaleMode.Dpi;

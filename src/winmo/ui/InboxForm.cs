@@ -12,6 +12,7 @@ namespace com.prirevia.mobile.winmo.ui
     using com.prirevia.mobile.vm;
     using com.prirevia.mobile.winmo.core;
     using About = com.prirevia.mobile.model.data.About;
+    using PortalItem = com.prirevia.mobile.model.data.PortalItem;
     using Render = com.prirevia.mobile.model.data.Render;
 
     /// <summary>
@@ -83,6 +84,8 @@ namespace com.prirevia.mobile.winmo.ui
             register(InboxScreenTaskmaster.TASK_CLOSE, new EventHandler(menuClose_Click));
             register(InboxScreenTaskmaster.TASK_EXIT_DEMO_INBOX, new EventHandler(menuExitDemoInbox_Click));
             register(InboxScreenTaskmaster.TASK_EXIT, new EventHandler(menuExit_Click));
+            register(InboxScreenTaskmaster.TASK_BROWSE_PORTAL, new EventHandler(menuBrowse_Click));
+            register(InboxScreenTaskmaster.TASK_BROWSE_FILESYSTEM, new EventHandler(menuBrowseFiles_Click));
             register(InboxScreenTaskmaster.TASK_REFRESH_INBOX, new EventHandler(menuRefresh_Click));
             register(InboxScreenTaskmaster.TASK_DELETE_ALL, new EventHandler(menuDeleteAll_Click));
             register(InboxScreenTaskmaster.TASK_DELETE, new EventHandler(menuDelete_Click));
@@ -217,7 +220,11 @@ namespace com.prirevia.mobile.winmo.ui
 
         private void menuExitDemoInbox_Click(object sender, EventArgs e)
         {
-            run("exit demo inbox", delegate { controller.logoff(); });
+            run("exit demo inbox", delegate
+            {
+                controller.logoff();
+                WINMOSystem.Instance.forceOnlineMode();
+            });
         }
 
         private void menuOptions_Click(object sender, EventArgs e)
@@ -372,25 +379,52 @@ namespace com.prirevia.mobile.winmo.ui
 
         private void menuSetFavourite_Click(object sender, EventArgs e)
         {
-            Render render = inbox.SelectedRender;
-            if (render == null)
-                return;
-            run("set favourite", delegate
-            {
-                inbox.addFavourite(render.sourcePath);
-                controller.saveInbox();
-            });
+            setFavourite("add");
         }
 
         private void menuRemoveFavourite_Click(object sender, EventArgs e)
         {
+            setFavourite("remove");
+        }
+
+        /// <summary>
+        /// The favourites are kept by the server, which answers with the user's favourites after
+        /// the change; the inbox keeps their paths.
+        /// </summary>
+        private void setFavourite(string method)
+        {
             Render render = inbox.SelectedRender;
             if (render == null)
                 return;
-            run("remove favourite", delegate
+            run(method + " favourite", delegate
             {
-                inbox.removeFavourite(render.sourcePath);
+                PortalItem[] favourites = mobileServices.setFavourite(render.sourcePath, method);
+                string[] paths = new string[favourites.Length];
+                for (int i = 0; i < favourites.Length; i++)
+                {
+                    paths[i] = favourites[i].sourcePath;
+                }
+                inbox.Favourites = paths;
                 controller.saveInbox();
+            });
+        }
+
+        private void menuBrowse_Click(object sender, EventArgs e)
+        {
+            run("browse", delegate
+            {
+                new BrowseForm(new IResourceExplorer[] { new PortalSystem(mobileServices), new AtomFeedSystem(mobileServices) }, resourceManager, taskRunner, clientApplication, controller).ShowDialog();
+            });
+        }
+
+        /// <summary>
+        /// The file manager starts in the user's documents folder.
+        /// </summary>
+        private void menuBrowseFiles_Click(object sender, EventArgs e)
+        {
+            run("browse files", delegate
+            {
+                new FileManagerForm(Environment.GetFolderPath(Environment.SpecialFolder.Personal), options, resourceManager, clientApplication, controller, mobileServices).ShowDialog();
             });
         }
     }

@@ -20,6 +20,9 @@ namespace com.prirevia.mobile.winmo.ui
 			if (title == null)
 				title = "";
 			this.Text = title;
+			// The list of prompts is laid out for the whole screen, as the device shows every form.
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+			this.Bounds = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
 			this.Menu = new MainMenu();
 			
 			MenuItem ok = new MenuItem();

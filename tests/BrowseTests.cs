@@ -1,0 +1,301 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using com.prirevia.mobile.common;
+using com.prirevia.mobile.inbox;
+using com.prirevia.mobile.location;
+using com.prirevia.mobile.prompts;
+using com.prirevia.mobile.vm;
+using com.prirevia.mobile.winmo.core;
+using com.prirevia.mobile.winmo.ui;
+using Xunit;
+
+namespace com.prirevia.mobile.tests
+{
+    /// <summary>
+    /// The tasks the inbox offers beyond its list: browsing the portal and its feed, search,
+    /// favourites, browsing the device's files, the demo inbox and reports that ask for the
+    /// location. Each runs from the real InboxForm over the program's objects (ClientHarness)
+    /// against a stand-in server whose schedules have delivered alice's renders.
+    /// </summary>
+    public class BrowseTests : IDisposable
+    {
+        private StandInServer server = new StandInServer(schedules: true);
+        private ClientHarness h;
+        private InboxForm form;
+        private List<IDisposable> owned = new List<IDisposable>();
+
+        public BrowseTests()
+        {
+            h = new ClientHarness(server: server);
+            h.Controller.start(null, null, null);
+            form = show(h);
+        }
+
+        public void Dispose()
+        {
+            owned.Reverse();
+            owned.ForEach(o => o.Dispose());
+            h.Dispose();
+            server.Dispose();
+        }
+
+        private InboxForm show(ClientHarness c)
+        {
+            InboxForm f = new InboxForm(c.App, c.Controller, c.Inbox, c.Options, c.Resources, c.Events, c.Proxy,
+                ClientHarness.make<ITimer>("winmo.core.Timer"), c.Runner, c.Credentials);
+            owned.Add(f);
+            f.Show();
+            return f;
+        }
+
+        /// <summary>Pumps the messages until the condition holds, 20 seconds at most</summary>
+        private static void until(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    throw new TimeoutException("waited in vain for " + what);
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>The task of the inbox's right menu with the label of the key, or null</summary>
+        private MenuItem task(InboxForm f, string key)
+        {
+            return f.Menu.MenuItems[1].MenuItems.Cast<MenuItem>().FirstOrDefault(i => i.Text == h.Resources.loadString(key));
+        }
+
+        private void click(string key)
+        {
+            task(form, key).PerformClick();
+            Application.DoEvents();
+        }
+
+        /// <summary>Clicks the inbox task, drives the dialog it shows and closes it</summary>
+        private void click<T>(string key, Action<T> drive) where T : Form
+        {
+            Exception failed = null;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                try
+                {
+                    drive(dialog);
+                }
+                catch (Exception e)
+                {
+                    failed = e;
+                }
+                dialog.Close();
+            };
+            timer.Start();
+            click(key);
+            timer.Dispose();
+            if (failed != null)
+                throw new Exception("the dialog failed", failed);
+        }
+
+        private void signIn()
+        {
+            form.Menu.MenuItems[0].PerformClick();
+            until(() => h.Inbox.Items.Length == 2, "the delivered renders in the list");
+        }
+
+        private string ShownLabel
+        {
+            get { return h.App.Shown.peek().Render.Meta.label; }
+        }
+
+        /// <summary>Opens the folders of the path in the tree, as the user does, and selects the last one</summary>
+        private static TreeNode select(BrowsePortalTree tree, int explorer, params string[] path)
+        {
+            TreeNode node = tree.Nodes[explorer];
+            foreach (string name in path)
+            {
+                node.Expand();
+                node = node.Nodes.Cast<TreeNode>().Single(n => n.Text == name);
+            }
+            if (node.Nodes.Count > 0)
+                node.Expand();
+            tree.SelectedNode = node;
+            return node;
+        }
+
+        [Fact]
+        public void BrowseListsThePortalAndItsFeedAndRunsTheReportChosen()
+        {
+            signIn();
+            string[] portal = null, feed = null;
+            bool folderRuns = true;
+            click<BrowseForm>("MENU_BROWSE", browse =>
+            {
+                BrowsePortalTree tree = browse.Controls.OfType<BrowsePortalTree>().Single();
+                portal = select(tree, 0, "Sales").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                folderRuns = browse.Menu.MenuItems[0].Enabled;
+                feed = select(tree, 1, "Service").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                select(tree, 1, "Sales", "Quarterly summary");
+                browse.Menu.MenuItems[0].PerformClick();
+            });
+
+            Assert.Equal(new[] { "Orders by product", "Quarterly summary", "Revenue by region" }, portal);
+            Assert.Equal(new[] { "Nearby stores", "Support tickets" }, feed);
+            Assert.False(folderRuns);
+            Assert.Equal("Quarterly summary", ShownLabel);
+            Assert.Empty(h.App.Errors);
+        }
+
+        [Fact]
+        public void AReportThatNeedsTheLocationGetsTheFixOfTheGps()
+        {
+            string fix = Path.GetTempFileName();
+            File.WriteAllText(fix, "48.85 2.35 20");
+            Environment.SetEnvironmentVariable(IntermediateDriverLocationProvider.FIX_FILE_SETTING, fix);
+            try
+            {
+                // the default choice asks the user, who answers yes
+                Assert.Equal(VMOptions.LOCATION_ASK, h.Options.UseLocation);
+                signIn();
+                until(() => h.Controller.LocationServices.Enabled, "a location provider");
+                h.Prompter.answer(new Dictionary<string, object> { { "Warehouse", "alice" } });
+                click<BrowseForm>("MENU_BROWSE", browse =>
+                {
+                    select(browse.Controls.OfType<BrowsePortalTree>().Single(), 0, "Service", "Nearby stores");
+                    browse.Menu.MenuItems[0].PerformClick();
+                });
+
+                Assert.Contains("Your location: 48.85, 2.35 (within 20 m)|", ClientHarness.text(h.Shown));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(IntermediateDriverLocationProvider.FIX_FILE_SETTING, null);
+                File.Delete(fix);
+            }
+        }
+
+        [Fact]
+        public void SearchTellsWhenNothingIsFoundAndRunsTheReportFound()
+        {
+            signIn();
+            string nothing = null;
+            click<SearchForm>("MENU_SEARCH", search =>
+            {
+                TextBox term = search.Controls.OfType<TextBox>().Single();
+                term.Text = "nothing like it";
+                search.Menu.MenuItems[0].PerformClick();
+                nothing = search.Controls.OfType<Label>().Last().Text;
+                Assert.False(search.Menu.MenuItems[1].Enabled);
+                term.Text = "summary";
+                search.Menu.MenuItems[0].PerformClick();
+                search.Menu.MenuItems[1].PerformClick();
+            });
+
+            Assert.Equal(h.Resources.loadString("SEARCH_NOREPORTSFOUND"), nothing);
+            Assert.Equal("Quarterly summary", ShownLabel);
+        }
+
+        [Fact]
+        public void AFavouriteIsAddedAndRemovedOnTheServerAndTheMenuOffersTheOther()
+        {
+            signIn();
+            string path = h.Inbox.SelectedRender.sourcePath;
+
+            click("MENU_SET_FAVOURITE");
+
+            Assert.True(h.Inbox.isFavourite(path));
+            Assert.Null(task(form, "MENU_SET_FAVOURITE"));
+            using (ClientHarness device = new ClientHarness(server: server).logon())
+                Assert.Equal(new[] { path }, device.Proxy.Favourites.Select(f => f.sourcePath));
+
+            click("MENU_REMOVE_FAVOURITE");
+
+            Assert.False(h.Inbox.isFavourite(path));
+            Assert.Null(task(form, "MENU_REMOVE_FAVOURITE"));
+            Assert.NotNull(task(form, "MENU_SET_FAVOURITE"));
+        }
+
+        /// <summary>
+        /// Runs Orders by product for Bikes, two pages, and opens its second page, so that the
+        /// cache holds a page database of each; returns the render ID.
+        /// </summary>
+        private int cachePages()
+        {
+            h.Prompter.answer(new Dictionary<string, object> { { "Product", (Func<Prompts, object>) (prompts =>
+            {
+                h.Proxy.searchAndSelectPrompt((PSearchAndSelect) prompts.listPromptItems().Single(p => p.Name == "Product"), prompts, "Bikes", null);
+                return new string[] { "Bikes" };
+            }) } });
+            int id = h.run("/Sales/Orders by product").Render.RenderId;
+            h.open(id, 1);
+            return id;
+        }
+
+        [Fact]
+        public void BrowseFilesGoesThroughTheFoldersAndOpensAPageDatabase()
+        {
+            signIn();
+            int id = cachePages();
+            string[] menu = null;
+            click<FileManagerForm>("MENU_BROWSE_FILESYSTEM", files =>
+            {
+                ListBox list = files.Controls.OfType<ListBox>().Single();
+                Action<string> open = name =>
+                {
+                    list.SelectedItem = name;
+                    files.Menu.MenuItems[0].PerformClick();
+                };
+                while (Directory.GetParent(files.Text) != null)
+                    open("..");
+                foreach (string folder in h.Folder.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                    open(folder + "/");
+                menu = files.Menu.MenuItems[1].MenuItems.Cast<MenuItem>().Select(i => i.Text).Prepend(files.Menu.MenuItems[0].Text).ToArray();
+                open(id + ".1.1.dbz");
+            });
+
+            Assert.Equal(new[] { h.Resources.loadString("MENU_OPEN"), h.Resources.loadString("MENU_CLOSE") }, menu);
+            Assert.Contains("|SO-1040|", ClientHarness.text(h.Shown));
+            Assert.Contains("Page 2 of 2|", ClientHarness.text(h.Shown));
+        }
+
+        [Fact]
+        public void TheCachesPageDatabasesMakeADemoInboxThatExitsToLogOn()
+        {
+            signIn();
+            int id = cachePages();
+            string demo = Path.Combine(h.Folder, "demo");
+            Directory.CreateDirectory(demo);
+            foreach (string page in Directory.GetFiles(h.Folder, id + ".*.dbz"))
+                File.Copy(page, Path.Combine(demo, Path.GetFileName(page)));
+
+            // as Program.cs starts when report databases lie beside the program
+            ClientHarness device = new ClientHarness(server: server);
+            owned.Add(device);
+            device.Controller.start(ClientHarness.make<IInboxSource>("winmo.core.DirectoryDemoInbox", demo),
+                ClientHarness.make<IVMCache>("winmo.core.Cache", demo, true, CMUrlConstants.KEY_NONE, null), null);
+            form = show(device);
+
+            Assert.Equal(VMOptions.AUTH_STATE_DEMO, device.Options.AuthenticationState);
+            Assert.Equal(new[] { "Orders by product" }, device.Inbox.Items.Select(i => i.Metadata.label));
+            Assert.Null(task(form, "MENU_LOG_ON"));
+            Assert.Contains("Page 1 of 2|", ClientHarness.text(device.open(id, 0)));
+            Assert.Contains("Page 2 of 2|", ClientHarness.text(device.open(id, 1)));
+
+            click("MENU_EXIT_DEMO_INBOX");
+
+            Assert.Equal(VMOptions.AUTH_STATE_NOT_AUTHENTICATED, device.Options.AuthenticationState);
+            Assert.Empty(device.Inbox.AllRenders);
+            Assert.Equal(device.Resources.loadString("MENU_LOG_ON"), form.Menu.MenuItems[0].Text);
+        }
+    }
+}
