@@ -177,25 +177,12 @@ namespace com.prirevia.mobile.tests
             SceneManager manager = App.Shown.peek();
             VMScene scene = manager.CurrentScene;
             for (int i = 0; i < scene.Selection.SelectableCount; i++)
-                if (find(scene.Selection.getSelectable(i), text) != null)
+                if (EngineReport.findText(scene.Selection.getSelectable(i), text) != null)
                     scene.Selection.select(scene.Selection.getSelectable(i));
             VMPoint screen = App.ScreenDimensions;
             VMScene table = manager.focusSelectedObject(screen.x, screen.y, App.getPainter(null, null), null, 0, ITaskMonitor_Fields.NULL);
-            table.Selection.select(find(table.RootNode, text).Parent);
+            table.Selection.select(EngineReport.findText(table.RootNode, text).Parent);
             return table;
-        }
-
-        private static Node find(Node node, string text)
-        {
-            if (node is TextNode && ((TextNode) node).Text == text)
-                return node;
-            for (int i = 0; i < node.ChildCount; i++)
-            {
-                Node found = find(node.getChild(i), text);
-                if (found != null)
-                    return found;
-            }
-            return null;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.IO;
 using com.prirevia.mobile.vm;
+using com.prirevia.mobile.vm.node;
 
 namespace com.prirevia.mobile.tests
 {
@@ -58,6 +59,20 @@ namespace com.prirevia.mobile.tests
             MemoryStream output = new MemoryStream();
             db.serialize(output);
             return output.ToArray();
+        }
+
+        /// <summary>The text node under the node whose text is the given one, or null</summary>
+        public static Node findText(Node node, string text)
+        {
+            if (node is TextNode && ((TextNode) node).Text == text)
+                return node;
+            for (int i = 0; i < node.ChildCount; i++)
+            {
+                Node found = findText(node.getChild(i), text);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         private EngineReport cell(string s)

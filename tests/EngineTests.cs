@@ -47,24 +47,11 @@ namespace com.prirevia.mobile.tests
             return painter;
         }
 
-        private static Node find(Node node, string text)
-        {
-            if (node is TextNode && ((TextNode) node).Text == text)
-                return node;
-            for (int i = 0; i < node.ChildCount; i++)
-            {
-                Node found = find(node.getChild(i), text);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
         /// <summary>The selectable node of the scene that holds the text</summary>
         private static Node selectable(VMScene scene, string text)
         {
             for (int i = 0; i < scene.Selection.SelectableCount; i++)
-                if (find(scene.Selection.getSelectable(i), text) != null)
+                if (EngineReport.findText(scene.Selection.getSelectable(i), text) != null)
                     return scene.Selection.getSelectable(i);
             return null;
         }
@@ -75,7 +62,7 @@ namespace com.prirevia.mobile.tests
             VMScene scene = page(manager, 0);
             scene.Selection.select(selectable(scene, "Revenue"));
             VMScene tables = manager.focusSelectedObject(CX, CY, new RecordingPainter(), null, 0, ITaskMonitor_Fields.NULL);
-            tables.Selection.select(find(tables.RootNode, text).Parent);
+            tables.Selection.select(EngineReport.findText(tables.RootNode, text).Parent);
             return tables;
         }
 
@@ -128,8 +115,8 @@ namespace com.prirevia.mobile.tests
 
             Assert.Equal(3, table.RowCount);
             Assert.Equal(2, table.ColumnCount);
-            Assert.Same(find(table, "100").Parent, table.findTableCell(1, 1));
-            Assert.Same(find(table, "South").Parent, table.findTableCell(2, 0));
+            Assert.Same(EngineReport.findText(table, "100").Parent, table.findTableCell(1, 1));
+            Assert.Same(EngineReport.findText(table, "South").Parent, table.findTableCell(2, 0));
             // the cells of a column share its width, those of a row its height
             Assert.Equal(table.findTableCell(0, 1).Rect.cx, table.findTableCell(2, 1).Rect.cx);
             Assert.Equal(table.findTableCell(1, 0).Rect.cy, table.findTableCell(1, 1).Rect.cy);
@@ -144,7 +131,7 @@ namespace com.prirevia.mobile.tests
             // text is drawn inside its node, past the padding of 2
             foreach (string text in new string[] { "Sales by region", "Region", "100", "Total for North and South" })
             {
-                VMRect rect = find(scene.RootNode, text).getAbsoluteRect();
+                VMRect rect = EngineReport.findText(scene.RootNode, text).getAbsoluteRect();
                 RecordingPainter.Text drawn = painter.find(text);
                 Assert.Equal(rect.x + 2, drawn.x);
                 Assert.Equal(rect.y + 2, drawn.y);
@@ -153,7 +140,7 @@ namespace com.prirevia.mobile.tests
             Assert.Equal(VM.FONT_BOLD, painter.find("North details").font);
             Assert.Equal(VM.FONT_NORMAL, painter.find("Total for North and South").font);
             // the cell of 100 is filled red, and every cell gets its borders
-            VMRect red = find(scene.RootNode, "100").Parent.getAbsoluteRect();
+            VMRect red = EngineReport.findText(scene.RootNode, "100").Parent.getAbsoluteRect();
             Assert.Contains(painter.fills.ToArray(), f => ((int[]) f)[0] == red.x && ((int[]) f)[1] == red.y && ((int[]) f)[4] == 0xff0000);
             Assert.True(painter.rects.Count >= 6);
         }
@@ -176,19 +163,19 @@ namespace com.prirevia.mobile.tests
         {
             SceneManager manager = sceneManager(open(EngineReport.sales()));
             VMScene scene = page(manager, 0);
-            int width = find(scene.RootNode, "Total for North and South").Rect.cx;
+            int width = EngineReport.findText(scene.RootNode, "Total for North and South").Rect.cx;
             RecordingPainter painter = new RecordingPainter();
 
             Assert.Equal(125, manager.zoomSceneIn(true, painter, 0, ITaskMonitor_Fields.NULL).ZoomLevel);
-            Assert.True(find(scene.RootNode, "Total for North and South").Rect.cx > width);
+            Assert.True(EngineReport.findText(scene.RootNode, "Total for North and South").Rect.cx > width);
 
             manager.zoomSceneIn(false, painter, 0, ITaskMonitor_Fields.NULL);
             Assert.Equal(100, scene.ZoomLevel);
-            Assert.Equal(width, find(scene.RootNode, "Total for North and South").Rect.cx);
+            Assert.Equal(width, EngineReport.findText(scene.RootNode, "Total for North and South").Rect.cx);
 
             manager.zoomSceneByZoomLevel(painter, 200, 0, ITaskMonitor_Fields.NULL);
             Assert.Equal(200, scene.ZoomLevel);
-            Assert.Equal(2 * (width - 4) + 4, find(scene.RootNode, "Total for North and South").Rect.cx);
+            Assert.Equal(2 * (width - 4) + 4, EngineReport.findText(scene.RootNode, "Total for North and South").Rect.cx);
         }
 
         [Fact]
@@ -203,7 +190,7 @@ namespace com.prirevia.mobile.tests
             scene.paintScene(painter, null);
 
             Assert.Empty(painter.texts);
-            VMRect rect = find(scene.RootNode, "the north grew").getAbsoluteRect();
+            VMRect rect = EngineReport.findText(scene.RootNode, "the north grew").getAbsoluteRect();
             Assert.Contains(painter.images.ToArray(), i => ((VMRect) i).x == rect.x && ((VMRect) i).y == rect.y);
         }
 
@@ -235,7 +222,7 @@ namespace com.prirevia.mobile.tests
 
             manager.markSelectedNode(true);
             Assert.True(row.Selection.SelectedNode.checkStyle(Node.STYLE_MARKED));
-            Assert.True(find(table.RootNode, "100").Parent.checkStyle(Node.STYLE_MARKED));
+            Assert.True(EngineReport.findText(table.RootNode, "100").Parent.checkStyle(Node.STYLE_MARKED));
             Assert.NotEqual(0L, row.EnabledCommands & VM.COMMAND_UNMARK_CELL);
 
             // the next row's focus keeps the row of the marked cell

@@ -132,23 +132,10 @@ namespace com.prirevia.mobile.tests
             return null;
         }
 
-        private static Node find(Node node, string text)
-        {
-            if (node is TextNode && ((TextNode) node).Text == text)
-                return node;
-            for (int i = 0; i < node.ChildCount; i++)
-            {
-                Node found = find(node.getChild(i), text);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
         /// <summary>Taps the node with the text, as the pointer does on the screen</summary>
         private void tap(string text)
         {
-            VMRect r = find(Scene.RootNode, text).getAbsoluteRect();
+            VMRect r = EngineReport.findText(Scene.RootNode, text).getAbsoluteRect();
             int x = r.x + r.cx / 2 + Scene.Viewport.x, y = r.y + r.cy / 2 + Scene.Viewport.y;
             mouse("OnMouseDown", x, y);
             mouse("OnMouseUp", x, y);
