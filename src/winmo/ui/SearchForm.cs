@@ -65,9 +65,12 @@ namespace com.prirevia.mobile.winmo.ui
             termField.Text = searchText;
             Add(termField);
 
+            // Laid out with the message it may show, so that it has room for it once a search
+            // finds nothing.
             resultLabel = new Label();
-            resultLabel.Text = "";
+            resultLabel.Text = resourceManager.loadString("SEARCH_NOREPORTSFOUND");
             Add(resultLabel);
+            resultLabel.Text = "";
 
             results = new ListBox();
             results.Height = this.ClientSize.Height / 2;
