@@ -1,7 +1,12 @@
 using System.Collections;
+using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.event_Renamed;
+using com.prirevia.mobile.task;
+using com.prirevia.mobile.vm;
+using com.prirevia.mobile.vm.render;
 using com.prirevia.mobile.model.ui;
 using com.prirevia.mobile.winmo.core;
 using com.prirevia.mobile.winmo.ui;
@@ -47,6 +52,40 @@ namespace com.prirevia.mobile.tests
                 }
             }
             Assert.Throws<CMException>(() => serializer.load(new Options(IEventManager_Fields.NULL, resources, serializer), OPTIONS_NAME));
+        }
+
+        [Fact]
+        public void APagePaintedOntoABitmapShowsItsTextWhereTheLayoutPutIt()
+        {
+            ResourceManager resources = new ResourceManager();
+            Options options = new Options(IEventManager_Fields.NULL, resources, ISerializer_Fields.NULL);
+            options.PageInitialZoom = 100;
+            VMRender render = new VMRender();
+            render.openRender(42, VMMemDatabase.fromInputStream(new MemoryStream(EngineReport.sales().toBytes())));
+            SceneManagerStack stack = new SceneManagerStack();
+            stack.push(new SceneManager(options, render, resources, null, IVMCache_Fields.NULL, null));
+
+            Bitmap bitmap = new Bitmap(240, 320);
+            using (Graphics g = Graphics.FromImage(bitmap))
+                g.Clear(Color.White);
+            Painter painter = new Painter(bitmap, new FontCache(ClientHarness.make<FontCache.IFontFactory>("winmo.core.FontFactory", options)));
+            VMScene scene = stack.peek().gotoPage(0, 240, 320, painter, null, 0, ITaskMonitor_Fields.NULL);
+            scene.paintScene(painter, null);
+
+            // the title's ink lies inside the title's node, and nothing is drawn right of it
+            VMRect title = EngineReport.findText(scene.RootNode, "Sales by region").getAbsoluteRect();
+            Assert.True(dark(bitmap, title.x, title.y, title.Right, title.Bottom) > 20);
+            Assert.Equal(0, dark(bitmap, title.Right + 4, title.y + 3, 240, title.Bottom - 3));
+        }
+
+        private static int dark(Bitmap bitmap, int x0, int y0, int x1, int y1)
+        {
+            int n = 0;
+            for (int x = x0; x < x1 && x < bitmap.Width; x++)
+                for (int y = y0; y < y1 && y < bitmap.Height; y++)
+                    if (bitmap.GetPixel(x, y).GetBrightness() < 0.4f)
+                        n++;
+            return n;
         }
 
         [Fact]
