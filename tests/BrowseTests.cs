@@ -45,25 +45,9 @@ namespace com.prirevia.mobile.tests
 
         private InboxForm show(ClientHarness c)
         {
-            InboxForm f = new InboxForm(c.App, c.Controller, c.Inbox, c.Options, c.Resources, c.Events, c.Proxy,
-                ClientHarness.make<ITimer>("winmo.core.Timer"), c.Runner, c.Credentials);
+            InboxForm f = c.showInbox();
             owned.Add(f);
-            f.Show();
             return f;
-        }
-
-        /// <summary>Pumps the messages until the condition holds, 20 seconds at most</summary>
-        private static void until(Func<bool> condition, string what)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!condition())
-            {
-                if (DateTime.Now > end)
-                    throw new TimeoutException("waited in vain for " + what);
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            Application.DoEvents();
         }
 
         /// <summary>The task of the inbox's right menu with the label of the key, or null</summary>
@@ -110,7 +94,7 @@ namespace com.prirevia.mobile.tests
         private void signIn()
         {
             form.Menu.MenuItems[0].PerformClick();
-            until(() => h.Inbox.Items.Length == 2, "the delivered renders in the list");
+            ClientHarness.pumpUntil(() => h.Inbox.Items.Length == 2, "the delivered renders in the list");
         }
 
         private string ShownLabel
@@ -167,7 +151,7 @@ namespace com.prirevia.mobile.tests
                 // the default choice asks the user, who answers yes
                 Assert.Equal(VMOptions.LOCATION_ASK, h.Options.UseLocation);
                 signIn();
-                until(() => h.Controller.LocationServices.Enabled, "a location provider");
+                ClientHarness.pumpUntil(() => h.Controller.LocationServices.Enabled, "a location provider");
                 h.Prompter.answer(new Dictionary<string, object> { { "Warehouse", "alice" } });
                 click<BrowseForm>("MENU_BROWSE", browse =>
                 {

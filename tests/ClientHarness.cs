@@ -131,6 +131,29 @@ namespace com.prirevia.mobile.tests
             }
         }
 
+        /// <summary>Pumps the screens' messages until the condition holds, 20 seconds at most</summary>
+        public static void pumpUntil(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    throw new TimeoutException("waited in vain for " + what);
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            System.Windows.Forms.Application.DoEvents();
+        }
+
+        /// <summary>The inbox screen over these objects, made as Program.Main makes it, and shown</summary>
+        public com.prirevia.mobile.winmo.ui.InboxForm showInbox()
+        {
+            com.prirevia.mobile.winmo.ui.InboxForm form = new com.prirevia.mobile.winmo.ui.InboxForm(App, Controller, Inbox, Options, Resources, Events, Proxy,
+                make<ITimer>("winmo.core.Timer"), Runner, Credentials);
+            form.Show();
+            return form;
+        }
+
         /// <summary>The ids of the renders the inbox lists, once the inbox holds count of them</summary>
         public int[] waitForRenders(int count)
         {

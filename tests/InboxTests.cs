@@ -26,9 +26,7 @@ namespace com.prirevia.mobile.tests
         {
             h = new ClientHarness(server: server);
             h.Controller.start(null, null, null);
-            form = new InboxForm(h.App, h.Controller, h.Inbox, h.Options, h.Resources, h.Events, h.Proxy,
-                ClientHarness.make<ITimer>("winmo.core.Timer"), h.Runner, h.Credentials);
-            form.Show();
+            form = h.showInbox();
             list = form.Controls.OfType<InboxControl>().Single();
         }
 
@@ -38,20 +36,6 @@ namespace com.prirevia.mobile.tests
             form.Dispose();
             h.Dispose();
             server.Dispose();
-        }
-
-        /// <summary>Pumps the form's messages until the condition holds, 20 seconds at most</summary>
-        private static void until(Func<bool> condition, string what)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!condition())
-            {
-                if (DateTime.Now > end)
-                    throw new TimeoutException("waited in vain for " + what);
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            Application.DoEvents();
         }
 
         private MenuItem LeftMenu
@@ -80,7 +64,7 @@ namespace com.prirevia.mobile.tests
         private void signIn()
         {
             LeftMenu.PerformClick();
-            until(() => list.DataSource != null && Labels.Length == 2, "the delivered renders in the list");
+            ClientHarness.pumpUntil(() => list.DataSource != null && Labels.Length == 2, "the delivered renders in the list");
         }
 
         [Fact]
@@ -110,7 +94,7 @@ namespace com.prirevia.mobile.tests
             Assert.DoesNotContain(id, h.Inbox.AllRenders);
             // the next request tells the server, whose inbox list then leaves the render out
             click("MENU_REFRESH_INBOX");
-            until(() => !h.Inbox.InboxSource.listRenders().Contains(id), "the server's list without the render");
+            ClientHarness.pumpUntil(() => !h.Inbox.InboxSource.listRenders().Contains(id), "the server's list without the render");
         }
 
         [Fact]
