@@ -384,6 +384,39 @@ namespace com.prirevia.mobile.tests
         }
 
         [Fact]
+        public void DrillUpAfterADrillThroughWhosePagesWereTurnedLeavesFromTheScreenShown()
+        {
+            run(() =>
+            {
+                open(REGIONS);
+                cell("West");
+                click("MENU_DRILL_DOWN");
+                show();
+                cell("Dublin");
+                click("MENU_DRILL_DOWN");
+                show();
+                SceneForm products = form;
+                cell("Bikes");
+                h.Prompter.answer(new Dictionary<string, object>());
+                click<GotoPageForm>("MENU_DRILL_THROUGH", targets => targets.Menu.MenuItems[0].PerformClick());
+                Assert.Equal("Orders by product", h.App.Shown.peek().Render.Meta.label);
+                show();
+                click("MENU_PAGE_NEXT");
+                show();
+                click("MENU_PAGE_PREV");
+                show();
+                form.LeftMenu.PerformClick();
+
+                form = products;
+                click("MENU_DRILL_UP");
+                Assert.Empty(h.App.Errors);
+                string text = ClientHarness.text(Scene);
+                Assert.Contains("|Dublin|", text);
+                Assert.DoesNotContain("|Bikes|", text);
+            });
+        }
+
+        [Fact]
         public void FindSelectsTheFirstMatchAndFindNextTheOthers()
         {
             run(() =>

@@ -248,9 +248,10 @@ namespace com.prirevia.mobile.winmo.ui
         }
 
         /// <summary>
-        /// Closes every scene on the top stack entry until it reports no current scene, then closes
-        /// the form. The field scene is null when this returns. Page navigation, drill up and down,
-        /// and rerun all call this before opening another render.
+        /// Closes every scene on the top stack entry until it reports no current scene, then
+        /// disposes that entry, as popScene does, and closes the form. The field scene is null when
+        /// this returns. Page navigation, drill up and down, and rerun all call this before opening
+        /// another render.
         /// </summary>
         public void popAllScene()
         {
@@ -260,6 +261,7 @@ namespace com.prirevia.mobile.winmo.ui
                 sceneStackManager.peek().closeScene();
                 scene = sceneStackManager.peek().CurrentScene;
             }
+            sceneStackManager.dispose();
             sceneForm.Close();
         }
 
