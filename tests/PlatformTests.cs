@@ -134,5 +134,36 @@ namespace com.prirevia.mobile.tests
                 Assert.Equal(0, list.SelectedIndex);
             }
         }
+
+        private class AtOnce : IMonitorableTask
+        {
+            public string InitialText1ID { get { return "OPEN_1"; } }
+            public string InitialText2ID { get { return "OPEN_2"; } }
+            public string InitialButtonTextID { get { return "OPEN_BUTTON"; } }
+
+            public object run(ITaskMonitor taskMonitor)
+            {
+                return 1;
+            }
+        }
+
+        [Fact]
+        public void TheWaitDialogClosesWhenItsTaskEndsAtOnce()
+        {
+            WaitDialog.InitAsync();
+            System.Reflection.FieldInfo measured = typeof(WaitDialog).GetField("labelFontHeight", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            ClientHarness.waitFor(() => (int) measured.GetValue(null) > 0, "the wait dialog's images and fonts");
+            IMonitorableTaskRunner runner = new WaitDialog.Runner(new ResourceManager());
+            int ran = 0;
+            System.Threading.Thread ui = new System.Threading.Thread(() =>
+            {
+                for (int i = 0; i < 200; i++)
+                    ran += (int) runner.run(new AtOnce());
+            });
+            ui.IsBackground = true;
+            ui.Start();
+            Assert.True(ui.Join(60000), "a wait dialog stayed open after " + ran + " quick tasks");
+            Assert.Equal(200, ran);
+        }
     }
 }

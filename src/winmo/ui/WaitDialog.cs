@@ -494,9 +494,18 @@ namespace com.prirevia.mobile.winmo.ui
 
 			// Takes back window activation once a second while the dialog is open, so it stays in
 			// front of other windows; a form opened over it, such as a sign-in prompt, keeps it.
+			// A dialog still open after its task completed has lost the Close that the task posted
+			// (under Mono it can be), so the tick closes it again.
 			restoreFocusTimer.Tick += new EventHandler(delegate(Object s, EventArgs ea) 
 				{
-					if (IsTopMost)
+					bool completed;
+					lock (_lock)
+					{
+						completed = taskState == State.COMPLETED;
+					}
+					if (completed)
+						Close();
+					else if (IsTopMost)
 						Activate();
 				}); 
   
