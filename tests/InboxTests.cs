@@ -82,19 +82,22 @@ namespace com.prirevia.mobile.tests
         }
 
         [Fact]
-        public void DeleteRemovesTheSelectedRenderHereAndOnTheServer()
+        public void DeleteRemovesEveryRenderOfTheSelectedReportHereAndOnTheServer()
         {
             signIn();
-            list.SelectedIndex = 1;
-            int id = ((InboxItem[]) list.DataSource)[1].Metadata.renderID;
+            int older = h.Inbox.Items.Single(i => i.Metadata.label == "Quarterly summary").Metadata.renderID;
+            int newer = h.run("/Sales/Quarterly summary").Render.RenderId;
+            ClientHarness.pumpUntil(() => Labels.Length == 2 && ((InboxItem[]) list.DataSource).Any(i => i.Metadata.renderID == newer), "the newer render listed for its report");
+            list.SelectedIndex = Array.IndexOf(Labels, "Quarterly summary");
 
             click("MENU_DELETE");
 
-            Assert.Equal(1, Labels.Length);
-            Assert.DoesNotContain(id, h.Inbox.AllRenders);
-            // the next request tells the server, whose inbox list then leaves the render out
+            Assert.Equal(new[] { "Revenue by region" }, Labels);
+            Assert.DoesNotContain(older, h.Inbox.AllRenders);
+            Assert.DoesNotContain(newer, h.Inbox.AllRenders);
+            // the next request tells the server, whose inbox list then leaves both renders out
             click("MENU_REFRESH_INBOX");
-            ClientHarness.pumpUntil(() => !h.Inbox.InboxSource.listRenders().Contains(id), "the server's list without the render");
+            ClientHarness.pumpUntil(() => !h.Inbox.InboxSource.listRenders().Intersect(new[] { older, newer }).Any(), "the server's list without the renders");
         }
 
         [Fact]

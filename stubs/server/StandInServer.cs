@@ -141,6 +141,7 @@ namespace com.prirevia.mobile.standin
             if (q.User != null && q.arg(CMUrlConstants.PARAM_DELETED_IDS[0]) != null)
             {
                 CMIntSet deleted = CMIntSet.fromString(q.arg(CMUrlConstants.PARAM_DELETED_IDS[0]));
+                Console.WriteLine("deleted by " + q.User.Name + ": " + deleted);
                 for (int i = 0; i < deleted.Count; i++)
                     q.User.Inbox.Remove(deleted.get_Renamed(i));
             }

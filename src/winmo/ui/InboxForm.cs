@@ -297,7 +297,7 @@ namespace com.prirevia.mobile.winmo.ui
                 return;
             run("delete", delegate
             {
-                inbox.deleteRender(render.renderID);
+                inbox.deleteAllVersions(render);
                 controller.saveInbox();
             });
         }
