@@ -65,30 +65,7 @@ namespace com.prirevia.mobile.tests
         /// <summary>Clicks the inbox task, drives the dialog it shows and closes it</summary>
         private void click<T>(string key, Action<T> drive) where T : Form
         {
-            Exception failed = null;
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (dialog == null)
-                    return;
-                timer.Stop();
-                try
-                {
-                    drive(dialog);
-                }
-                catch (Exception e)
-                {
-                    failed = e;
-                }
-                dialog.Close();
-            };
-            timer.Start();
-            click(key);
-            timer.Dispose();
-            if (failed != null)
-                throw new Exception("the dialog failed", failed);
+            ClientHarness.drive(() => click(key), drive);
         }
 
         private void signIn()

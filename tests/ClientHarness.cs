@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -143,6 +144,35 @@ namespace com.prirevia.mobile.tests
                 Thread.Sleep(20);
             }
             System.Windows.Forms.Application.DoEvents();
+        }
+
+        /// <summary>Does the action, drives the dialog of type T that it shows and closes it</summary>
+        public static void drive<T>(Action action, Action<T> drive) where T : System.Windows.Forms.Form
+        {
+            Exception failed = null;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                T dialog = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                try
+                {
+                    drive(dialog);
+                }
+                catch (Exception e)
+                {
+                    failed = e;
+                }
+                dialog.Close();
+            };
+            timer.Start();
+            action();
+            timer.Dispose();
+            if (failed != null)
+                throw new Exception("the dialog failed", failed);
         }
 
         /// <summary>The inbox screen over these objects, made as Program.Main makes it, and shown</summary>

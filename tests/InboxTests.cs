@@ -101,6 +101,20 @@ namespace com.prirevia.mobile.tests
         }
 
         [Fact]
+        public void HelpShowsTheHelpPageTheServerPublishes()
+        {
+            signIn();
+            string page = null;
+
+            ClientHarness.drive<HtmlForm>(() => click("MENU_HELP"), help => page = help.Controls.OfType<TextBox>().Single().Text);
+
+            Assert.StartsWith("Prirevia Mobile help", page);
+            Assert.Contains("Run Again runs the selected report once more", page);
+            lock (server.Log)
+                Assert.Contains(server.Log, line => line.StartsWith("GET ") && line.Contains("/documentation/en/mobile_index.html"));
+        }
+
+        [Fact]
         public void MarkReadAndUnreadFlipTheSelectedItemAndMarkAllReadMarksEvery()
         {
             signIn();

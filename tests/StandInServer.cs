@@ -18,7 +18,7 @@ namespace com.prirevia.mobile.tests
 
         public int Port { get; private set; }
 
-        /// <summary>The lines the server printed: its address, then "METHOD path op=operation" per request</summary>
+        /// <summary>The lines the server printed: its address, then "METHOD path op=operation" per request, and the render ids one deletes</summary>
         public readonly System.Collections.Generic.List<string> Log = new System.Collections.Generic.List<string>();
 
         public string Url

@@ -512,6 +512,7 @@ namespace com.prirevia.mobile.common
 						if (bInHTMLTag && bInCommentBlock == true)
 						{
 							bInHTMLTag = false;
+							bInCommentBlock = false;
 							bEndTag = false;
 						}
 						else

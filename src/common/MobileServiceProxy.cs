@@ -519,6 +519,15 @@ namespace com.prirevia.mobile.common {
             return image.Image;
         }
         
+        /// <summary> This method GETs the page at the given address, such as the help, and returns its text. </summary>
+        public virtual System.String getPage(System.String url, ITaskMonitor taskMonitor) {
+            IServerRequest request = serverRequestFactory.createServerRequest(IServerRequestFactory.REQUEST_TYPE_GET);
+            request = request.copy(URI.parseURI(url, false), 1);
+            PageResponseHandler page = new PageResponseHandler();
+            doServerCommand(request, page, taskMonitor);
+            return page.Text;
+        }
+        
         /// <summary> This method sets the server-side dashboard to the render to the given handle. </summary>
         public virtual bool setDashboard(int renderID, System.String method) {
             IServerRequest request = serverRequestFactory.createServerRequest(IServerRequestFactory.REQUEST_TYPE_GET);
@@ -836,6 +845,22 @@ namespace com.prirevia.mobile.common {
 				return null;
 			}
 		}
+        
+        /// <summary>
+        /// Takes an HTML page the server sends as it is; anything else goes on to the recoverable
+        /// handlers.
+        /// </summary>
+        class PageResponseHandler : IRecoverableResponseHandler
+        {
+            public System.String Text;
+            public virtual bool canHandle(IServerResponse response) {
+                return response.ResponseCode == 200 && response.ContentType.ToLower().StartsWith("text/html");
+            }
+            public virtual IServerRequest handle(IServerRequest originalRequest, IServerRequest request, IServerResponse response, ITaskMonitor taskMonitor) {
+                Text = new System.IO.StreamReader(response.InputStream, System.Text.Encoding.UTF8).ReadToEnd();
+                return null;
+            }
+        }
         
         /// <summary>
         /// Modifiers are applied to every outgoing request, replacements included, before cookies

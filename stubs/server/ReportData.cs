@@ -152,6 +152,9 @@ namespace com.prirevia.mobile.standin
 
     class ReportData
     {
+        /// <summary>The folder of the data folder the server publishes as its documentation, not a portal folder</summary>
+        public const string DOCUMENTATION = "documentation";
+
         public string Folder;
         public Dictionary<string, User> Users = new Dictionary<string, User>();
         public List<Report> Reports = new List<Report>();
@@ -196,6 +199,8 @@ namespace com.prirevia.mobile.standin
             List<string[]> items = new List<string[]>();
             foreach (string dir in Directory.GetDirectories(Folder + path).OrderBy(d => d, StringComparer.Ordinal))
             {
+                if (path == "/" && Path.GetFileName(dir) == DOCUMENTATION)
+                    continue;
                 string source = (path == "/" ? "" : path) + "/" + Path.GetFileName(dir);
                 items.Add(new string[] { "folder", Path.GetFileName(dir), source, "/content" + string.Concat(source.Substring(1).Split('/').Select(s => "/folder[@name='" + s + "']")) });
             }

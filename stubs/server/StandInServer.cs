@@ -7,7 +7,9 @@
 //
 // The service answers at http://127.0.0.1:<port>/prirevia/mobile. Sign-in is an HTML login form
 // checked against the folder's users.txt, or HTTP Basic with --basic. At start the reports
-// scheduled for users are run into their inboxes, unless --no-schedules.
+// scheduled for users are run into their inboxes, unless --no-schedules. The folder's
+// documentation folder is published at http://127.0.0.1:<port>/documentation/ and at
+// http://127.0.0.1:<port>/prirevia/documentation/.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -42,6 +44,7 @@ namespace com.prirevia.mobile.standin
     class StandInServer
     {
         public const string SERVICE_PATH = "/prirevia/mobile";
+        public const string DOCUMENTATION_PATH = "/" + ReportData.DOCUMENTATION + "/";
         public const string VERSION = "10.1.0";
 
         private ReportData data;
@@ -98,6 +101,18 @@ namespace com.prirevia.mobile.standin
                     // the service lives one level down
                     context.Response.RedirectLocation = SERVICE_PATH + raw.Substring(path.Length);
                     send(q, 302, "text/plain", new byte[0]);
+                    return;
+                }
+                string published = path.StartsWith("/prirevia/") ? path.Substring("/prirevia".Length) : path;
+                if (published.StartsWith(DOCUMENTATION_PATH))
+                {
+                    // the published documentation, such as the mobile help, is read without sign-in;
+                    // the client asks for it one level above the service or beside it
+                    string file = Path.Combine(data.Folder, ReportData.DOCUMENTATION, published.Substring(DOCUMENTATION_PATH.Length));
+                    if (path.Contains("..") || !File.Exists(file))
+                        send(q, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
+                    else
+                        send(q, 200, "text/html; charset=utf-8", File.ReadAllBytes(file));
                     return;
                 }
                 if (path != SERVICE_PATH && path != SERVICE_PATH + "/admin/status")

@@ -255,10 +255,49 @@ namespace com.prirevia.mobile.winmo.ui
             new HtmlForm(resourceManager.loadString("ABOUT_TITLE"), b.ToString(), resourceManager).ShowDialog();
         }
 
+        /// <summary>
+        /// The help page the server publishes for the options' locale, read as the other tasks read
+        /// from the server.
+        /// </summary>
         private void menuHelp_Click(object sender, EventArgs e)
         {
-            string url = options.getHelpUrl(options.ForceLocale);
-            new HtmlForm(resourceManager.loadString("HELP_TITLE"), "<html><body><p>" + url + "</p></body></html>", resourceManager).ShowDialog();
+            run("help", delegate
+            {
+                string page = (string) taskRunner.run(new HelpTask(mobileServices, options.getHelpUrl(options.ForceLocale)));
+                new HtmlForm(resourceManager.loadString("HELP_TITLE"), page, resourceManager).ShowDialog();
+            });
+        }
+
+        private class HelpTask : IMonitorableTask
+        {
+            private MobileServiceProxy mobileServices;
+            private string url;
+
+            public HelpTask(MobileServiceProxy mobileServices, string url)
+            {
+                this.mobileServices = mobileServices;
+                this.url = url;
+            }
+
+            public string InitialText1ID
+            {
+                get { return "DOWNLOADING_1"; }
+            }
+
+            public string InitialText2ID
+            {
+                get { return "DOWNLOADING_2"; }
+            }
+
+            public string InitialButtonTextID
+            {
+                get { return "DOWNLOADING_BUTTON"; }
+            }
+
+            public object run(ITaskMonitor taskMonitor)
+            {
+                return mobileServices.getPage(url, taskMonitor);
+            }
         }
 
         /// <summary>
