@@ -3,7 +3,8 @@
 # missing or older than its sources, starts the server on a free port of 127.0.0.1 with its
 # shipped data, writes server.properties beside the program so that the sign-in offers that
 # server, and runs the program under Mono (through xvfb-run when there is no display). The server
-# stops when the program exits. Sign in as alice/alice123 or bob/bob123.
+# stops when the program exits. Sign in as alice/alice123 or bob/bob123. STAND_IN_OPTIONS passes
+# options to the server, such as --basic or --ntlm for another sign-in.
 set -u
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
@@ -20,7 +21,7 @@ log=$app/stand-in-server.log
 port=$(cat "$app/stand-in-server.port" 2>/dev/null || echo 18080)
 for try in 1 2 3 4 5 6 7 8 9 10; do
     if ! (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; then
-        mono "$server" "$port" stubs/server/data >"$log" 2>&1 &
+        mono "$server" "$port" stubs/server/data ${STAND_IN_OPTIONS:-} >"$log" 2>&1 &
         pid=$!
         for i in $(seq 100); do
             grep -q "^stand-in server at" "$log" 2>/dev/null && break

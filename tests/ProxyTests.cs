@@ -86,6 +86,29 @@ namespace com.prirevia.mobile.tests
         }
 
         [Fact]
+        public void NtlmSignInPromptsSavesTheCredentialsAndSignsInTheUserTheyName()
+        {
+            using (StandInServer windows = new StandInServer(ntlm: true))
+            using (ClientHarness h = at(new ClientHarness(server: windows)))
+            {
+                Assert.NotNull(h.Proxy.getSettings(false, NONE));
+                Assert.Equal(1, h.Credentials.Prompts);
+                Assert.Equal("alice", h.Options.getCredentials("HTTP-NTLM", false)["u"]);
+                Assert.Equal("alice", h.Options.getSessionCookieProperty(CMSessionCookie_Fields.USER_NAME));
+
+                Assert.NotEmpty(h.Proxy.search("Quarterly", NONE));
+                Assert.Equal(1, h.Credentials.Prompts);
+
+                // a user users.txt does not hold is asked again, until the retries run out
+                using (ClientHarness stranger = at(new ClientHarness("mallory", "mallory123", windows)))
+                {
+                    Assert.Equal(1103, Assert.Throws<CMException>(() => stranger.Proxy.getSettings(false, NONE)).ErrorCode);
+                    Assert.True(stranger.Credentials.Prompts > 1);
+                }
+            }
+        }
+
+        [Fact]
         public void AWrongServicePathAsksForTheServerAddressAndRetriesThere()
         {
             using (ClientHarness h = new ClientHarness())

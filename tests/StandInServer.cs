@@ -28,7 +28,8 @@ namespace com.prirevia.mobile.tests
 
         /// <param name="basic">sign-in by HTTP Basic instead of the HTML login form</param>
         /// <param name="schedules">with the renders the data's schedules deliver to the users' inboxes at start</param>
-        public StandInServer(bool basic = false, bool schedules = false)
+        /// <param name="ntlm">sign-in by the NTLM exchange instead of the HTML login form</param>
+        public StandInServer(bool basic = false, bool schedules = false, bool ntlm = false)
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (root != null && !Directory.Exists(Path.Combine(root, "stubs/server/data")))
@@ -51,7 +52,7 @@ namespace com.prirevia.mobile.tests
             probe.Stop();
 
             ManualResetEvent started = new ManualResetEvent(false);
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" " + Port + " \"" + Path.Combine(root, "stubs/server/data") + "\"" + (basic ? " --basic" : "") + (schedules ? "" : " --no-schedules"));
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" " + Port + " \"" + Path.Combine(root, "stubs/server/data") + "\"" + (basic ? " --basic" : "") + (ntlm ? " --ntlm" : "") + (schedules ? "" : " --no-schedules"));
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             info.RedirectStandardError = true;

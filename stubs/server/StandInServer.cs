@@ -3,10 +3,12 @@
 // common/MobileServiceProxy.cs over HttpListener on 127.0.0.1, from a folder of report data
 // (see ReportData.cs), and builds renders with the client's own report database writer.
 //
-//     mono StandInServer.exe <port> <datafolder> [--basic] [--no-schedules]
+//     mono StandInServer.exe <port> <datafolder> [--basic | --ntlm] [--no-schedules]
 //
 // The service answers at http://127.0.0.1:<port>/prirevia/mobile. Sign-in is an HTML login form
-// checked against the folder's users.txt, or HTTP Basic with --basic. At start the reports
+// checked against the folder's users.txt, HTTP Basic with --basic, or with --ntlm the NTLM
+// exchange of a Windows sign-in, a plain stand-in for that service: Mono's NTLM message classes
+// read the messages, and the answer must fit the password users.txt holds. At start the reports
 // scheduled for users are run into their inboxes, unless --no-schedules. The folder's
 // documentation folder is published at http://127.0.0.1:<port>/documentation/ and at
 // http://127.0.0.1:<port>/prirevia/documentation/.
@@ -22,6 +24,7 @@ using System.Threading;
 using System.Xml;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.jzlib;
+using Mono.Security.Protocol.Ntlm;
 
 namespace com.prirevia.mobile.standin
 {
@@ -48,7 +51,8 @@ namespace com.prirevia.mobile.standin
         public const string VERSION = "10.1.0";
 
         private ReportData data;
-        private bool basic;
+        private bool basic, ntlm;
+        private Dictionary<string, Type2Message> challenges = new Dictionary<string, Type2Message>();
         private Dictionary<string, string> passports = new Dictionary<string, string>();
         private Dictionary<int, Render> renders = new Dictionary<int, Render>();
         private Dictionary<string, Report> conversations = new Dictionary<string, Report>();
@@ -59,19 +63,20 @@ namespace com.prirevia.mobile.standin
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: StandInServer.exe <port> <datafolder> [--basic] [--no-schedules]");
+                Console.Error.WriteLine("usage: StandInServer.exe <port> <datafolder> [--basic | --ntlm] [--no-schedules]");
                 Environment.Exit(2);
             }
             StandInServer server = new StandInServer();
             server.data = new ReportData(args[1]);
             server.basic = args.Contains("--basic");
+            server.ntlm = args.Contains("--ntlm");
             if (!args.Contains("--no-schedules"))
                 server.runSchedules();
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + int.Parse(args[0]) + "/");
             listener.Start();
             Console.WriteLine("stand-in server at http://127.0.0.1:" + args[0] + SERVICE_PATH + " serving " + server.data.Folder
-                + (server.basic ? " (Basic sign-in)" : " (form sign-in)"));
+                + (server.basic ? " (Basic sign-in)" : server.ntlm ? " (NTLM sign-in)" : " (form sign-in)"));
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();
@@ -252,9 +257,9 @@ namespace com.prirevia.mobile.standin
         }
 
         /// <summary>
-        /// Finds the signed-in user: by Basic credentials with --basic, else by the CAM form's
-        /// answer or the passport cookie. False when the answer (a login form, 401 or failure) is
-        /// sent already.
+        /// Finds the signed-in user: by Basic credentials with --basic, by the NTLM exchange with
+        /// --ntlm until there is a session, else by the CAM form's answer or the passport cookie.
+        /// False when the answer (a login form, 401 or failure) is sent already.
         /// </summary>
         private bool authenticate(Request q, bool optional)
         {
@@ -262,6 +267,8 @@ namespace com.prirevia.mobile.standin
             string passport;
             q.Cookies.TryGetValue("cam_passport", out passport);
             bool session = passport != null && passports.TryGetValue(passport, out passportUser) && data.Users.ContainsKey(passportUser);
+            if (ntlm && !session)
+                return ntlmSignIn(q);
             if (basic)
             {
                 string header = q.Context.Request.Headers["Authorization"];
@@ -307,6 +314,49 @@ namespace com.prirevia.mobile.standin
             if (optional)
                 return true;
             failure(q, 1112, "");
+            return false;
+        }
+
+        /// <summary>
+        /// NTLM's three messages on one connection: the first gets a challenge, kept for the
+        /// connection; the third signs in the user it names when its answer fits the user's
+        /// password. Anything else is asked to sign in.
+        /// </summary>
+        private bool ntlmSignIn(Request q)
+        {
+            string header = q.Context.Request.Headers["Authorization"] ?? "";
+            string connection = q.Context.Request.RemoteEndPoint.ToString();
+            byte[] message = header.StartsWith("NTLM ") ? Convert.FromBase64String(header.Substring(5)) : new byte[0];
+            Type2Message challenge;
+            if (message.Length > 8 && message[8] == 1)
+            {
+                challenge = new Type2Message();
+                challenges[connection] = challenge;
+                q.Context.Response.AddHeader(CMUrlConstants.HEADER_AUTHENTICATE, "NTLM " + Convert.ToBase64String(challenge.GetBytes()));
+                send(q, 401, "text/plain", Encoding.UTF8.GetBytes("sign in"));
+                return false;
+            }
+            if (message.Length > 8 && message[8] == 3 && challenges.TryGetValue(connection, out challenge))
+            {
+                challenges.Remove(connection);
+                Type3Message answer = new Type3Message(message);
+                User u;
+                byte[] lm, nt;
+                if (data.Users.TryGetValue(answer.Username, out u))
+                {
+                    ChallengeResponse2.Compute(challenge, NtlmAuthLevel.LM_and_NTLM, u.Name, u.Password, answer.Domain, out lm, out nt);
+                    if (nt.SequenceEqual(answer.NT))
+                    {
+                        q.User = u;
+                        q.NewSession = true;
+                        return true;
+                    }
+                }
+                Console.WriteLine("NTLM sign-in refused: " + answer.Username);
+            }
+            q.Context.Response.AppendHeader(CMUrlConstants.HEADER_AUTHENTICATE, "Negotiate");
+            q.Context.Response.AppendHeader(CMUrlConstants.HEADER_AUTHENTICATE, "NTLM");
+            send(q, 401, "text/plain", Encoding.UTF8.GetBytes("sign in"));
             return false;
         }
 
