@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.inbox;
 using com.prirevia.mobile.location;
-using com.prirevia.mobile.prompts;
 using com.prirevia.mobile.vm;
 using com.prirevia.mobile.winmo.core;
 using com.prirevia.mobile.winmo.ui;
@@ -186,27 +185,19 @@ namespace com.prirevia.mobile.tests
             Assert.NotNull(task(form, "MENU_SET_FAVOURITE"));
         }
 
-        /// <summary>
-        /// Runs Orders by product for Bikes, two pages, and opens its second page, so that the
-        /// cache holds a page database of each; returns the render ID.
-        /// </summary>
-        private int cachePages()
+        /// <summary>The stand-in's demo databases, written into a folder of the harness's</summary>
+        private string writeDemo()
         {
-            h.Prompter.answer(new Dictionary<string, object> { { "Product", (Func<Prompts, object>) (prompts =>
-            {
-                h.Proxy.searchAndSelectPrompt((PSearchAndSelect) prompts.listPromptItems().Single(p => p.Name == "Product"), prompts, "Bikes", null);
-                return new string[] { "Bikes" };
-            }) } });
-            int id = h.run("/Sales/Orders by product").Render.RenderId;
-            h.open(id, 1);
-            return id;
+            string demo = Path.Combine(h.Folder, "demo");
+            StandInServer.writeDemo(demo);
+            return demo;
         }
 
         [Fact]
-        public void BrowseFilesGoesThroughTheFoldersAndOpensAPageDatabase()
+        public void BrowseFilesGoesThroughTheFoldersAndOpensAReportDatabase()
         {
             signIn();
-            int id = cachePages();
+            string demo = writeDemo();
             string[] menu = null;
             click<FileManagerForm>("MENU_BROWSE_FILESYSTEM", files =>
             {
@@ -218,26 +209,22 @@ namespace com.prirevia.mobile.tests
                 };
                 while (Directory.GetParent(files.Text) != null)
                     open("..");
-                foreach (string folder in h.Folder.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (string folder in demo.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
                     open(folder + "/");
                 menu = files.Menu.MenuItems[1].MenuItems.Cast<MenuItem>().Select(i => i.Text).Prepend(files.Menu.MenuItems[0].Text).ToArray();
-                open(id + ".1.1.dbz");
+                open("2.db");
             });
 
             Assert.Equal(new[] { h.Resources.loadString("MENU_OPEN"), h.Resources.loadString("MENU_CLOSE") }, menu);
-            Assert.Contains("|SO-1040|", ClientHarness.text(h.Shown));
-            Assert.Contains("Page 2 of 2|", ClientHarness.text(h.Shown));
+            Assert.Equal("Revenue by region", h.App.Shown.peek().Render.Meta.label);
+            Assert.Contains("|West|", ClientHarness.text(h.Shown));
+            Assert.Contains("Page 1 of 1|", ClientHarness.text(h.Shown));
         }
 
         [Fact]
-        public void TheCachesPageDatabasesMakeADemoInboxThatExitsToLogOn()
+        public void TheStandInsDemoDatabasesMakeADemoInboxThatExitsToLogOn()
         {
-            signIn();
-            int id = cachePages();
-            string demo = Path.Combine(h.Folder, "demo");
-            Directory.CreateDirectory(demo);
-            foreach (string page in Directory.GetFiles(h.Folder, id + ".*.dbz"))
-                File.Copy(page, Path.Combine(demo, Path.GetFileName(page)));
+            string demo = writeDemo();
 
             // as Program.cs starts when report databases lie beside the program
             ClientHarness device = new ClientHarness(server: server);
@@ -247,10 +234,10 @@ namespace com.prirevia.mobile.tests
             form = show(device);
 
             Assert.Equal(VMOptions.AUTH_STATE_DEMO, device.Options.AuthenticationState);
-            Assert.Equal(new[] { "Orders by product" }, device.Inbox.Items.Select(i => i.Metadata.label));
+            Assert.Equal(new[] { "Quarterly summary", "Revenue by region" }, device.Inbox.Items.Select(i => i.Metadata.label).OrderBy(l => l));
             Assert.Null(task(form, "MENU_LOG_ON"));
-            Assert.Contains("Page 1 of 2|", ClientHarness.text(device.open(id, 0)));
-            Assert.Contains("Page 2 of 2|", ClientHarness.text(device.open(id, 1)));
+            Assert.Contains("|2023 Q1|", ClientHarness.text(device.open(1, 0)));
+            Assert.Contains("|West|", ClientHarness.text(device.open(2, 0)));
 
             click("MENU_EXIT_DEMO_INBOX");
 

@@ -31,20 +31,8 @@ namespace com.prirevia.mobile.tests
         /// <param name="ntlm">sign-in by the NTLM exchange instead of the HTML login form</param>
         public StandInServer(bool basic = false, bool schedules = false, bool ntlm = false)
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (root != null && !Directory.Exists(Path.Combine(root, "stubs/server/data")))
-                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-            if (root == null)
-                throw new InvalidOperationException("stubs/server not found above " + AppDomain.CurrentDomain.BaseDirectory);
-            string exe = null;
-            foreach (string configuration in new string[] { "Debug", "Release" })
-            {
-                string candidate = Path.Combine(root, "stubs/server/bin", configuration, "net48/StandInServer.exe");
-                if (File.Exists(candidate) && (exe == null || File.GetLastWriteTimeUtc(candidate) > File.GetLastWriteTimeUtc(exe)))
-                    exe = candidate;
-            }
-            if (exe == null)
-                throw new InvalidOperationException("StandInServer.exe is not built: dotnet build stubs/server/StandInServer.csproj");
+            string root;
+            string exe = locate(out root);
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -77,6 +65,36 @@ namespace com.prirevia.mobile.tests
                 Dispose();
                 throw new InvalidOperationException("the stand-in server did not start on port " + Port);
             }
+        }
+
+        /// <summary>The built StandInServer.exe, and the checkout's root above the tests</summary>
+        private static string locate(out string root)
+        {
+            root = AppDomain.CurrentDomain.BaseDirectory;
+            while (root != null && !Directory.Exists(Path.Combine(root, "stubs/server/data")))
+                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
+            if (root == null)
+                throw new InvalidOperationException("stubs/server not found above " + AppDomain.CurrentDomain.BaseDirectory);
+            string exe = null;
+            foreach (string configuration in new string[] { "Debug", "Release" })
+            {
+                string candidate = Path.Combine(root, "stubs/server/bin", configuration, "net48/StandInServer.exe");
+                if (File.Exists(candidate) && (exe == null || File.GetLastWriteTimeUtc(candidate) > File.GetLastWriteTimeUtc(exe)))
+                    exe = candidate;
+            }
+            if (exe == null)
+                throw new InvalidOperationException("StandInServer.exe is not built: dotnet build stubs/server/StandInServer.csproj");
+            return exe;
+        }
+
+        /// <summary>Writes the stand-in's demo databases into the folder (its --demo option)</summary>
+        public static void writeDemo(string folder)
+        {
+            string root;
+            string exe = locate(out root);
+            using (Process demo = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + Path.Combine(root, "stubs/server/data") + "\" --demo \"" + folder + "\"") { UseShellExecute = false }))
+                if (!demo.WaitForExit(30000) || demo.ExitCode != 0)
+                    throw new InvalidOperationException("the stand-in server wrote no demo databases into " + folder);
         }
 
         public void Dispose()

@@ -1,5 +1,6 @@
 // Part of the stand-in reporting server (see StandInServer.cs): turns the rows of a report run
-// into a render, one report database per page, written with the client's own VMMemDatabase.
+// into a render, one report database per page, or one of the whole render for a demo folder,
+// written with the client's own VMMemDatabase.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -74,9 +75,9 @@ namespace com.prirevia.mobile.standin
         /// <summary>
         /// Builds the pages of the render from the filtered rows: with levels, the rows grouped by
         /// the levels down to the render's level with numeric columns summed; else the rows as
-        /// they are.
+        /// they are. Whole puts every page in one database, Pages[0].
         /// </summary>
-        public void build(Render render, List<string[]> rows, string[] notes, Report[] drillTargets)
+        public void build(Render render, List<string[]> rows, string[] notes, Report[] drillTargets, bool whole = false)
         {
             Report r = render.Report;
             string[] columns = r.Columns;
@@ -90,21 +91,24 @@ namespace com.prirevia.mobile.standin
                     .Concat(sums.Select(c => number(g.Sum(row => double.Parse(row[c], CultureInfo.InvariantCulture))))).ToArray()).ToList();
             }
             int pageCount = Math.Max(1, (table.Count + ROWS_PER_PAGE - 1) / ROWS_PER_PAGE);
-            render.Pages = new byte[pageCount][];
+            render.Pages = new byte[whole ? 1 : pageCount][];
             for (int page = 0; page < pageCount; page++)
             {
-                db = new VMMemDatabase();
-                strings = new Dictionary<string, int>();
-                db.onWriterOpen();
-                code(VM.INT_META, VM.P1_META_VERSION, 1);
-                code(VM.INT_META, VM.P1_META_TITLE, str(CMUrlHelper.encodeSourcePathElement(r.Title)));
-                code(VM.INT_META, VM.P1_META_TIMESTAMP, str(render.Time.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture)));
-                code(VM.INT_META, VM.P1_META_PAGECOUNT, pageCount);
-                code(VM.INT_META, VM.P1_META_SOURCEPATH, str(r.SourcePath));
-                code(VM.INT_META, VM.P1_META_CMPATH, str(render.CmPath));
-                code(VM.INT_META, VM.P1_META_IDENTIFIER, str(r.StoreId));
-                code(VM.INT_META, VM.P1_META_DRILLPARAMS, str(render.DrillParams));
-                code(VM.INT_META, VM.P1_META_DESCRIPTION, str(r.Description));
+                if (!whole || page == 0)
+                {
+                    db = new VMMemDatabase();
+                    strings = new Dictionary<string, int>();
+                    db.onWriterOpen();
+                    code(VM.INT_META, VM.P1_META_VERSION, 1);
+                    code(VM.INT_META, VM.P1_META_TITLE, str(CMUrlHelper.encodeSourcePathElement(r.Title)));
+                    code(VM.INT_META, VM.P1_META_TIMESTAMP, str(render.Time.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture)));
+                    code(VM.INT_META, VM.P1_META_PAGECOUNT, pageCount);
+                    code(VM.INT_META, VM.P1_META_SOURCEPATH, str(r.SourcePath));
+                    code(VM.INT_META, VM.P1_META_CMPATH, str(render.CmPath));
+                    code(VM.INT_META, VM.P1_META_IDENTIFIER, str(r.StoreId));
+                    code(VM.INT_META, VM.P1_META_DRILLPARAMS, str(render.DrillParams));
+                    code(VM.INT_META, VM.P1_META_DESCRIPTION, str(r.Description));
+                }
                 code(VM.INT_PAGE_BEGIN, page, 0);
                 foreach (Report drillTarget in drillTargets)
                 {
@@ -139,10 +143,12 @@ namespace com.prirevia.mobile.standin
                 text("Page " + (page + 1) + " of " + pageCount);
                 code(VM.INT_FOOTER_END);
                 code(VM.INT_PAGE_END, page, 0);
+                if (whole && page < pageCount - 1)
+                    continue;
                 code(VM.INT_END);
                 MemoryStream output = new MemoryStream();
                 db.serialize(output);
-                render.Pages[page] = output.ToArray();
+                render.Pages[whole ? 0 : page] = output.ToArray();
             }
         }
 

@@ -4,6 +4,7 @@
 // (see ReportData.cs), and builds renders with the client's own report database writer.
 //
 //     mono StandInServer.exe <port> <datafolder> [--basic | --ntlm] [--no-schedules]
+//     mono StandInServer.exe <datafolder> --demo <folder>
 //
 // The service answers at http://127.0.0.1:<port>/prirevia/mobile. Sign-in is an HTML login form
 // checked against the folder's users.txt, HTTP Basic with --basic, or with --ntlm the NTLM
@@ -11,7 +12,8 @@
 // read the messages, and the answer must fit the password users.txt holds. At start the reports
 // scheduled for users are run into their inboxes, unless --no-schedules. The folder's
 // documentation folder is published at http://127.0.0.1:<port>/documentation/ and at
-// http://127.0.0.1:<port>/prirevia/documentation/.
+// http://127.0.0.1:<port>/prirevia/documentation/. With --demo it serves nothing: it writes
+// demo databases for the client's demo inbox into the folder and exits.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -61,12 +63,19 @@ namespace com.prirevia.mobile.standin
 
         static void Main(string[] args)
         {
-            if (args.Length < 2)
+            if (args.Length < 2 || (args[1] == "--demo" && args.Length < 3))
             {
                 Console.Error.WriteLine("usage: StandInServer.exe <port> <datafolder> [--basic | --ntlm] [--no-schedules]");
+                Console.Error.WriteLine("       StandInServer.exe <datafolder> --demo <folder>");
                 Environment.Exit(2);
             }
             StandInServer server = new StandInServer();
+            if (args[1] == "--demo")
+            {
+                server.data = new ReportData(args[0]);
+                server.writeDemo(args[2]);
+                return;
+            }
             server.data = new ReportData(args[1]);
             server.basic = args.Contains("--basic");
             server.ntlm = args.Contains("--ntlm");
@@ -492,7 +501,7 @@ namespace com.prirevia.mobile.standin
         /// Builds the render from the rows its answers, fixed values and level path leave, and puts
         /// it in the user's inbox.
         /// </summary>
-        private void deliver(Render render, User user, List<string> notes)
+        private void deliver(Render render, User user, List<string> notes, bool whole = false)
         {
             Report r = render.Report;
             List<string[]> rows = r.Rows.Where(row => r.Prompts.All(p => ReportData.accepts(r, p, render.Answers.ContainsKey(p.Column) ? render.Answers[p.Column] : null, row))
@@ -506,7 +515,7 @@ namespace com.prirevia.mobile.standin
                 notes.Add(string.Join(" > ", r.Levels.Take(render.LevelPath.Length)) + ": " + string.Join(" > ", render.LevelPath));
             render.Id = nextId++;
             render.Owner = user.Name;
-            new RenderBuilder().build(render, rows, notes.ToArray(), r.DrillTargets.Select(t => data.find(t)).ToArray());
+            new RenderBuilder().build(render, rows, notes.ToArray(), r.DrillTargets.Select(t => data.find(t)).ToArray(), whole);
             renders[render.Id] = render;
             user.Inbox.Add(render.Id);
         }
@@ -525,6 +534,26 @@ namespace com.prirevia.mobile.standin
                     render.CmPath = r.CmPath;
                     deliver(render, data.Users[name], new List<string>());
                 }
+        }
+
+        /// <summary>
+        /// Runs each report that needs no prompt answers once, with none, and writes the render
+        /// into the folder as a demo database of the whole render named by its render ID.
+        /// </summary>
+        private void writeDemo(string folder)
+        {
+            Directory.CreateDirectory(folder);
+            User demo = new User();
+            demo.Name = "demo";
+            foreach (Report r in data.Reports.Where(r => !r.Prompts.Any(p => p.Required || p.Type == "signon")))
+            {
+                Render render = new Render();
+                render.Report = r;
+                render.CmPath = r.CmPath;
+                deliver(render, demo, new List<string>(), true);
+                File.WriteAllBytes(Path.Combine(folder, render.Id + ".db"), render.Pages[0]);
+                Console.WriteLine("demo database " + Path.Combine(folder, render.Id + ".db") + ": " + r.Title);
+            }
         }
 
         /// <summary>The context (DrillHelper.getSelectedTargetXML) names the target and its parameters</summary>

@@ -22,10 +22,10 @@ namespace com.prirevia.mobile.winmo.core
             int renderID;
             try
             {
-                // The file name starts with the render ID, e.g. "1042.db" gives 1042. If the name is
-                // not a number, the ID falls back to 0, so several such files share ID 0 and only
-                // the first is found.
-                renderID = getRenderID( filename );
+                // The file name is the render ID, e.g. "1042.db" gives 1042. If the name is not a
+                // number, the ID falls back to 0, so several such files share ID 0 and only the
+                // first is found.
+                renderID = int.Parse( Path.GetFileNameWithoutExtension(filename) );
             }
             catch( Exception e )
             {
@@ -50,7 +50,6 @@ namespace com.prirevia.mobile.winmo.core
                     item.renderObject = new VMRender();
                     item.renderObject.openRender(renderID, memDB);
                     item.renderMeta = Render.fromRenderObject(item.renderObject);
-                    item.pageIndex = getPageIndex( filename );
                     // Kept so getRender can reopen the file later; its extension again decides
                     // whether to decompress.
                     item.renderMeta.sourcePath = filename;
@@ -80,27 +79,6 @@ namespace com.prirevia.mobile.winmo.core
             }
 
             WINMOSystem.Instance.forceOfflineMode();        // DemoMode: setup WINMOSystem to work in OFFLINE mode to prevent it from popping-up the login dialog
-        }
-
-        /// <summary>
-        /// The render ID a report database holds, from its file name: "1042.db" and the cache's
-        /// page databases "1042.userID.page.dbz" give 1042; a name that is not a number gives 0.
-        /// </summary>
-        public static int getRenderID( String filename )
-        {
-            int renderID;
-            return int.TryParse( Path.GetFileName(filename).Split('.')[0], out renderID ) ? renderID : 0;
-        }
-
-        /// <summary>
-        /// The page a page database of the cache holds, "renderID.userID.page.dbz"; 0 for any other
-        /// name, a database of the whole render.
-        /// </summary>
-        public static int getPageIndex( String filename )
-        {
-            String[] parts = Path.GetFileName(filename).Split('.');
-            int pageIndex;
-            return parts.Length == 4 && int.TryParse( parts[2], out pageIndex ) ? pageIndex : 0;
         }
 
         /// <summary>extracts DemoInboxName from demo.prop</summary>
@@ -173,16 +151,7 @@ namespace com.prirevia.mobile.winmo.core
 
         public VMRender getRender( int renderID, ITaskMonitor taskMonitor )
         {
-            return getRender( renderID, 0, taskMonitor );
-        }
-
-        /// <summary>
-        /// Reads the database of the page when the folder holds one, else the render's first
-        /// database, which holds every page.
-        /// </summary>
-        public VMRender getRender( int renderID, int pageIndex, ITaskMonitor taskMonitor )
-        {
-            Item item = findItem( renderID, pageIndex );
+            Item item = findItem( renderID );
             if( item == null || item.renderMeta == null )
             {
                 // An unknown ID throws here, whereas getMetadata returns null.
@@ -222,6 +191,12 @@ namespace com.prirevia.mobile.winmo.core
             }
 
             return item.renderObject;
+        }
+
+        public VMRender getRender( int renderID, int pageIndex, ITaskMonitor taskMonitor )
+        {
+            // pageIndex is ignored, and the whole render is loaded.
+            return getRender( renderID, taskMonitor );
         }
 
         public void deleteRenders( int[] renderIDs )
@@ -265,25 +240,12 @@ namespace com.prirevia.mobile.winmo.core
             return null;
         }
 
-        private Item findItem( int renderID, int pageIndex )
-        {
-            for( int i = 0; i < items.Count; i++ )
-            {
-                Item item = (Item)items[i];
-                if( item.renderMeta != null && item.renderMeta.renderID == renderID && item.pageIndex == pageIndex )
-                    return item;
-            }
-
-            return findItem( renderID );
-        }
-
         ArrayList items;
 
         class Item
         {
             public Render renderMeta;
             public VMRender renderObject;
-            public int pageIndex;
         }
     }
 }

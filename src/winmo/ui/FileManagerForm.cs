@@ -165,20 +165,23 @@ namespace com.prirevia.mobile.winmo.ui
         }
 
         /// <summary>
-        /// Reads the report database, puts its render on the controller's stack at the page the
-        /// database holds and shows it, as the inbox opens its renders.
+        /// Reads the report database, whose name is its render ID as in a demo folder, puts its
+        /// render on the controller's stack at the first page and shows it, as the inbox opens its
+        /// renders.
         /// </summary>
         private void open(string path)
         {
             VMRender render = new VMRender();
+            int renderID;
+            int.TryParse(Path.GetFileNameWithoutExtension(path), out renderID);
             using (Stream stream = File.OpenRead(path))
             {
-                render.openRender(DirectoryDemoInbox.getRenderID(path), VMMemDatabase.fromInputStream(path.EndsWith(".dbz") ? new ZInputStream(stream) : stream));
+                render.openRender(renderID, VMMemDatabase.fromInputStream(path.EndsWith(".dbz") ? new ZInputStream(stream) : stream));
             }
             SceneManagerStack sceneManagerStack = controller.SceneManagerStack;
             sceneManagerStack.pushRender(options, render, resourceManager, clientApplication, IVMCache_Fields.NULL, mobileServices);
             VMPoint screen = clientApplication.ScreenDimensions;
-            sceneManagerStack.peek().gotoPage(DirectoryDemoInbox.getPageIndex(path), screen.x, screen.y, clientApplication.getPainter(render, IVMCache_Fields.NULL), null, ISceneManager_Fields.DEFAULT_BACKGROUND_RESOLUTION, ITaskMonitor_Fields.NULL);
+            sceneManagerStack.peek().gotoPage(0, screen.x, screen.y, clientApplication.getPainter(render, IVMCache_Fields.NULL), null, ISceneManager_Fields.DEFAULT_BACKGROUND_RESOLUTION, ITaskMonitor_Fields.NULL);
             clientApplication.showRender(sceneManagerStack);
         }
 
