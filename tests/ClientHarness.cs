@@ -169,8 +169,14 @@ namespace com.prirevia.mobile.tests
                 dialog.Close();
             };
             timer.Start();
-            action();
-            timer.Dispose();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
             if (failed != null)
                 throw new Exception("the dialog failed", failed);
         }

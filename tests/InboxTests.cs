@@ -170,22 +170,12 @@ namespace com.prirevia.mobile.tests
         public void OptionsShowTheirChoicesInTheFormAndOkSavesThem()
         {
             ComboBox[] choices = null;
-            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer();
-            answer.Interval = 50;
-            answer.Tick += delegate
+            ClientHarness.drive<OptionsForm>(() => click("MENU_OPTIONS"), options =>
             {
-                OptionsForm options = Application.OpenForms.OfType<OptionsForm>().FirstOrDefault(f => f.Visible);
-                if (options == null)
-                    return;
-                answer.Stop();
                 choices = options.Controls.OfType<ComboBox>().ToArray();
                 choices[1].SelectedItem = choices[1].Items.Cast<model.ui.IntChoice>().Single(c => c.value_Renamed == 150);
                 options.Menu.MenuItems[0].PerformClick();
-            };
-            answer.Start();
-
-            click("MENU_OPTIONS");
-            answer.Dispose();
+            });
 
             // text zoom, then the sync method's one choice, shown selected, all inside the form
             Assert.Equal(150, h.Options.TextInitialZoom);

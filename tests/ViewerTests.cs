@@ -90,27 +90,7 @@ namespace com.prirevia.mobile.tests
         /// <summary>Clicks the menu item and answers the dialog of type T that it opens</summary>
         private void click<T>(string key, Action<T> answer) where T : Form
         {
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f is T && f.Visible)
-                    {
-                        timer.Stop();
-                        answer((T) f);
-                        return;
-                    }
-            };
-            timer.Start();
-            try
-            {
-                click(key);
-            }
-            finally
-            {
-                timer.Dispose();
-            }
+            ClientHarness.drive(() => click(key), answer);
         }
 
         /// <summary>Runs the message loop for a moment, as the program does between the user's actions</summary>
