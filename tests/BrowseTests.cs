@@ -238,6 +238,12 @@ namespace com.prirevia.mobile.tests
             Assert.Null(task(form, "MENU_LOG_ON"));
             Assert.Contains("|2023 Q1|", ClientHarness.text(device.open(1, 0)));
             Assert.Contains("|West|", ClientHarness.text(device.open(2, 0)));
+            // the server tasks the demo inbox offers end offline, before any server address is used
+            InboxControl list = form.Controls.OfType<InboxControl>().Single();
+            ClientHarness.pumpUntil(() => list.DataSource != null, "the demo renders in the list");
+            list.SelectedIndex = Array.FindIndex((InboxItem[]) list.DataSource, i => i.Metadata.label == "Revenue by region");
+            click("DETAILS_MENU_RUN_REPORT");
+            Assert.Equal(CMErrors.ERROR_DEVICE_IS_OFFLINE, Assert.IsType<CMException>(device.App.Errors.Single()).ErrorCode);
 
             click("MENU_EXIT_DEMO_INBOX");
 

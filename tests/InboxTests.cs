@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using com.prirevia.mobile.common;
+using com.prirevia.mobile.inbox;
 using com.prirevia.mobile.vm;
 using com.prirevia.mobile.winmo.core;
 using com.prirevia.mobile.winmo.ui;
@@ -25,6 +26,8 @@ namespace com.prirevia.mobile.tests
         public InboxTests()
         {
             h = new ClientHarness(server: server);
+            // as Program.cs starts when no report databases lie beside the program
+            ClientHarness.make<IInboxSource>("winmo.core.DirectoryDemoInbox", h.Folder);
             h.Controller.start(null, null, null);
             form = h.showInbox();
             list = form.Controls.OfType<InboxControl>().Single();

@@ -78,7 +78,8 @@ namespace com.prirevia.mobile.winmo.core
                 _readFile( items, filename, true );
             }
 
-            WINMOSystem.Instance.forceOfflineMode();        // DemoMode: setup WINMOSystem to work in OFFLINE mode to prevent it from popping-up the login dialog
+            if( items.Count > 0 )
+                WINMOSystem.Instance.forceOfflineMode();        // DemoMode: setup WINMOSystem to work in OFFLINE mode to prevent it from popping-up the login dialog
         }
 
         /// <summary>extracts DemoInboxName from demo.prop</summary>

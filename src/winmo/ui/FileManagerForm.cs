@@ -17,8 +17,8 @@ namespace com.prirevia.mobile.winmo.ui
     /// <summary>
     /// Lists the folders and report databases (.db, .dbz) of a folder of the device: the left
     /// soft key opens the selected folder or report, the right menu holds the tasks the file
-    /// manager screen's taskmaster offers. A report opens in the viewer on the page its
-    /// database holds.
+    /// manager screen's taskmaster offers. A report opens in the viewer at its first
+    /// page.
     /// </summary>
     public class FileManagerForm : MobForm
     {
