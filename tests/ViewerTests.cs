@@ -96,12 +96,9 @@ namespace com.prirevia.mobile.tests
         /// <summary>Runs the message loop for a moment, as the program does between the user's actions</summary>
         private static void idle()
         {
-            ApplicationContext loop = new ApplicationContext();
-            Timer timer = new Timer();
-            timer.Interval = 100;
-            timer.Tick += delegate { timer.Dispose(); loop.ExitThread(); };
-            timer.Start();
-            Application.Run(loop);
+            // Application.Run would wait on a quit that Mono posts to the thread that made its first window
+            Application.DoEvents();
+            Application.RaiseIdle(EventArgs.Empty);
         }
 
         private static T control<T>(Form form) where T : Control

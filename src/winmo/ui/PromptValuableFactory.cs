@@ -79,9 +79,9 @@ namespace com.prirevia.mobile.winmo.ui
                 // fixed array.
                 PromptItem[] promptItems = toPromptItems(items);
 
-                // Data binding must happen on the thread that owns the control; before the list has
-                // a window it is bound here.
-                if (promptList.IsHandleCreated)
+                // Data binding must happen on the thread that owns the control; on that thread, or
+                // before the list has a window, it is bound here, so the rows keep their order.
+                if (promptList.InvokeRequired)
                     promptList.BeginInvoke(new System.Threading.ThreadStart(
                         delegate
                         {
