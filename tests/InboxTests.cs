@@ -188,5 +188,41 @@ namespace com.prirevia.mobile.tests
             h.Serializer.load(saved, VMOptions.SERIALIZED_NAME);
             Assert.Equal(150, saved.TextInitialZoom);
         }
+
+        /// <summary>A source whose render arrives from another thread while the inbox lists the renders, as the sync's downloads do</summary>
+        private sealed class DeliveringInbox : DemoInbox
+        {
+            public VMInbox Listener;
+            public model.data.Render Late;
+            public Thread Delivery;
+
+            public override int[] listRenders()
+            {
+                int[] ids = base.listRenders();
+                if (Late != null && Delivery == null)
+                {
+                    Delivery = new Thread(() => { addRender(Late, null); Listener.inboxChanged(true); });
+                    Delivery.Start();
+                    // the delivery may end before the list is built from the ids read
+                    Delivery.Join(300);
+                }
+                return ids;
+            }
+        }
+
+        [Fact]
+        public void ARenderDeliveredWhileTheListIsBuiltIsListedAfterwards()
+        {
+            VMInbox inbox = new VMInbox(h.Events, h.Options);
+            DeliveringInbox source = new DeliveringInbox();
+            source.addRender(new model.data.Render { renderID = 1, storeID = "a", label = "Quarterly summary" }, null);
+            inbox.InboxSource = source;
+            source.Listener = inbox;
+            source.Late = new model.data.Render { renderID = 2, storeID = "b", label = "Revenue by region" };
+
+            Assert.Single(inbox.Items);
+            source.Delivery.Join();
+            Assert.Equal(2, inbox.Items.Length);
+        }
     }
 }

@@ -969,8 +969,11 @@ namespace com.prirevia.mobile.vm
 			{
 				get
 				{
-					ensureItemListIsBuilt();
-					return items;
+					lock (this)
+					{
+						ensureItemListIsBuilt();
+						return items;
+					}
 				}
 				
 			}
@@ -991,16 +994,22 @@ namespace com.prirevia.mobile.vm
 			/// </summary>
 			public void  select(int i)
 			{
-				ensureItemListIsBuilt();
-				if (i >= 0 && i < size())
-					selectedIndex = i;
+				lock (this)
+				{
+					ensureItemListIsBuilt();
+					if (i >= 0 && i < size())
+						selectedIndex = i;
+				}
 			}
 			
 			/// <summary>Returns the length of the item list.  </summary>
 			public int size()
 			{
-				ensureItemListIsBuilt();
-				return items.Length;
+				lock (this)
+				{
+					ensureItemListIsBuilt();
+					return items.Length;
+				}
 			}
 			
 			/// <summary>Removes the cached item list, so that the next call to getItems()
@@ -1011,13 +1020,17 @@ namespace com.prirevia.mobile.vm
 				// The selected render ID is remembered before the list is dropped, so the rebuild
 				// can reselect the same render even if it lands at another index. If that render
 				// is gone after the rebuild, nothing is selected and the remembered ID is kept for
-				// a later rebuild.
-				if (selectedIndex >= 0 && selectedIndex < items.Length)
+				// a later rebuild. The inbox source calls this from its own threads, so it waits
+				// for a rebuild under way, which would otherwise cache the list it replaces.
+				lock (this)
 				{
-					previouslySelectedRenderID = (items[selectedIndex]).Metadata.renderID;
+					if (selectedIndex >= 0 && selectedIndex < items.Length)
+					{
+						previouslySelectedRenderID = (items[selectedIndex]).Metadata.renderID;
+					}
+					this.items = null;
+					this.selectedIndex = - 1;
 				}
-				this.items = null;
-				this.selectedIndex = - 1;
 			}
 			
 			protected internal abstract InboxItem[] buildItemList();
