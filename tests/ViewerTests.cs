@@ -93,10 +93,10 @@ namespace com.prirevia.mobile.tests
             ClientHarness.drive(() => click(key), answer);
         }
 
-        /// <summary>Runs the message loop for a moment, as the program does between the user's actions</summary>
+        /// <summary>Handles the waiting messages, then raises Idle, as the program's loop does between the user's actions</summary>
         private static void idle()
         {
-            // Application.Run would wait on a quit that Mono posts to the thread that made its first window
+            // not Application.Run, which would wait on a quit that Mono posts to the thread that made its first window
             Application.DoEvents();
             Application.RaiseIdle(EventArgs.Empty);
         }
