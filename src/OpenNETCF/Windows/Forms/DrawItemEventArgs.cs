@@ -51,8 +51,8 @@ namespace OpenNETCF.Windows.Forms
 		{
 			Brush backBrush;
 
-			// Only an exact Selected state gets the highlight colour.
-			if (state == DrawItemState.Selected)
+			// Any state that includes Selected gets the highlight colour.
+			if ((state & DrawItemState.Selected) == DrawItemState.Selected)
 				backBrush = new SolidBrush(SystemColors.Highlight);
 			else
 				backBrush = new SolidBrush(backColor);
