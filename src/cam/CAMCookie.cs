@@ -211,6 +211,11 @@ namespace com.prirevia.mobile.cam
 			while (end != - 1 && start < theLegacyCookie.Length)
 			{
 				end = theLegacyCookie.IndexOf(DELIMITER, start);
+				if (end == - 1)
+				{
+					// The last token need not end with a delimiter; it runs to the end.
+					end = theLegacyCookie.Length;
+				}
 				
 				theTokenFromLegacy = theLegacyCookie.Substring(start, (end) - (start));
 				start = end + DELIMITER.Length;
