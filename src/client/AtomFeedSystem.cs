@@ -216,8 +216,8 @@ namespace com.prirevia.mobile.client
 					{
 						com.prirevia.mobile.model.data.AtomFeedNode node = getAtomFeedNode(path);
 						
-						// An unknown non-root path is not fetched, and render then fails on the
-						// null cache entry.
+						// An unknown non-root path is not fetched, and is then reported as an
+						// IOException below.
 						if (node != null)
 						{
 							node = service.browseAtomFeed(node, null);
@@ -240,7 +240,12 @@ namespace com.prirevia.mobile.client
 						}
 					}
 				}
-				return render(getCached(path));
+				AtomFeedNode[] cached = getCached(path);
+				if (cached == null)
+				{
+					throw new System.IO.IOException("Path not found: " + path);
+				}
+				return render(cached);
 			}
 			catch (com.prirevia.mobile.common.CMException e)
 			{
