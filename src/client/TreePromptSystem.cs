@@ -103,6 +103,8 @@ namespace com.prirevia.mobile.client
 		}
         private string[] render(TreePromptNode[] pi)
 		{
+            if (pi == null)
+                return null;
             string[] n = new System.String[pi.Length];
 			for (int i = 0; i < pi.Length; i++)
 				n[i] = render(pi[i]);
@@ -201,7 +203,7 @@ namespace com.prirevia.mobile.client
 		
 		/// <summary>
 		/// Does the same as listAsNodes but returns display values. If the node is not found,
-		/// render receives null.
+		/// the result is null, as listAsNodes returns.
 		/// </summary>
 		public System.String[] list(System.String path, bool refresh)
 		{
