@@ -191,7 +191,7 @@ namespace com.prirevia.mobile.common
 					((CMLinkedHashtable)supportedHTMLTags).put( "h6", HTMLTAGTYPE_REGULAR );
 				else
 					supportedHTMLTags[ "h6" ] = HTMLTAGTYPE_REGULAR;
-				// REMOVECONTENT tags (head, meta, noscript, script, style) drop their text as well
+				// REMOVECONTENT tags (head, noscript, script, style) drop their text as well
 				// as the markup. Everything up to the matching closing tag is skipped.
 				if(supportedHTMLTags is CMLinkedHashtable)
 					((CMLinkedHashtable)supportedHTMLTags).put( "head", HTMLTAGTYPE_REMOVECONTENT );
@@ -258,9 +258,9 @@ namespace com.prirevia.mobile.common
 				else
 					supportedHTMLTags[ "menu" ] = HTMLTAGTYPE_REGULAR;
 				if(supportedHTMLTags is CMLinkedHashtable)
-					((CMLinkedHashtable)supportedHTMLTags).put( "meta", HTMLTAGTYPE_REMOVECONTENT );
+					((CMLinkedHashtable)supportedHTMLTags).put( "meta", HTMLTAGTYPE_REGULAR );
 				else
-					supportedHTMLTags[ "meta" ] = HTMLTAGTYPE_REMOVECONTENT;
+					supportedHTMLTags[ "meta" ] = HTMLTAGTYPE_REGULAR;
 				if(supportedHTMLTags is CMLinkedHashtable)
 					((CMLinkedHashtable)supportedHTMLTags).put( "mzscheme", HTMLTAGTYPE_REGULAR );
 				else
@@ -505,18 +505,18 @@ namespace com.prirevia.mobile.common
 				}
 				else if (strSplit.Equals("-->"))
 				{
-					// A "-->" inside a removed block is dropped. Otherwise it ends an open comment
-					// tag, or is written out as text.
-					if (!bInRemoveTagBlock)
+					// A "-->" ends an open comment tag, also inside a removed block. Any other
+					// "-->" is dropped inside a removed block and written out as text elsewhere.
+					if (bInHTMLTag && bInCommentBlock == true)
 					{
-						if (bInHTMLTag && bInCommentBlock == true)
-						{
-							bInHTMLTag = false;
-							bInCommentBlock = false;
-							bEndTag = false;
-						}
-						else
-							sb.Append("-->");
+						bInHTMLTag = false;
+						bInCommentBlock = false;
+						bEndTag = false;
+						bStartHTMLTag = false;
+					}
+					else if (!bInRemoveTagBlock)
+					{
+						sb.Append("-->");
 						bStartHTMLTag = false;
 					}
 					continue;
