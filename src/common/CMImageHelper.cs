@@ -12,16 +12,18 @@ namespace com.prirevia.mobile.common
     public class CMImageHelper
     {
         /// <summary>
-        /// Box-averages blocks of source pixels. One ratio, cxSource / cxDest, sets the block size
-        /// on both axes. Example: 200 → 50 gives ratio 4, so destination row 0 averages source rows
+        /// Box-averages blocks of source pixels. cySource / cyDest sets the block height and
+        /// cxSource / cxDest the block width. Example: 200 → 50 gives ratio 4, so destination row 0 averages source rows
         /// 0–3 and columns 0–3.
         /// </summary>
         public static void  shrinkImage(int cxSource, int cySource, IVMImage source, int cxDest, int cyDest, IVMImage dest)
         {
-            double yRatio = (double) cxSource / cxDest;
-            // Limits how many source rows one destination row can span. With ratio 4 this is 5,
-            // and the buffer holds 5 × cxSource pixels.
-            int maxCyRatio = (int) (yRatio + 1);
+            double yRatio = (double) cySource / cyDest;
+            double xRatio = (double) cxSource / cxDest;
+            // Limits how many source rows one destination row can span. The first block, which
+            // starts half a step back, can take (int) (yRatio / 2) + 2 rows, so with ratio 4 this
+            // is 6, and the buffer holds 6 × cxSource pixels.
+            int maxCyRatio = (int) yRatio + 2;
 
             int[] rgb = new int[maxCyRatio * cxSource];
             int[] rgbOut = new int[cxDest];
@@ -38,15 +40,15 @@ namespace com.prirevia.mobile.common
                 int xTestPrev = - 1;
                 int xTest = - 1;
                 int xWork = - 1;
-                double xTestF = - yRatio / 2;
+                double xTestF = - xRatio / 2;
                 yBottomPrev = yBottom + 1;
                 yTest += yRatio;
 
                 yBottom = System.Math.Min(cySource - 1, (int) yTest + 1);
 
-                // Once the source rows run out, no block is left, and this destination row is
-                // never written.
-                if (yBottomPrev > yBottom) continue;
+                // Once the source rows run out (or a block is empty because the height grows),
+                // the row averages the last source row again, so every destination row is written.
+                if (yBottomPrev > yBottom) yBottomPrev = yBottom;
 
                 yArea = yBottom - yBottomPrev + 1;
                 source.onImageGetRGB(rgb, 0, cxSource, 0, yBottomPrev, cxSource, yArea);
@@ -54,7 +56,7 @@ namespace com.prirevia.mobile.common
                 for (int x = 0; x < cxDest; ++x)
                 {
                     xTestPrev = xTest + 1;
-                    xTestF += yRatio;
+                    xTestF += xRatio;
                     xTest = System.Math.Min(cxSource - 1, (int) xTestF + 1);
 
                     if (xTestPrev > xTest) continue;
