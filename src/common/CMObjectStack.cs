@@ -64,8 +64,8 @@ namespace com.prirevia.mobile.common {
         
         public virtual System.Object objectAt(int indexFromTop) 
         {
-            // The index is used as a raw array index counted from the bottom, not from the top.
-            return m_items[indexFromTop];
+            // The index is counted from the top: 0 is the top item.
+            return m_items[m_top - indexFromTop];
         }
     }//end-class: CMObjectStack
 }
