@@ -28,7 +28,7 @@ namespace com.prirevia.mobile.common
 		{
 			get
 			{
-				return false;
+				return true;
 			}
 		}
 		public override long Length
