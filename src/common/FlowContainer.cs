@@ -234,7 +234,7 @@ namespace com.prirevia.mobile.common
 			{
 				
 				case FLOW_LEFT: 
-					newline = (objectX <= parentY); 
+					newline = (objectX <= parentX); 
 					break;
 				
 				case FLOW_RIGHT: 
