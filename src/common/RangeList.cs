@@ -85,8 +85,7 @@ namespace com.prirevia.mobile.common
         }
 
         /// <summary>
-        /// Returns without a change only when both ends already lie in ranges, even if those are
-        /// different ranges with a gap between them.
+        /// Returns without a change only when both ends already lie in the same range.
         /// </summary>
         public virtual void  add(int start, int stop)
         {
@@ -100,12 +99,12 @@ namespace com.prirevia.mobile.common
                 stop = t;
             }
 
-            // If both ends of this range are already in this
-            // set, return quietly without adding this set.
+            // If both ends of this range are already in one range
+            // of this set, return quietly without adding this set.
 
             int index1 = findRangeWithItem(start);
             int index2 = findRangeWithItem(stop);
-            if (index1 != - 1 && index2 != - 1)
+            if (index1 != - 1 && index1 == index2)
             {
                 return ;
             }
@@ -205,9 +204,9 @@ namespace com.prirevia.mobile.common
                 }
             }
 
+            newRanges.Sort(new RangeComparer());
             ranges = newRanges;
-            // Parsed ranges are not sorted, so compress only merges neighbours that appear in
-            // ascending order in the string.
+            // Parsed ranges are sorted by start, so compress merges any that overlap or touch.
             compress();
         }
 
@@ -345,6 +344,14 @@ namespace com.prirevia.mobile.common
                 // When nothing was merged the old list is kept as it is, so the merged ranges are
                 // only stored on a change.
                 ranges = tempVector;
+            }
+        }
+
+        private class RangeComparer : IComparer
+        {
+            public int Compare(object a, object b)
+            {
+                return ((Range) a).start.CompareTo(((Range) b).start);
             }
         }
 
