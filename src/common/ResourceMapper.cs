@@ -23,9 +23,9 @@ namespace com.prirevia.mobile.common
 			{
 				for (int i = 0; i < mappings.Length; i++)
 				{
-					// Compares references, not contents, so only the identical string instance
+					// Compares contents, so any string equal to a mapped key
 					// matches. An unmatched key, or null mappings, returns the key unchanged.
-					if ((System.Object) mappings[i][0] == (System.Object) key)
+					if (System.String.Equals(mappings[i][0], key))
 					{
 						return mappings[i][1];
 					}
