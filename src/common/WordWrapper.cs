@@ -132,12 +132,16 @@ public partial class WordWrapper {
                     }else if(last_string.Length > dots.Length) {
                         // really the width of the string, plus the dots for the size of the string
                         // is greater than the space that we have.
-                        if(maxWidth - dots.Length > last_string.Length) {
+                        if(textMetrics.getWidth(context, text.Substring(last, 1)) + dots_width > maxWidth) {
                             // well, we have to leave one character in here
-                            line_end = end + 1;
+                            line_end = last + 1;
+                            wrapPos.set_Renamed(i, line_end);
                         }else {
                             // we're smaller than maxWidth at this point
-                            line_end = end - (dots.Length - (maxWidth - last_string.Length));
+                            line_end = end - 1;
+                            while (textMetrics.getWidth(context, text.Substring(last, line_end - last)) + dots_width > maxWidth) {
+                                line_end--;
+                            }
                             // Shortens the last line so the dots take the place of the trimmed
                             // characters.
                             wrapPos.set_Renamed(i, line_end);
@@ -195,7 +199,7 @@ public partial class WordWrapper {
             // does not trigger a "...".
             while (i < totalLength && (text[i] == ' ' || text[i] == '\n')) {
                 if (i == totalLength - 1) {
-                    usedLength++;
+                    usedLength = totalLength;
                 }
 
                 i++;
@@ -219,6 +223,10 @@ public partial class WordWrapper {
                 // Second pass breaks inside words; it never returns null, so wp_ is always set
                 // below.
                 wp_ = findWrapPoint(wp, context, maxWidth, wp.wrappedLine, false);
+            }
+
+            if (wrapPos.length() > 0 && totalLength2 + wp_.size_y > maxHeight) {
+                break;
             }
 
             totalLength2 += wp_.size_y;
@@ -345,6 +353,15 @@ public partial class WordWrapper {
             }
         }
         
+        if (last_found_wrappable_pos >= 0) {
+            // The text ended in spaces or newlines after a fitting break: keep that break, but a
+            // newline still ends the line first, as it does above.
+            int newlineIndex = wp.wrappedLine.IndexOf('\n');
+            wp.endIndex = (newlineIndex >= 0) ? newlineIndex - 1 : last_found_wrappable_pos;
+            wp.size_y = textMetrics.getHeight(context, wp.wrappedLine);
+            return wp;
+        }
+
         // here we have not found a breaking position at all which fits
         // so we'll just return NULL and let the caller deal with it.
         // Either by trying to find a 'smaller' breaking position, or by
