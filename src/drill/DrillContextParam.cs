@@ -69,8 +69,8 @@ namespace com.prirevia.mobile.drill
 				selections = new CMLinkedHashtable();
 			}
 			
-			// Stored with the display value as the key and the use value as the value.
-			selections.put(displayValue, useValue);
+			// Stored with the use value as the key and the display value as the value.
+			selections.put(useValue, displayValue);
 		}
 		
 		public virtual System.String toPromptAnswers()
@@ -86,7 +86,7 @@ namespace com.prirevia.mobile.drill
 				sb.Append("</rds:name>"); //$NON-NLS-1$
 				sb.Append("<rds:values>"); //$NON-NLS-1$
 				
-				// keys() yields the display values stored by addSelection, so those are what is
+				// keys() yields the use values stored by addSelection, so those are what is
 				// written into each useValue element.
 				System.Collections.IEnumerator elements = selections.keys();
 				while (elements.MoveNext())
