@@ -408,7 +408,7 @@ namespace com.prirevia.mobile.html
 		{
 			int index = jsContent.IndexOf(JS_REDIRECT);
 			// The URL runs from the end of the redirect prefix to the next single quote.
-			if (index > 0)
+			if (index >= 0)
 			{
 				index = index + JS_REDIRECT.Length;
 				int closingQuote = jsContent.IndexOf(System.Convert.ToChar('\''), index);
