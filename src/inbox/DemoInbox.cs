@@ -32,7 +32,7 @@ namespace com.prirevia.mobile.inbox
 		
 		/// <summary>
 		/// Synchronized wrapper so adds and lookups from several threads do not corrupt the list;
-		/// the enumerations below are not locked as a whole.
+		/// the enumerations below hold its SyncRoot for their whole length.
 		/// </summary>
 		private System.Collections.ArrayList entries = System.Collections.ArrayList.Synchronized(new System.Collections.ArrayList(10));
 		
@@ -91,16 +91,18 @@ namespace com.prirevia.mobile.inbox
 			{
 				VM.log(CLASS, VM.LEVEL_DEBUG, "list renders");
 			}
-			// Sized from Count before enumerating; an add between the two could make the array too
-			// small or the enumeration throw.
-			int[] ids = new int[entries.Count];
-			int i = 0;
-			for (System.Collections.IEnumerator it = entries.GetEnumerator(); it.MoveNext(); )
+			// Sized from Count and enumerated under the same lock, so no add can come between.
+			lock (entries.SyncRoot)
 			{
-				Entry e = (Entry) it.Current;
-				ids[i++] = e.meta.renderID;
+				int[] ids = new int[entries.Count];
+				int i = 0;
+				for (System.Collections.IEnumerator it = entries.GetEnumerator(); it.MoveNext(); )
+				{
+					Entry e = (Entry) it.Current;
+					ids[i++] = e.meta.renderID;
+				}
+				return ids;
 			}
-			return ids;
 		}
 		
 		public virtual void  refresh(ITaskMonitor waitDialogUI)
@@ -125,12 +127,15 @@ namespace com.prirevia.mobile.inbox
 		
 		private Entry find(int renderID)
 		{
-			for (System.Collections.IEnumerator it = entries.GetEnumerator(); it.MoveNext(); )
+			lock (entries.SyncRoot)
 			{
-				Entry e = (Entry) it.Current;
-				if (e.meta.renderID == renderID)
+				for (System.Collections.IEnumerator it = entries.GetEnumerator(); it.MoveNext(); )
 				{
-					return e;
+					Entry e = (Entry) it.Current;
+					if (e.meta.renderID == renderID)
+					{
+						return e;
+					}
 				}
 			}
 			return null;
