@@ -236,7 +236,9 @@ namespace com.prirevia.mobile.inbox {
             entry.compressed = true;
             entry.meta = render.Meta;
             // The stored size is the full download size, not the length of the first response.
-            entry.meta.size = size[0];
+            if ((entry.meta != null)) {
+                entry.meta.size = size[0];
+            }
             totalPages = ((render.Meta == null) ? - 1 : render.Meta.pageCount);
             lock (lock_Renamed) {
                 // The entry only goes into the map after it has been written and parsed, so
