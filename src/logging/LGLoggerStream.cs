@@ -130,7 +130,7 @@ namespace com.prirevia.mobile.logging{
 
                 string toLog = CMStringHelper.formatTime(ref now) + " [" + category + "] " + message;
 
-                printStream.Write(toLog);
+                printStream.WriteLine(toLog);
 
                 if (mostRecent == null)
                 {
