@@ -54,18 +54,11 @@ namespace com.prirevia.mobile.logging
             {
                 lock (items.SyncRoot)
                 {
-                    // Once the buffer is full, one entry is popped before adding, so Count never
-                    // exceeds maxSize, given a positive size.
+                    // Once the buffer is full, the oldest entry is removed before adding, so Count
+                    // never exceeds maxSize, given a positive size.
                     if (items.Count == maxSize)
                     {
-                        if (items is RenderState.AnonymousClassStack)
-                        {
-                            ((RenderState.AnonymousClassStack) items).pop();
-                        }
-                        else
-                        {
-                            SupportClass.StackSupport.Pop(items);
-                        }
+                        items.RemoveAt(0);
                     }
                     items.Add(message + (t == null ? "" : t.ToString()));
                 }
