@@ -145,7 +145,7 @@ namespace com.prirevia.mobile.prompts
                             for (int i = 0; i < s.Length; i++) 
 							{
 								// verify that the start is before the end
-								if (s[i][0].CompareTo(s[i][1]) > 0)
+								if (!s[i][0].Equals(DateTime.MinValue) && !s[i][1].Equals(DateTime.MinValue) && s[i][0].CompareTo(s[i][1]) > 0)
 									throw new CMException(CMException.ERROR_INVALID_DATERANGE, new String[]{Label});
                                 
 								if ((firstDate != DateTime.MinValue && firstDate.CompareTo(s[i][0]) > 0) || (lastDate != DateTime.MinValue && lastDate.CompareTo(s[i][1]) < 0))
@@ -174,7 +174,7 @@ namespace com.prirevia.mobile.prompts
                     {
 					
 						// verify that the start is before the end
-						if (s[0].CompareTo(s[1]) > 0)
+						if (!s[0].Equals(DateTime.MinValue) && !s[1].Equals(DateTime.MinValue) && s[0].CompareTo(s[1]) > 0)
 							throw new CMException(CMException.ERROR_INVALID_DATERANGE, new String[]{Label});
 						
                         if (firstDate != DateTime.MinValue || lastDate != DateTime.MinValue)
