@@ -285,8 +285,8 @@ namespace com.prirevia.mobile.prompts
 			{
 				sb.Append("<caseInsensitive>false</caseInsensitive>");
 			}
-			sb.Append("<matchAll>" + matchAll + "</matchAll>");
-			sb.Append("<matchAnywhere>" + matchAnywhere + "</matchAnywhere>");
+			sb.Append("<matchAll>" + (matchAll ? "true" : "false") + "</matchAll>");
+			sb.Append("<matchAnywhere>" + (matchAnywhere ? "true" : "false") + "</matchAnywhere>");
 			sb.Append("</searchPValue>");
 			return sb.ToString();
 		}
