@@ -245,7 +245,11 @@ namespace com.prirevia.mobile.prompts
 		}
 		public override System.Object createAcceptableValueFromString(string s)
 		{
-			return s;
+			if (s == null)
+			{
+				return null;
+			}
+			return new System.String[]{s};
 		}
 		/// <summary>
 		/// An expand request sends a single exclusive value, the node's use value, unlike the
