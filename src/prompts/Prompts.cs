@@ -282,7 +282,7 @@ namespace com.prirevia.mobile.prompts
 					if (curpitem.Required)
 					{
 						// A string of only whitespace also counts as empty.
-						if (valueObject == null || ((valueObject != null) && (valueObject is System.String) && ((System.String) valueObject).Trim().Length == 0))
+						if (valueObject == null || valueObject == NIL || ((valueObject != null) && (valueObject is System.String) && ((System.String) valueObject).Trim().Length == 0))
 						{
 							return true; //if something is both required and empty, do another prompt run.
 						}
