@@ -136,7 +136,7 @@ namespace com.prirevia.mobile.request
 				{
 					string prev = null;
 					bool badValue = false;
-					prev = (previous == null?null:(String) previous[formElements[i].Name]);
+					prev = (previous == null || formElements[i].Name == null ? null : (String) previous[formElements[i].Name]);
 					switch (formElements[i].Type)
 					{
 						case HTFormElement_Fields.INPUT:
@@ -559,7 +559,7 @@ namespace com.prirevia.mobile.request
 					case HTFormElement_Fields.HIDDEN: 
 						// h_CAM_action is left out so the same form gives one signature whatever
 						// logon action it carries.
-						if ((elements[i].Name.ToUpper()).Equals(("h_CAM_action").ToUpper()))
+						if (elements[i].Name == null || (elements[i].Name.ToUpper()).Equals(("h_CAM_action").ToUpper()))
 						{
 							continue;
 						}
