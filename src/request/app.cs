@@ -438,13 +438,18 @@ namespace com.prirevia.mobile.request
             }
             else
             {
+                // A host with no path resolves a relative redirect from its root.
+                if (paths.Length == 0 && host != null && host.Length > 0)
+                {
+                    leadingSlash = true;
+                }
                 //determine how much of base url to cut to apply new url
-                int toCut = trailingSlash ? paths.Length : paths.Length - 1;
+                int toCut = trailingSlash ? paths.Length : Math.Max(paths.Length - 1, 0);
                 int newPathIndex = 0;
                 int newPathRemainder = redirect.paths.Length;
                 // Each leading ".." in the redirect removes one base segment. Stops once no base
                 // segments are left to remove.
-                while (toCut > 0 && newPathIndex <= newPathRemainder && redirect.paths[newPathIndex].Equals(".."))
+                while (toCut > 0 && newPathRemainder > 0 && redirect.paths[newPathIndex].Equals(".."))
                 {
                     newPathIndex += 1;
                     newPathRemainder -= 1;
@@ -456,7 +461,8 @@ namespace com.prirevia.mobile.request
 
                 if (toCut + newPathRemainder == 0)
                 {
-                    paths = null;
+                    paths = new String[0];
+                    trailingSlash = false;
                 }
                 else
                 {
