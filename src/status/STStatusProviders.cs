@@ -29,19 +29,18 @@ namespace com.prirevia.mobile.status {
 		/// <summary>
 		///  Instances of this class compose the table.
 		/// </summary>
-		private class Entry 
+		private class Entry : WeakReference
 		{
 			public string name;
-			public IStatusProvider provider;
+			public IStatusProvider provider { get { return (IStatusProvider)Target; } }
 
 			/// <summary>
 			/// Construct a complete entry composed of a status provider instance, and its
 			/// associated component name.
 			/// </summary>
-			public Entry(string name, IStatusProvider provider)
+			public Entry(string name, IStatusProvider provider) : base(provider)
 			{
 				this.name = name;
-				this.provider = provider;
 			}
 		}		
 	
@@ -64,9 +63,10 @@ namespace com.prirevia.mobile.status {
 					b.Append("<status>\n");				
 					for (int i = 0; i < l.Length; i++){
 						if (l[i] != null) {
-							Entry e = (Entry)l[i].Target;
+							Entry e = (Entry)l[i];
+							IStatusProvider p = e.provider;
 							// Collected entries are cleared here so their slots can be reused.
-							if (e == null) {
+							if (p == null) {
 								l[i] = null;
 							}	else {
 								b.Append("<component name='");
@@ -75,7 +75,7 @@ namespace com.prirevia.mobile.status {
 								// A provider that throws shows up as an escaped error element
 								// instead of breaking the whole listing.
 								try {							
-									b.Append(e.provider.Status);
+									b.Append(p.Status);
 								}catch (Exception ex) {
 									b.Append("<error>");
 									b.Append(XMLHelper.encodeXml(ex.ToString()));
@@ -101,20 +101,20 @@ namespace com.prirevia.mobile.status {
 				return;
 			}
 			
-			// Only the weak reference holds the entry, so it can be collected even while the
-			// provider is still alive.
+			// The entry holds the provider weakly, so it drops out once the provider is no
+			// longer used elsewhere.
 			STStatusProviders.Entry e = new Entry(componentName, provider);
 
 			lock (lock_Renamed) {
 				for (int i = 0; i < l.Length; i ++) {
 					if (l[i] == null) {
-						l[i] = new WeakReference(e);
+						l[i] = e;
 						return;
 					}
 
 					//reuse expired references
 					if (l[i].Target == null) {
-						l[i] = new WeakReference(e);
+						l[i] = e;
 						return;
 					}
 				}
@@ -122,7 +122,7 @@ namespace com.prirevia.mobile.status {
 				// ensure there's enough space to add a new provider
 				WeakReference[] temp = new WeakReference[l.Length + 5];
 				System.Array.Copy(l, 0, temp, 0, l.Length);
-				temp[l.Length] = new WeakReference(e);
+				temp[l.Length] = e;
 				l = temp;
 			}
 		}
@@ -138,10 +138,11 @@ namespace com.prirevia.mobile.status {
 			lock (lock_Renamed) {
 				for (int i = 0; i < l.Length; i++) {
 					if (l[i] != null) {
-						Entry e = (Entry) l[i].Target;
+						Entry e = (Entry) l[i];
+						IStatusProvider p = e.provider;
 
 						//remove from list if garbage collected OR if it is the given provider
-						if (e == null || e.provider == provider) {
+						if (p == null || p == provider) {
 							l[i] = null;
 						}
 					}
