@@ -47,7 +47,12 @@ namespace com.prirevia.mobile.vm
 				{
 					VM.log(CLASS, 0, "Setting demo mode: " + value);
 				}
+				int oldState = getAuthenticationState();
 				this.demo = value;
+				if (oldState != getAuthenticationState())
+				{
+					eventManager.postEvent(new Event(options, 10));
+				}
 			}
 			
 		}
@@ -147,7 +152,10 @@ namespace com.prirevia.mobile.vm
 				{
 					sessionCookie = null;
 				}
-				sessionCookie = new CMPropertiesCookie(value);
+				else
+				{
+					sessionCookie = new CMPropertiesCookie(value);
+				}
 				
 				if (oldState != getAuthenticationState())
 				{
