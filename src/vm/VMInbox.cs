@@ -470,7 +470,7 @@ namespace com.prirevia.mobile.vm
 			for (int i = 0; i < ids.Length; i++)
 			{
 				com.prirevia.mobile.model.data.Render r = inboxSource.getMetadata(ids[i]);
-				if (r != null && r.sourcePath.Equals(sourcePath))
+				if (r != null && r.sourcePath != null && r.sourcePath.Equals(sourcePath))
 				{
 					return new InboxItem(r);
 				}
