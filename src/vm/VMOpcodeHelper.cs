@@ -54,18 +54,16 @@ namespace com.prirevia.mobile.vm
 		/// </summary>
 		public static int encodeOpcode(int instruction, int p1mode, int p2mode)
 		{
-			// Each present mode is ORed in and then shifted left by 2. For example, instruction 3
-			// with p1mode 1 encodes to (1<<2)|3 = 7; adding p2mode 2 gives ((1<<2|2)<<2)|3 = 27.
+			// The first mode goes in bits 10-11 and the second in bits 8-9, above the instruction byte.
+			// For example, instruction 3 with p1mode 1 encodes to (1<<10)|3 = 1027; adding p2mode 2 gives (1<<10)|(2<<8)|3 = 1539.
 			int opcode = 0;
 			if (p1mode > 0)
 			{
-				opcode |= p1mode;
-				opcode <<= 2;
+				opcode |= p1mode << 10;
 			}
 			if (p2mode > 0)
 			{
-				opcode |= p2mode;
-				opcode <<= 2;
+				opcode |= p2mode << 8;
 			}
 			opcode |= instruction;
 			return opcode;
@@ -86,11 +84,11 @@ namespace com.prirevia.mobile.vm
 		public static void  decode(int opcode, int p1, int p2, CodeRecord record)
 		{
 			record.instruction = opcode & 0xFF;
+			opcode >>= 8;
+			// The mask keeps the two low bits of each shifted value.
+			record.p2mode = opcode & 0x3;
 			opcode >>= 2;
-			// The mask keeps only bit 0x4 of each shifted value.
-			record.p2mode = opcode & 0x4;
-			opcode >>= 2;
-			record.p1mode = opcode & 0x4;
+			record.p1mode = opcode & 0x3;
 			record.p1 = p1;
 			record.p2 = p2;
 		}
