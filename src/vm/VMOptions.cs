@@ -1143,10 +1143,9 @@ namespace com.prirevia.mobile.vm
 					{
 						// server time offset?
 						System.DateTime serverTime = CMStringHelper.parseDateTime(serverTimeString);
-						// These are DateTime ticks in units of 100 ns since year 1, while the left
-						// side below is milliseconds since the 1970 epoch. The offset is the
-						// difference between the two as written.
-						long serverTimeMillis = serverTime.Ticks;
+						// The server time is converted from DateTime ticks to milliseconds since
+						// the 1970 epoch, the same units as the local time below.
+						long serverTimeMillis = (serverTime.Ticks - 621355968000000000L) / TimeSpan.TicksPerMillisecond;
 						// The constant 621355968000000000 is the number of ticks between year 1
 						// and 1970, so this converts the local time to Unix milliseconds.
 						timeOffset = ((DateTime.Now.Ticks - 621355968000000000L) / TimeSpan.TicksPerMillisecond) - serverTimeMillis;
