@@ -305,7 +305,7 @@ namespace com.prirevia.mobile.vm
 					if (px + SNAP_WIDTH > cxCanvas) // snap right edge of rect?
 					{
 						// Scroll so canvas right edge is just visible
-						x = (cxViewport - cxCanvas) - 1;
+						x = (cxViewport - cxCanvas);
 					}
 					px = rect.x; // left edge of rect in canvas coords
 					// The left snap is tested after the right snap, so when both apply the result
@@ -354,7 +354,7 @@ namespace com.prirevia.mobile.vm
 					if (py + SNAP_HEIGHT > cyCanvas) // snap bottom edge of rect?
 					{
 						// Scroll so canvas bottom edge is just visible
-						y = cyViewport - cyCanvas - 1;
+						y = cyViewport - cyCanvas;
 					}
 					py = rect.y; // top edge of rect in canvas coords
 					if (py < SNAP_HEIGHT)
