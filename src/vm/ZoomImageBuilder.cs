@@ -152,8 +152,8 @@ namespace com.prirevia.mobile.vm
         }
 
         /// <summary>
-        /// Takes ownership of zoomPainter and always disposes it. The choice between shrink, copy
-        /// and enlarge depends only on width.
+        /// Takes ownership of zoomPainter and always disposes it. The choice between shrink and
+        /// enlarge depends on width; copy is used only when both width and height match.
         /// </summary>
         public static IVMImage buildZoomImage(IVMPainter fullPainter, IVMPainter zoomPainter, int cxZoom, int cyZoom, int cxFull, int cyFull,
                                 String statistics)
@@ -186,10 +186,10 @@ namespace com.prirevia.mobile.vm
                     // survives the finally block.
                     zoomImgTemp = zoomPainter.releaseImage();
                 }
-                else if(cxZoom == cxFull)
+                else if(cxZoom == cxFull && cyZoom == cyFull)
                 {
-                    // At equal width the full image is returned as is, even if cyZoom differs from
-                    // cyFull, and the unused zoom painter is disposed early. fullPainter gives up
+                    // At equal width and height the full image is returned as is, and the unused
+                    // zoom painter is disposed early. fullPainter gives up
                     // its image, but the caller still disposes fullPainter itself.
                     zoomPainter.dispose();
                     zoomPainter = null;
