@@ -77,7 +77,7 @@ namespace com.prirevia.mobile.vm.instruction{
 		/// <summary>
 		/// Border colour and size mnemonics.
 		/// </summary>
-		public const string MNEMONIC_BORDER_HORIZONTAL_COLOR = "BorderHorizontalColour";
+		public const string MNEMONIC_BORDER_HORIZONTAL_COLOR = "BorderHorizontalColor";
 		public const string MNEMONIC_BORDER_VERTICAL_COLOR = "BorderVerticalColor";
 		public const string MNEMONIC_SIZE = "Size";
 		
