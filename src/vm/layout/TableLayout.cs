@@ -197,12 +197,12 @@ namespace com.prirevia.mobile.vm.layout
 
 				// Spans are clipped to the table edge so a span past the last row or column never
 				// reads a width or height beyond the count.
-				int colspan = System.Math.Min(cell.Colspan, table.ColumnCount - cell.Column);
+				int colspan = System.Math.Min(System.Math.Max(cell.Colspan, 1), table.ColumnCount - cell.Column);
 				for (int j = 0; j < colspan; j++)
 				{
 					recti.cx += table.getColumnWidth(cell.Column + j);
 				}
-				int rowspan = System.Math.Min(cell.Rowspan, table.RowCount - cell.Row);
+				int rowspan = System.Math.Min(System.Math.Max(cell.Rowspan, 1), table.RowCount - cell.Row);
 				for (int j = 0; j < rowspan; j++)
 				{
 					recti.cy += table.getRowHeight(cell.Row + j);
