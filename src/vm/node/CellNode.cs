@@ -297,7 +297,7 @@ namespace com.prirevia.mobile.vm.node
 			// In data tables each inner cell grows by one pixel so that neighbouring borders
 			// overlap into a single line; the last row and column keep their size so nothing is
 			// drawn outside the table.
-			if (!table.checkStyle(STYLE_TABLE_LAYOUT))
+			if (table != null && !table.checkStyle(STYLE_TABLE_LAYOUT))
 			{
 				if (!LastColumn)
 				{
