@@ -23,6 +23,7 @@ namespace com.prirevia.mobile.vm.node
 		private int blobID;
 		private IVMImage image;
 		private string altText;
+		private bool loadAttempted;
 		
 		public override bool Selectable
 		{
@@ -42,6 +43,7 @@ namespace com.prirevia.mobile.vm.node
 			blobID = other.blobID;
 			image = other.image;
 			altText = other.altText;
+			loadAttempted = other.loadAttempted;
 		}
 		
 		/// <summary> Get a copy of the node.
@@ -190,7 +192,7 @@ namespace com.prirevia.mobile.vm.node
 			//
 			// If the image is already loaded or available, don't refetch from cache.
 			//
-			if (image != null || altText != null)
+			if (image != null || loadAttempted)
 			{
 				return ;
 			}
@@ -200,6 +202,7 @@ namespace com.prirevia.mobile.vm.node
             //
             if (!getScene().checkStyle(STYLE_STASHING))
             {
+                loadAttempted = true;
                 try
                 {
                     byte[] contents = state.reader.onReaderLoadBlob(blobID);
