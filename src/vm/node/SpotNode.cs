@@ -145,7 +145,15 @@ namespace com.prirevia.mobile.vm.node
         /// <param name="other">
         /// The template for this SpotNode.
         /// </param>
-        public SpotNode(SpotNode other) : base(other) { }
+        public SpotNode(SpotNode other) : base(other) {
+            this.normalizedX = other.normalizedX;
+            this.normalizedY = other.normalizedY;
+            this.index = other.index;
+            this.leftSpot = other.leftSpot;
+            this.upSpot = other.upSpot;
+            this.rightSpot = other.rightSpot;
+            this.downSpot = other.downSpot;
+        }
 
         /// <summary>
         /// Clone this SpotNode.
