@@ -355,7 +355,7 @@ namespace com.prirevia.mobile.vm.node
 						//
 						// resilience - impose graduance of span, rather than adding dimension
 						//
-						if (spots[c][r] != null)
+						if (spots[c][r] != null && (c == 0 || spots[c][r] != spots[c - 1][r]))
 							spots[c][r].reduceRowSpan();
 					}
 				}
@@ -380,7 +380,7 @@ namespace com.prirevia.mobile.vm.node
 						//
 						// resilience - impose graduance of span, rather than adding dimension
 						//
-						if (spots[c][r] != null)
+						if (spots[c][r] != null && (r == 0 || spots[c][r] != spots[c][r - 1]))
 							spots[c][r].reduceColumnSpan();
 					}
 				}
@@ -497,7 +497,7 @@ namespace com.prirevia.mobile.vm.node
 						break;
 					}
 					cell.setColumnAndRow(c, r);
-					for (int i = 0; i < cell.Colspan; i++)
+					for (int i = 0; i < cell.Colspan && c < ColumnCount; i++)
 					{
 						// The value is the number of later rows that still skip this column; for
 						// example, rowspan 3 marks the column for the next 2 rows.
