@@ -807,6 +807,8 @@ namespace com.prirevia.mobile.vm.node
 			else
 			{
 				scroller = null;
+				visibility = null;
+				mouseHandler = null;
 			}
 		}
 		/// <summary> Draws the table, and recurses to draw the entire subtree.
