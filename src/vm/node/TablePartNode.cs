@@ -113,7 +113,7 @@ namespace com.prirevia.mobile.vm.node
 				return null;
 			// Scans back from the target row and column, because a spanning cell starting earlier
 			// may cover the target.
-			for (int i = targetRow; i >= 0; i--)
+			for (int i = targetRow - startRow; i >= 0; i--)
 			{
 				if (i < this.rows.Count)
 				{
