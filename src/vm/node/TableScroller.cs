@@ -265,11 +265,11 @@ namespace com.prirevia.mobile.vm.node
 			{
 				if (!vport.pointInRect(vport.x, rect.y))
 				{
-					flags &= 2;
+					flags &= ~2;
 				}
 				if (!vport.pointInRect(vport.x, rect.Bottom))
 				{
-					flags &= 8;
+					flags &= ~8;
 				}
 			}
 
@@ -277,11 +277,11 @@ namespace com.prirevia.mobile.vm.node
 			{
 				if (!vport.pointInRect(rect.x, vport.y))
 				{
-					flags &= 1;
+					flags &= ~1;
 				}
 				if (!vport.pointInRect(rect.Right, vport.y))
 				{
-					flags &= 4;
+					flags &= ~4;
 				}
 			}
 
