@@ -630,6 +630,10 @@ namespace com.prirevia.mobile.vm.node
                                 // break the do-while loop
                                 //
                                 indexOfTag = lowerCaseText.IndexOf(state.TagString, (curStrP));
+                                if (indexOfTag != - 1)
+                                {
+                                    indexOfTag -= curStrP;
+                                }
                             }
                         }
                         while (indexOfTag != - 1 && indexOfTag < rest.Length);
@@ -640,6 +644,10 @@ namespace com.prirevia.mobile.vm.node
                         {
                             int widthOfRest = state.Painter.measureString(rest).x;
                             curStrP += drawLinePart(state.Painter, linePosX, linePosY, widthOfRest, lineHeight, tagged, rest);
+                        }
+                        if (indexOfTag != - 1)
+                        {
+                            indexOfTag -= rest.Length;
                         }
                     }
                     else
