@@ -109,8 +109,10 @@ namespace com.prirevia.mobile.vm.render
 				// using those sizes.
 				scene.RootNode.size(layoutState);
 				taskMonitor.throwIfCancelled();
+				RenderState sizeState = layoutState;
 
                 layoutState = new RenderState(2, scene.Render.reader, nullPainter, (VMRect)null, pageWidth,                scene.Viewport.ViewportWidth, zoomLevel, zoomScale, mobileServiceProxy, tileSize, layoutToViewport, scene.UnzoomedSampleTextSize);
+				sizeState.dispose();
 				scene.RootNode.layout(layoutState, 0, 0);
 
 				taskMonitor.throwIfCancelled();
