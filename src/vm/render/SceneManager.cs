@@ -489,8 +489,7 @@ namespace com.prirevia.mobile.vm.render
 			switch (key)
 			{
 				case VM.KEY_ESCAPE :
-					// Back closes the top scene; the returned value is the closed scene, not the
-					// newly visible one.
+					// Back closes the top scene; the returned value is the newly visible scene.
 					return closeScene();
 
 				case VM.KEY_PAGE_PREV :
@@ -618,11 +617,11 @@ namespace com.prirevia.mobile.vm.render
 				}
 
 				StackItem itm = (StackItem)sceneStack[sceneStack.Count - 1];
-				// Disposed before removal; the disposed scene is what gets returned.
+				// Disposed before removal; the newly visible scene is what gets returned.
 				itm.scene.dispose();
                 itm = (StackItem)SupportClass.StackSupport.Pop(sceneStack);
 
-				return itm.scene;
+				return CurrentScene;
 			}
 		}
 
@@ -745,6 +744,7 @@ namespace com.prirevia.mobile.vm.render
 				return null;
 			}
 
+			oldScene.dispose();
 			return newScene;
 		}
 
