@@ -150,7 +150,7 @@ namespace com.prirevia.mobile.winmo.core
 		
 		public virtual void  log(System.Type clazz, int severity, System.String message, System.Exception t)
 		{
-			if (!wouldLog(clazz, severity))
+			if (!running || !wouldLog(clazz, severity))
 				return ;
 			lock (lock_Renamed)
 			{
