@@ -15,7 +15,7 @@ namespace com.prirevia.mobile.winmo.core
 
                while (xmlReader.Read())
                {
-                    // Node types not listed, such as comments, processing instructions and CDATA,
+                    // Node types not listed, such as comments and processing instructions,
                     // are read past without any callback.
                     switch (xmlReader.NodeType)
                     {
@@ -56,6 +56,7 @@ namespace com.prirevia.mobile.winmo.core
                         case XmlNodeType.EndElement:
                             defaulthandler.endElement(xmlReader.NamespaceURI, xmlReader.LocalName, xmlReader.Name);
                             break;
+                        case XmlNodeType.CDATA:
                         case XmlNodeType.Text:
                             // The value is read twice, so the array and the length always describe
                             // the same full text.
