@@ -328,10 +328,12 @@ namespace com.prirevia.mobile.winmo.ui
 		private System.Drawing.Color BackgroundImageColor(System.Drawing.Image Image)
 		{
 			
-			System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(Image);
-			System.Drawing.Color backcolor = bmp.GetPixel(0, 0);
-			
-			return backcolor;
+			using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(Image))
+			{
+				System.Drawing.Color backcolor = bmp.GetPixel(0, 0);
+				
+				return backcolor;
+			}
 		}
 	}
 	
