@@ -53,6 +53,7 @@ namespace com.prirevia.mobile.winmo.ui
 			{
 				VLayoutForm layYO = (VLayoutForm) form;
 				layYO.Add(item);
+				items.Add(item);
 			}
 		}
 
