@@ -267,6 +267,7 @@ namespace com.prirevia.mobile.winmo.ui
 			System.Drawing.Bitmap bmp = new Bitmap(image);
 
 			System.Drawing.Color col = bmp.GetPixel( 0,0 );
+			bmp.Dispose();
 			return col;
 		}
 		
