@@ -64,8 +64,9 @@ namespace com.prirevia.mobile.winmo.ui
 			BackColor = Color.White;
 			
 			Rectangle workingArea = Screen.PrimaryScreen.WorkingArea;
-			// Layout depends on logo and the font heights set by InitAsync; if that work item has
-			// not finished, logo is null here and the heights are zero.
+			// Layout depends on logo and the font heights set by InitAsync, so wait here until that
+			// work item has finished.
+			initDone.WaitOne();
 			model = new ProgressUIModel(workingArea.Width, workingArea.Height - WaitDialog.HEADER_HEIGHT, WaitDialog.logo.Width, WaitDialog.logo.Height, titleFontHeight, labelFontHeight, WaitDialog.GAUGE_HEIGHT, 16);
 
 			// One pixel larger than the box so the border drawn at BoxWidth and BoxHeight still
@@ -133,6 +134,7 @@ namespace com.prirevia.mobile.winmo.ui
 											Graphics g = Graphics.FromImage(logo);
 											titleFontHeight = (int) g.MeasureString("ABC", titleFont).Height;
 											labelFontHeight = (int) g.MeasureString("ABC", labelFont).Height;
+											initDone.Set();
 
 										 });
 		}
@@ -258,6 +260,8 @@ namespace com.prirevia.mobile.winmo.ui
 
 		
 		private object _lock = new object();
+		private object _drawLock = new object();
+		private volatile bool contentChanged;
 		private State taskState;
 
 		private string[] descriptions = new string[3];
@@ -287,6 +291,7 @@ namespace com.prirevia.mobile.winmo.ui
 			this.text2 = resourceManager.loadString(text2ID);
 			this.cancelText = resourceManager.loadString(interruptButtonID);
 
+			contentChanged = true;
 			redrawBackBuffer();
 		}
 
@@ -346,6 +351,7 @@ namespace com.prirevia.mobile.winmo.ui
 			if (this.totalSteps > 0 && this.step < this.totalSteps)
 			{
 				this.step = this.step + 1;
+				contentChanged = true;
 				redrawBackBuffer();
 			}
 		}
@@ -357,7 +363,9 @@ namespace com.prirevia.mobile.winmo.ui
 		/// </summary>
 		private void redrawBackBuffer()
 		{
-			if (oldLastStep == lastStep)
+			lock (_drawLock)
+			{
+			if (oldLastStep == lastStep && !contentChanged)
 			{
 				TimeSpan ts = System.DateTime.Now.Subtract(lastStep);
 				if (ts.TotalMilliseconds > WAIT_WHEN_NO_MESSAGES_TIME)
@@ -368,7 +376,12 @@ namespace com.prirevia.mobile.winmo.ui
 					if (img != null)
 					{
 						Graphics g = Graphics.FromImage(backBuffer);
+						lock (_lock)
+						{
+							g.DrawImage(frontBuffer, 0, 0);
+						}
 						g.DrawImage(img, this.model.SpriteLeft, this.model.SpriteTop);
+						g.Dispose();
 						// Buffers are swapped under _lock because OnPaint reads frontBuffer under
 						// the same lock.
 						lock (_lock)
@@ -402,6 +415,7 @@ namespace com.prirevia.mobile.winmo.ui
 			else
 			{
 				oldLastStep = lastStep;
+				contentChanged = false;
 				
 
 				Graphics g = Graphics.FromImage(backBuffer);
@@ -446,6 +460,7 @@ namespace com.prirevia.mobile.winmo.ui
 					{
 					}
 				}
+			}
 			}
 		}
 
@@ -543,5 +558,7 @@ namespace com.prirevia.mobile.winmo.ui
 		
 		private static int titleFontHeight;
 		private static int labelFontHeight;
+
+		private static ManualResetEvent initDone = new ManualResetEvent(false);
 	}
 }
