@@ -130,6 +130,14 @@ namespace com.prirevia.mobile.winmo.ui
 			VM.log(CLASS, VM.TRACE_SEVERE, "closed window; restored '" + top.text + "'");
 		    }
                 }
+                else
+                {
+                    // A form closed beneath the top is taken out so the stack never holds a closed form.
+                    List<MobForm> rest = new List<MobForm>(stack);
+                    rest.Remove(this);
+                    rest.Reverse();
+                    stack = new Stack<MobForm>(rest);
+                }
             }
 
             base.OnClosed(e);
