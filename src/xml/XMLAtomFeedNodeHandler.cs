@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 using com.prirevia.mobile.vm;
 using com.prirevia.mobile.common;
 using com.prirevia.mobile.model.data;
@@ -180,8 +181,7 @@ namespace com.prirevia.mobile.xml
                 case TOKEN_ATOM_ENTRY_C:
                 {
                     entryStart = false;
-                    // atomUpdated is passed but never set from atom:updated, so it holds
-                    // default(DateTime) for the first entry and the clear() time after that.
+                    // atomUpdated is set from atom:updated when that element holds a parsable date.
                     atomFeedNode.add(atomID, atomTitle, ref atomUpdated, atomContent, atomLink, cmPath, cmStoreID, cmObjectClass);
                     // Resets the fields so values from one entry do not carry into the next entry.
                     clear();
@@ -196,6 +196,16 @@ namespace com.prirevia.mobile.xml
                     // Titles are stored in encoded form, not as raw text.
                     atomTitle = CMUrlHelper.encodeSourcePathElement(Text);
                     break;
+                
+                case TOKEN_ATOM_UPDATED_C:
+                {
+                    DateTime parsed;
+                    if (DateTime.TryParse(Text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out parsed))
+                    {
+                        atomUpdated = parsed;
+                    }
+                    break;
+                }
                 
                 case TOKEN_ATOM_CONTENT_TYPE_C:
                     atomContent = Text;
