@@ -204,8 +204,8 @@ namespace com.prirevia.mobile.xml
 		/// Both arrays pair by index and must keep the same length and order, or the static
 		/// constructor maps entities to the wrong characters.
 		/// </summary>
-		private static string[] XML_CHARACTERS = {"&amp;",  "&lt;",   "&gt;",   "&quot;", "&apos;", "&#63;",  "&#93;"};
-		private static string[] ORIGINAL_CHARACTERS = {  "&",      "<",      ">",      "\"",     "'",      "?",      "]"};
+		private static string[] XML_CHARACTERS = {"&amp;",  "&lt;",   "&gt;",   "&quot;", "&apos;", "&#63;",  "&#93;",  "&#39;"};
+		private static string[] ORIGINAL_CHARACTERS = {  "&",      "<",      ">",      "\"",     "'",      "?",      "]",      "'"};
 
 		// Initialize a hashtable with all the XML entity codes and their 
 		// corresponding real character
