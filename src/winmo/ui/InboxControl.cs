@@ -174,7 +174,7 @@ namespace com.prirevia.mobile.winmo.ui
 		protected override void  OnDrawItem(System.Object sender, OpenNETCF.Windows.Forms.DrawItemEventArgs e)
 		{
 			System.Drawing.Color backColor, textColor;
-			if (e.State == OpenNETCF.Windows.Forms.DrawItemState.Selected)
+			if ((e.State & OpenNETCF.Windows.Forms.DrawItemState.Selected) == OpenNETCF.Windows.Forms.DrawItemState.Selected)
 			{
 				backColor = System.Drawing.SystemColors.Highlight;
 				textColor = System.Drawing.SystemColors.HighlightText;

@@ -167,7 +167,7 @@ namespace com.prirevia.mobile.winmo.ui
 		{
 			Color backColor;
 			Color foreColor;
-			if (e.State == OpenNETCF.Windows.Forms.DrawItemState.Selected)
+			if ((e.State & OpenNETCF.Windows.Forms.DrawItemState.Selected) == OpenNETCF.Windows.Forms.DrawItemState.Selected)
 			{
 				backColor = System.Drawing.SystemColors.Highlight;
 				foreColor = System.Drawing.SystemColors.HighlightText;

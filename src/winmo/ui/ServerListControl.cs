@@ -40,9 +40,8 @@ namespace com.prirevia.mobile.winmo.ui
 
             Brush b;
 
-            // Compares the state for equality, so a selected row that carries any other state flag
-            // is drawn as unselected.
-            if (e.State == OpenNETCF.Windows.Forms.DrawItemState.Selected)
+            // Any state that includes Selected, alone or with other flags, is drawn as selected.
+            if ((e.State & OpenNETCF.Windows.Forms.DrawItemState.Selected) == OpenNETCF.Windows.Forms.DrawItemState.Selected)
             {
                 e.DrawBackground();
                 // A new brush is created for every row drawn and never disposed.
