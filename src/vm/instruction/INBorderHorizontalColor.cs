@@ -1,6 +1,6 @@
 namespace com.prirevia.mobile.vm.instruction {
     public class INBorderHorizontalColor : INBase {
-        public INBorderHorizontalColor() : base(128, "BorderHorizontalColour") {
+        public INBorderHorizontalColor() : base(128, "BorderHorizontalColor") {
         }
         
         public override void  execute(com.prirevia.mobile.vm.render.State state, int p1, int p2) {
