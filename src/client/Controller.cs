@@ -1357,8 +1357,9 @@ namespace com.prirevia.mobile.client
             options.setCookie(key, value);
 
             // After the session cookie is set, its platform and device ID properties are corrected
-            // to match this device's values.
-            if (key.Equals(CMSessionCookie_Fields.COOKIE_NAME))
+            // to match this device's values. An empty session cookie signs out, so none is made
+            // again.
+            if (key.Equals(CMSessionCookie_Fields.COOKIE_NAME) && value != null && value.Length != 0)
             {
                 // if we set the 'big' cookie, update the platform/deviceid properties
                 // these should always match what we have the in the control client
