@@ -123,6 +123,36 @@ namespace com.prirevia.mobile.tests
         }
 
         [Fact]
+        public void ARowUnderARowspanWithAWideLastCellIsBuilt()
+        {
+            EngineReport r = new EngineReport();
+            r.code(VM.INT_META, VM.P1_META_PAGECOUNT, 1).code(VM.INT_PAGE_BEGIN, 0, 0).code(VM.INT_BODY_BEGIN).code(VM.INT_TABLE_BEGIN);
+            r.code(VM.INT_TABLE_ROW).code(VM.INT_TABLE_CELL, 1, 2).text(VM.INT_TEXT, "A").code(VM.INT_TABLE_CELL, 1, 1).text(VM.INT_TEXT, "B");
+            r.code(VM.INT_TABLE_ROW).code(VM.INT_TABLE_CELL, 2, 1).text(VM.INT_TEXT, "C");
+            r.code(VM.INT_TABLE_END).code(VM.INT_BODY_END).code(VM.INT_PAGE_END, 0, 0).code(VM.INT_END);
+
+            VMScene scene = page(sceneManager(open(r)), 0);
+
+            // C starts beside A, which holds the first column of both rows
+            CellNode c = (CellNode) EngineReport.findText(scene.RootNode, "C").Parent;
+            Assert.Equal("1,1", c.Row + "," + c.Column);
+        }
+
+        [Fact]
+        public void AWrappedTextThatEndsInASpaceKeepsItsLastWordsWhole()
+        {
+            EngineReport r = new EngineReport();
+            r.code(VM.INT_META, VM.P1_META_PAGECOUNT, 1).code(VM.INT_PAGE_BEGIN, 0, 0).code(VM.INT_BODY_BEGIN);
+            r.text(VM.INT_TEXT, "Revenue grew in the north and fell in the south, while the east and the west held level all through the year ");
+            r.code(VM.INT_BODY_END).code(VM.INT_PAGE_END, 0, 0).code(VM.INT_END);
+
+            RecordingPainter painter = paint(page(sceneManager(open(r)), 0));
+
+            Assert.Equal(2, painter.texts.Count);
+            Assert.NotNull(painter.find("the year"));
+        }
+
+        [Fact]
         public void PaintDrawsEachTextInItsNodeWithItsOwnStyle()
         {
             VMScene scene = page(sceneManager(open(EngineReport.sales())), 0);

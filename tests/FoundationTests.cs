@@ -76,6 +76,13 @@ namespace com.prirevia.mobile.tests
         }
 
         [Fact]
+        public void StripHtmlKeepsTheTextAfterAMetaTagAndAStyleComment()
+        {
+            Assert.Equal("Hello", CMHtmlHelper.stripHtml("<meta charset=\"utf-8\"><p>Hello</p>"));
+            Assert.Equal("Hello", CMHtmlHelper.stripHtml("<style><!-- p { color: red } --></style><p>Hello</p>"));
+        }
+
+        [Fact]
         public void SetCapacityGrowsTheListWithNulls()
         {
             ArrayList spots = new ArrayList();

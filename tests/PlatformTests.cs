@@ -135,6 +135,25 @@ namespace com.prirevia.mobile.tests
             }
         }
 
+        private sealed class Titled : MobForm
+        {
+            public Titled(string title) { Text = title; }
+        }
+
+        [Fact]
+        public void AFormClosedBeneathTheTopLetsTheFirstFormGetItsTitleBack()
+        {
+            ((System.Collections.Generic.Stack<MobForm>) typeof(MobForm).GetField("stack", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+            Titled inbox = new Titled("Inbox"), report = new Titled("Report"), prompt = new Titled("Prompt");
+            inbox.Show();
+            report.Show();
+            prompt.Show();
+            report.Close();
+            prompt.Close();
+            Assert.Equal("Inbox", inbox.Text);
+            inbox.Close();
+        }
+
         private class AtOnce : IMonitorableTask
         {
             public string InitialText1ID { get { return "OPEN_1"; } }
