@@ -1,30 +1,19 @@
-using System;
 namespace com.prirevia.mobile.event_Renamed
 {
-	public struct ICookieManager_Fields
-	{
-		/// <summary>
-		/// Shared no-op manager: it never stores cookies, and its header is always null.
-		/// </summary>
-		public static readonly ICookieManager NULL;
-		static ICookieManager_Fields()
-		{
-			NULL = new AnonymousClassICookieManager();
-		}
-	}
 	
-	public class AnonymousClassICookieManager:ICookieManager
+	/// <summary>
+	/// Provides an interface for managing Set-Cookie/Cookie headers over HTTP.
+	/// Since the occasional header is odd, we need to handle these intelligently.
+	/// </summary>
+  public interface ICookieManager
 	{
-		virtual public System.String CookiesHeader
-		{
-			get
-			{
-				return null;
-			}
-			
-		}
-		virtual public void  setCookie(System.String key, System.String value_Renamed)
-		{
-		}
+    /// <summary>
+    /// Combined value to send as the Cookie request header.
+    /// </summary>
+    string CookiesHeader {get;}
+		/// <summary>
+		/// Storing a key again replaces its earlier value.
+		/// </summary>
+		void setCookie(string key, string value_Renamed);
 	}
 }

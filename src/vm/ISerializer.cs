@@ -1,26 +1,19 @@
 namespace com.prirevia.mobile.vm
 {
-	
-    /// <summary>
-    /// NULL is a serializer whose load and save ignore their arguments.
-    /// </summary>
-    public struct ISerializer_Fields
-    {
-        public static readonly ISerializer NULL;
-        static ISerializer_Fields()
-        {
-            NULL = new AnonymousClassISerializer();
-        }
-    }
-    
-    public class AnonymousClassISerializer : ISerializer
-    {
-        public virtual void load(IVMSerializable object_Renamed, string name)
-        {
-        }
 
-        public virtual void save(IVMSerializable object_Renamed, string name)
-        {
-        }
-    }
+	/// <summary>
+	/// Provides external mechanism for loading and restoring a VM object to or
+	/// from a byte stream.
+	/// </summary>
+	public interface ISerializer
+	{
+
+		/// <param name="object_Renamed"> a non-null object. Beware of a large object. </param>
+		void save(IVMSerializable object_Renamed, string name);
+
+		/// <param name="object_Renamed"> a non-null object. Beware of a large object. </param>
+		void load(IVMSerializable object_Renamed, string name);
+
+	}
+
 }

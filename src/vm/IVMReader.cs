@@ -1,60 +1,56 @@
-using System;
-
-using com.prirevia.mobile.common;
+using System.IO;
 
 namespace com.prirevia.mobile.vm
 {
-	public struct IVMReader_Fields
-	{
-		public static readonly Formatter PrintFormatter = new AnonymousClassFormatter();
-	}
 
 	/// <summary>
-	/// Formats records as single lines of text. A blob shows at most its first 16 bytes.
+	/// @date 2003-03-29
+	/// Readers use a multi-phase protocol.
+	/// 
+	/// 1. When the VMEngine opens the query, first all the code blocks must be
+	///    read.  Your implementation should read each code block and then call
+	///    onSetCodeBlock for that code block.  It is up to you to store the code
+	///    blocks and to make loadCode work from the stored code blocks.
+	/// 2. Then for each string the reader calls to onSetString with each string
+	///    so that the engine knows the maximum string size and the maximum number
+	///    of strings.  The engine doesn't store the strings, the reader has to
+	///    store them somehow.
+	/// 3. When the engine is done it hands the reader back to the client that
+	///    owns the reader and then closes it.  If the engine doesn't read all
+	///    the strings it stops reading naturally and you might never see all
+	///    of the variable string being set at once.  If it reads all the strings
+	///    and you need to reuse the reader you might make it read to the end
+	///    and discard the remaining strings.  Or not.
 	/// </summary>
-	internal class AnonymousClassFormatter : Formatter
+	public interface IVMReader
 	{
-		private const int MAX_BLOB_BYTES = 16;
 
-		public virtual string format(CodeRecord codeRecord)
-		{
-			System.Text.StringBuilder b = new System.Text.StringBuilder();
-			b.Append(CMStringHelper.formatAddress(codeRecord.address));
-			b.Append(":\t");
-			// The opcode is printed in hexadecimal, while p1 and p2 are printed in decimal.
-			b.Append(System.Convert.ToString(codeRecord.opcode, 16));
-			b.Append("\t");
-			b.Append(codeRecord.p1);
-			b.Append("\t");
-			b.Append(codeRecord.p2);
-			return b.ToString();
-		}
+		/// <summary>
+		/// Called once before loading, per the multi-phase protocol above.
+		/// </summary>
+		int onReaderOpen();
 
-		public virtual string format(StringRecord stringRecord)
-		{
-			System.Text.StringBuilder b = new System.Text.StringBuilder();
-			b.Append(stringRecord.id);
-			b.Append(":\t");
-			b.Append(stringRecord.string_Renamed);
-			return b.ToString();
-		}
+		void onReaderClose();
 
-		public virtual string format(BlobRecord blobRecord)
-		{
-			System.Text.StringBuilder b = new System.Text.StringBuilder();
-			b.Append(blobRecord.id);
-			b.Append(":\t");
-			// A 40-byte blob encodes only 16 bytes, adds "...", and ends with " (40 bytes)".
-			int end = (int)Math.Min((long)blobRecord.blob.Length, (long)MAX_BLOB_BYTES);
-			String dots = CMBase64.encodeBytes(blobRecord.blob, 0, end);
-			if (end < blobRecord.blob.Length)
-			{
-				dots = dots + "...";
-			}
-			dots = dots + " (" + blobRecord.blob.Length + " bytes)";
-			b.Append(dots);
-			return b.ToString();
-		}
+		/// <summary>
+		/// Returns whether a code record exists at the address.
+		/// </summary>
+		bool onReaderLoadCode(int address, CodeRecord code);
+
+		/// <summary>
+		/// The engine keeps no strings, so the reader must serve any ID it announced.
+		/// </summary>
+		string onReaderLoadString(int stringID);
+
+		byte[] onReaderLoadBlob(int blobID);
+
+		void dispose();
+
+		/// <summary>
+		/// Writes the reader's content to the stream.
+		/// </summary>
+		void serialize(Stream out_Renamed);
+
 	}
 
 }
