@@ -114,7 +114,7 @@ namespace com.prirevia.mobile.common
 			
 			int tries = 0;
 			// Neutralize the last adjustment so that object doesn't snap back.
-			int sccEnum = 0;
+			int handledEdges = 0;
 			while (true)
 			{
 				// guards against looping when parent & child controls aren't mapped correctly 
@@ -149,7 +149,7 @@ namespace com.prirevia.mobile.common
 					flags |= OBJECT_TOO_RIGHT;
 				// For example, after TOO_LEFT is handled, an object still sticking out on the left
 				// only reports its other edges.
-				flags &= ~ sccEnum;
+				flags &= ~ handledEdges;
 				if (flags == 0)
 					// Object placement is good.
 					break;
@@ -182,7 +182,7 @@ namespace com.prirevia.mobile.common
 						
 						    break;
 					}
-					sccEnum |= OBJECT_TOO_LEFT;
+					handledEdges |= OBJECT_TOO_LEFT;
 				}
 				else if ((flags & OBJECT_TOO_RIGHT) == OBJECT_TOO_RIGHT)
 				{
@@ -203,12 +203,12 @@ namespace com.prirevia.mobile.common
                                             }
 						    break;
 					}
-					sccEnum |= OBJECT_TOO_RIGHT;
+					handledEdges |= OBJECT_TOO_RIGHT;
 				}
 				else if ((flags & OBJECT_TOO_HIGH) == OBJECT_TOO_HIGH)
 				{
 					object_Renamed.y += parent.y - object_Renamed.y;
-					sccEnum |= OBJECT_TOO_HIGH;
+					handledEdges |= OBJECT_TOO_HIGH;
 				}
 				else if ((flags & OBJECT_TOO_LOW) == OBJECT_TOO_LOW)
 				{
@@ -216,7 +216,7 @@ namespace com.prirevia.mobile.common
 						parent.cy += object_Renamed.Bottom - parent.Bottom;
 					else
 						object_Renamed.cy -= object_Renamed.Bottom - parent.Bottom;
-					sccEnum |= OBJECT_TOO_LOW;
+					handledEdges |= OBJECT_TOO_LOW;
 				}
 			}
 			VMPoint point = updateState(object_Renamed, parent);

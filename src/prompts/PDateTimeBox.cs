@@ -323,9 +323,9 @@ namespace com.prirevia.mobile.prompts
                 // are read before every value because the comparison methods take them by ref.
                 if (before(ref values[i], ref firstDate) || after(ref values[i], ref lastDate))
                 {
-                    DateTime sss = FirstDate;
-                    DateTime sss2 = LastDate;
-                    throw new CMException(ERROR_VALUE_OUT_OF_RANGE, new System.String[] { Label, toString(ref sss), toString(ref sss2) });
+                    DateTime first = FirstDate;
+                    DateTime last = LastDate;
+                    throw new CMException(ERROR_VALUE_OUT_OF_RANGE, new System.String[] { Label, toString(ref first), toString(ref last) });
                 }
             }
             return true;

@@ -86,8 +86,8 @@ namespace com.prirevia.mobile.request
 			{
                 // A SAX-style handler signals its own errors by wrapping them; an inner
                 // CMException is rethrown as is so its code survives.
-                Exception casted = e.InnerException;
-                if (casted == null)
+                Exception inner = e.InnerException;
+                if (inner == null)
                 {
                     if (VM.wouldLog(GetType(), MessageType_Fields.WARNING))
                     {
@@ -96,20 +96,20 @@ namespace com.prirevia.mobile.request
                     throw new CMException(com.prirevia.mobile.common.CMErrors.SERVER_INVALID_RESPONSE, e);
                 }
 
-                if (casted is CMException)
+                if (inner is CMException)
                 {
                     if (VM.wouldLog(GetType(), MessageType_Fields.WARNING))
                     {
-						VM.log(GetType(), MessageType_Fields.WARNING, "SAX exception '" + e.ToString() + "'", casted);
+						VM.log(GetType(), MessageType_Fields.WARNING, "SAX exception '" + e.ToString() + "'", inner);
                     }
-                    throw (CMException)casted;
+                    throw (CMException)inner;
                 }
 
                 if (VM.wouldLog(GetType(), MessageType_Fields.WARNING))
                 {
-					VM.log(GetType(), MessageType_Fields.WARNING, "SAX exception '" + e.ToString() + "'", casted);
+					VM.log(GetType(), MessageType_Fields.WARNING, "SAX exception '" + e.ToString() + "'", inner);
                 }
-				throw new CMException(com.prirevia.mobile.common.CMErrors.SERVER_INVALID_RESPONSE, e.ToString(), casted);
+				throw new CMException(com.prirevia.mobile.common.CMErrors.SERVER_INVALID_RESPONSE, e.ToString(), inner);
             }
 		}
 

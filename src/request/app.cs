@@ -641,7 +641,7 @@ namespace com.prirevia.mobile.request
 
         public virtual IServerRequest handle(IServerRequest originalRequest, IServerRequest request, IServerResponse response, com.prirevia.mobile.task.ITaskMonitor taskMonitor)
         {
-            IXMLParser shiney_new_parser = xmlPFact.create();
+            IXMLParser parser = xmlPFact.create();
             try
             {
                 Stream downloadedResponseContents;
@@ -663,7 +663,7 @@ namespace com.prirevia.mobile.request
                 {
                     downloadedResponseContents = response.InputStream;
                 }
-                shiney_new_parser.parse(downloadedResponseContents, promptsContentHandler);
+                parser.parse(downloadedResponseContents, promptsContentHandler);
                 Prompts prompts = promptsContentHandler.Prompts;
                 if (com.prirevia.mobile.vm.VM.wouldLog(CLASS, com.prirevia.mobile.vm.VMLogLevels.PROMPTHANDLER))
                 {

@@ -245,35 +245,35 @@ namespace com.prirevia.mobile.vm
 				}
 			}
 			
-			string[] delimHaver = CMStringHelper.split(entry.serializedCredentials, '|', true);
+			string[] pairs = CMStringHelper.split(entry.serializedCredentials, '|', true);
 			Hashtable result = Hashtable.Synchronized(new Hashtable());
-			if (delimHaver != null)
+			if (pairs != null)
 			{
-				for (int i = 0; i < delimHaver.Length; i++)
+				for (int i = 0; i < pairs.Length; i++)
 				{
-					string[] equalsHaver = CMStringHelper.split(delimHaver[i], '=', true);
+					string[] nameAndValue = CMStringHelper.split(pairs[i], '=', true);
 					// A single part is a name without a value, stored as an empty string, which
 					// matches the "k" form in CredentialsEntry.
-					if (equalsHaver != null && equalsHaver.Length == 1)
+					if (nameAndValue != null && nameAndValue.Length == 1)
 					{
 						if (result is CMLinkedHashtable)
 						{
-							((CMLinkedHashtable)result).put(CMUrlHelper.decodeUrl(equalsHaver[0]), "");
+							((CMLinkedHashtable)result).put(CMUrlHelper.decodeUrl(nameAndValue[0]), "");
 						}
 						else
 						{
-							result[CMUrlHelper.decodeUrl(equalsHaver[0])] = "";
+							result[CMUrlHelper.decodeUrl(nameAndValue[0])] = "";
 						}
 					}
-					else if (equalsHaver != null && equalsHaver.Length == 2)
+					else if (nameAndValue != null && nameAndValue.Length == 2)
 					{
 						if (result is CMLinkedHashtable)
 						{
-							((CMLinkedHashtable)result).put(CMUrlHelper.decodeUrl(equalsHaver[0]), equalsHaver[1] == null?"":CMUrlHelper.decodeUrl(equalsHaver[1]));
+							((CMLinkedHashtable)result).put(CMUrlHelper.decodeUrl(nameAndValue[0]), nameAndValue[1] == null?"":CMUrlHelper.decodeUrl(nameAndValue[1]));
 						}
 						else
 						{
-							result[CMUrlHelper.decodeUrl(equalsHaver[0])] = (equalsHaver[1] == null?"":CMUrlHelper.decodeUrl(equalsHaver[1]));
+							result[CMUrlHelper.decodeUrl(nameAndValue[0])] = (nameAndValue[1] == null?"":CMUrlHelper.decodeUrl(nameAndValue[1]));
 						}
 					}
 				}

@@ -1139,8 +1139,8 @@ namespace com.prirevia.mobile.vm
 		{
 			// A zero or negative unzoomed size is raised to 1 first, so a scale of 0.5 on a size
 			// of 0 still asks for 1 * 0.5; a result of zero or less is logged and returned as 0.
-			int sadsize = System.Math.Max(1, unzoomedSize);
-			int output = CMMathHelper.multiplyIntByDouble(sadsize, zoomScale);
+			int clampedSize = System.Math.Max(1, unzoomedSize);
+			int output = CMMathHelper.multiplyIntByDouble(clampedSize, zoomScale);
 			if (output <= 0)
 			{
 				if (VM.wouldLog(CLASS, VM.LOGLEVEL_ERROR))

@@ -303,17 +303,17 @@ namespace com.prirevia.mobile.vm.node
 				return getWidth(state.Painter, text);
 			}
 			string sample;
-			int braekIndex = textLength;
+			int sampleLength = textLength;
 			if (textLength > 99)
 			{
 				sample = this.text.Substring(0, 99);
-				braekIndex = 99;
+				sampleLength = 99;
 			}
 			else
 			{
 				sample = this.text;
 			}
-			return getWidth(state.Painter, sample.Substring(0, braekIndex / 2));
+			return getWidth(state.Painter, sample.Substring(0, sampleLength / 2));
 		}
 		
 		/// <summary>Invoked after the positioning pass, when the size of the node is determined. </summary>

@@ -426,9 +426,9 @@ namespace com.prirevia.mobile.winmo.ui
 				wrappedTextPainter.paintText(g, titleFont, brush, text1, model.TitleLeft, model.TitleTop, model.TextWidth, titleFontHeight);
 				if (totalSteps > 0)
 				{
-					SolidBrush gauegBrush = new SolidBrush(Color.Blue);
+					SolidBrush gaugeBrush = new SolidBrush(Color.Blue);
 					Pen rectPen = new Pen(Color.Black, 1);
-					g.FillRectangle(gauegBrush, (model.GaugeLeft), (model.GaugeTop), stepSize * step, GAUGE_HEIGHT);
+					g.FillRectangle(gaugeBrush, (model.GaugeLeft), (model.GaugeTop), stepSize * step, GAUGE_HEIGHT);
 					g.DrawRectangle(rectPen, (model.GaugeLeft), (model.GaugeTop), model.GaugeWidth, GAUGE_HEIGHT);
 				}
 				wrappedTextPainter.paintText(g, labelFont, brush, text2, model.LabelLeft, model.LabelTop, model.TextWidth, labelFontHeight);
