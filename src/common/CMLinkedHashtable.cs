@@ -10,9 +10,9 @@ namespace com.prirevia.mobile.common {
         private ArrayList keyList = ArrayList.Synchronized(new ArrayList(10));
         private ArrayList values = ArrayList.Synchronized(new ArrayList(10));
 
-        public virtual Object FirstValue { get { return (values.Count == 0) ? (Object)null : values[0]; } }
+        public virtual Object FirstValue { get { return (values.Count == 0) ? null : values[0]; } }
 
-        public virtual Object LastValue { get { return (values.Count == 0) ? (Object)null : values[values.Count - 1]; } }
+        public virtual Object LastValue { get { return (values.Count == 0) ? null : values[values.Count - 1]; } }
 
         /// <summary>
         /// Reads and writes the ordered lists; the setter works like put.

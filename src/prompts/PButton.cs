@@ -34,7 +34,7 @@ namespace com.prirevia.mobile.prompts
 		/// </summary>
 		public override System.Object createAcceptableValueFromString(System.String s)
 		{
-			return (System.Boolean) true;
+			return true;
 		}
 		
 		public override bool isAcceptable(System.Object value_Renamed)

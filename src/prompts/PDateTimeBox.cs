@@ -222,7 +222,7 @@ namespace com.prirevia.mobile.prompts
                 int count = 0;
                 // CMLinkedHashtable is walked through its own keys() enumerator; other tables fall
                 // back to Keys, whose order a plain Hashtable does not fix.
-                IEnumerator e = ((Object)defaults is CMLinkedHashtable) ? ((CMLinkedHashtable)(Object)defaults).keys() : defaults.Keys.GetEnumerator();
+                IEnumerator e = (defaults is CMLinkedHashtable) ? ((CMLinkedHashtable)defaults).keys() : defaults.Keys.GetEnumerator();
                 while (e.MoveNext())
                 {
                     // The default values are the table keys, not its values, and each key must be

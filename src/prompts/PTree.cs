@@ -359,7 +359,7 @@ namespace com.prirevia.mobile.prompts
 		}
 		public override System.String ToString()
 		{
-			return base.ToString() + Prompt.toStringEntry("moredate", MoreData) + Prompt.toStringEntry("prepopulate", PrePopulate) + Prompt.toStringEntry("canexpand", CanExpand) + Prompt.toStringEntry("cascadeon", (System.Object) CascadeOn) + Prompt.toStringEntry("disable", Disabled) + Prompt.toStringEntry("prepopulatelevels", PrePopulateLevels);
+			return base.ToString() + Prompt.toStringEntry("moredate", MoreData) + Prompt.toStringEntry("prepopulate", PrePopulate) + Prompt.toStringEntry("canexpand", CanExpand) + Prompt.toStringEntry("cascadeon", CascadeOn) + Prompt.toStringEntry("disable", Disabled) + Prompt.toStringEntry("prepopulatelevels", PrePopulateLevels);
 		}
 	}
 }

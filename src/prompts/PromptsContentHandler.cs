@@ -94,11 +94,11 @@ namespace com.prirevia.mobile.prompts
 				// it is used as it stands.
 				if (attributes.GetValue("label") != null && attributes.GetValue("storeid") != null)
 				{
-					this.prompts = new Prompts((CMUrlHelper.decodeUrl(attributes.GetValue("label"))), (System.String) attributes.GetValue("storeid"));
+					this.prompts = new Prompts((CMUrlHelper.decodeUrl(attributes.GetValue("label"))), attributes.GetValue("storeid"));
 				}
 				else
 				{
-					this.prompts = new Prompts(attributes.GetValue("label"), (System.String) attributes.GetValue("storeid"));
+					this.prompts = new Prompts(attributes.GetValue("label"), attributes.GetValue("storeid"));
 				}
 				this.prompts.Tid = attributes.GetValue("tid");
 				this.prompts.Wid = attributes.GetValue("wid");

@@ -7,29 +7,24 @@ namespace com.prirevia.mobile.tagsoup
 		/// </summary>
 		public static bool isUpper(char c)
 		{
-			bool Result = ('A' <= c && c <= 'Z');
-			return Result;
+			return ('A' <= c && c <= 'Z');
 		}
 		public static bool isLetter(char c)
 		{
-			bool Result = ('A' <= c && c <= 'Z') || ('a' <= c && c <= 'z');
-			return Result;
+			return ('A' <= c && c <= 'Z') || ('a' <= c && c <= 'z');
 		}
 		public static bool isLetterOrDigit(char c)
 		{
-			bool Result = isDigit(c) || isLetter(c);
-			return Result;
+			return isDigit(c) || isLetter(c);
 		}
 		public static bool isDigit(char c)
 		{
-			bool Result = ('0' <= c && c <= '9');
-			return Result;
+			return ('0' <= c && c <= '9');
 		}
 		public static bool isWhitespace(char c)
 		{
 			// Only space and tab count as whitespace, not line breaks.
-			bool Result = (c == ' ' || c == '\t');
-			return Result;
+			return (c == ' ' || c == '\t');
 		}
 	}
 }

@@ -133,18 +133,12 @@ namespace com.prirevia.mobile.vm
 
 		public virtual bool isSelectable(Node node)
 		{
-			System.Object tempObject;
-			tempObject = node;
-			bool Result = selectable.Contains(tempObject);
-			return Result;
+			return selectable.Contains(node);
 		}
 
 		public virtual Boolean isTagged(Node node)
 		{
-			System.Object tempObject;
-			tempObject = node;
-			bool Result = tagged.Contains(tempObject);
-			return Result;
+			return tagged.Contains(node);
 		}
 
 		/// <summary>Return selectable node at the given index</summary>
@@ -641,9 +635,7 @@ namespace com.prirevia.mobile.vm
 			// duplicates are added only once.
 			while (node != null)
 			{
-				System.Object tempObject;
-				tempObject = node;
-				bool found = selectable.Contains(tempObject);
+				bool found = selectable.Contains(node);
 				if (found)
 				{
 					break;
@@ -678,15 +670,11 @@ namespace com.prirevia.mobile.vm
 
 		private int findSelectableNode(Node hitNode)
 		{
-			System.Object tempObject;
-			tempObject = hitNode;
-			int found = selectable.IndexOf(tempObject);
+			int found = selectable.IndexOf(hitNode);
 			while (hitNode != null && found == - 1)
 			{
 				hitNode = hitNode.Parent;
-				System.Object tempObject2;
-				tempObject2 = hitNode;
-				found = selectable.IndexOf(tempObject2);
+				found = selectable.IndexOf(hitNode);
 			}
 			return found;
 		}

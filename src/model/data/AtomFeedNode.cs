@@ -37,7 +37,7 @@ namespace com.prirevia.mobile.model.data
 						System.Object obj = parentChildren[i];
 						// Equals is not overridden, so this node is excluded by reference identity
 						// only.
-						if (!obj.Equals((System.Object) this))
+						if (!obj.Equals(this))
 						{
 							sync.Add(obj);
 						}

@@ -646,7 +646,7 @@ namespace com.prirevia.mobile.winmo.ui
             int currentZoomLevel = scene.ZoomLevel;
             for (int index = 0; index < this.menuZoomGoto.MenuItems.Count; index++)
             {
-                ZoomGotoMenuItem item = (ZoomGotoMenuItem)(object)this.menuZoomGoto.MenuItems[index];
+                ZoomGotoMenuItem item = (ZoomGotoMenuItem)this.menuZoomGoto.MenuItems[index];
                 if (item.zoomLevel == currentZoomLevel)
                 {
                     item.Checked = true;

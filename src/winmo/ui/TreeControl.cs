@@ -30,9 +30,9 @@ namespace com.prirevia.mobile.winmo.ui
             fieldLabel.Text = LabeliousControl.createLabelText(item);
             add(fieldLabel);
 
-            // The parent form is cast through object to ControlForm, so this control must only be
+            // The parent form is cast to ControlForm, so this control must only be
             // placed on a ControlForm or construction throws.
-            treeForm = new TreeForm((ControlForm)(object)parent, p, serverManager, resourceManager, threadPool, item);
+            treeForm = new TreeForm((ControlForm)parent, p, serverManager, resourceManager, threadPool, item);
         }
 
         public override void reportProblem(string msg) {

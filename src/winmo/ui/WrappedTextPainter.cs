@@ -60,7 +60,7 @@ namespace com.prirevia.mobile.winmo.ui
 			VMPoint p;
 
 			Graphics dc = (Graphics)context;
-			SizeF size = dc.MeasureString((string)line, font);
+			SizeF size = dc.MeasureString(line, font);
 			p = new VMPoint((int)size.Width, (int)size.Height);
 
 			return p;
