@@ -119,7 +119,7 @@ namespace com.prirevia.mobile.client.tasks {
             }
         }
         
-        //B23799 - don't show task list or default action on account or extra node
+        //Don't show task list or default action on account or extra node
         public override int defaultTaskForState(System.Object item) 
         {
             // Any selected item opens by default; with nothing selected, auth state 0 offers log
@@ -141,7 +141,6 @@ namespace com.prirevia.mobile.client.tasks {
             int authState = this.options.AuthenticationState;
             int tasks = TASK_CLOSE;
 
-            //B28591: propagated from 6.1
             //Each entry has specific tasks for the selected render
             if (o != null) { //show special tasks if a module is selected in the Inbox List Screen
                 // The cast throws if a non-null item is not a Render.
@@ -172,14 +171,14 @@ namespace com.prirevia.mobile.client.tasks {
                     }
 
                     //only provide "Mark All Read" if there are unread items
-                    if (this.inbox.hasUnopenedRenders() && inboxList.Length > 1) //B28591
+                    if (this.inbox.hasUnopenedRenders() && inboxList.Length > 1)
                     {
-                        //22199 it is only meaningful to offer Mark All Read if there are
+                        //it is only meaningful to offer Mark All Read if there are
                         //multiple entries in the inbox
                         tasks |= TASK_MARK_ALL_READ;
                     }
 
-                    //B28591: offer removing the dashboard when the item is the dashboard
+                    //offer removing the dashboard when the item is the dashboard
                     com.prirevia.mobile.vm.InboxItem dashboard = this.inbox.getWelcomeItem(options);
                     // The current dashboard item can only be removed as dashboard; any other item
                     // can be set as dashboard.
@@ -196,18 +195,18 @@ namespace com.prirevia.mobile.client.tasks {
                         tasks |= TASK_SET_AS_FAVOURITE;
                     }
 
-                    //bug 13632. delete is not offered in the demo
+                    //delete is not offered in the demo
                     if (authState != 3) {
                         tasks |= TASK_DELETE;
 
-                        //22199 it is only meaningful to offer Delete All if there are
+                        //it is only meaningful to offer Delete All if there are
                         //multiple entries in the inbox
                         if (inboxList.Length > 1) {
                             tasks |= TASK_DELETE_ALL;
                         }
                     }
                 }
-            } //end if (o != null) propagated from 6.1		
+            } //end if (o != null)		
 
             //add the common tasks
             tasks |= TASK_OPTIONS | TASK_ABOUT | TASK_EXIT | TASK_BROWSE_FILESYSTEM;
@@ -228,7 +227,7 @@ namespace com.prirevia.mobile.client.tasks {
                     com.prirevia.mobile.inbox.IInboxSource inboxSource = this.inbox.InboxSource;
                     // Refresh is only offered when an inbox source exists.
                     if (inboxSource != null) {
-                        //22203 except for the demo
+                        //except for the demo
                         tasks |= TASK_REFRESH_INBOX;
                     }
 
@@ -238,7 +237,7 @@ namespace com.prirevia.mobile.client.tasks {
                     break;
             }
 
-            //B23623 Don't show log on task in the demo
+            //Don't show log on task in the demo
             if (authState != 3) {
                 tasks |= TASK_LOG_ON;
             }
