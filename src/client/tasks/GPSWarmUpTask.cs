@@ -29,8 +29,8 @@ namespace com.prirevia.mobile.client.tasks
 		/// 
 		/// -1: Options page hasn't been loaded.
 		/// 0: no GPS 
-		/// 1: GPS always on
-		/// 2: GPS always off
+		/// 1: ask each time
+		/// 2: GPS always on
 		/// </summary>
 		private int lastOption = - 1;
 		

@@ -185,8 +185,7 @@ namespace com.prirevia.mobile.winmo.ui
             }
             else if (start is DateTimeControl) // its a date time
             {
-                // DateTimeControl and IntervalControl both yield a two-element DateTime array, but
-                // either child may be the actual type of start.
+                // DateTimeControl yields a single DateTime for each end.
                 if (isViewed())
                 {
                     DateTime[] dates = new DateTime[] {
