@@ -28,6 +28,7 @@ namespace com.prirevia.mobile.common {
     using IServerResponseListener_Fields = com.prirevia.mobile.event_Renamed.IServerResponseListener_Fields;
     using IEventManager = com.prirevia.mobile.event_Renamed.IEventManager;
     using Event = com.prirevia.mobile.event_Renamed.Event;
+    using IEvent_Fields = com.prirevia.mobile.event_Renamed.IEvent_Fields;
     using LeaseKeyChecker = com.prirevia.mobile.client.LeaseKeyChecker;
     using ITaskMonitor = com.prirevia.mobile.task.ITaskMonitor;
     using ITaskMonitor_Fields = com.prirevia.mobile.task.ITaskMonitor_Fields;
@@ -790,11 +791,11 @@ namespace com.prirevia.mobile.common {
                     // suspicious!! this will mean that right click menu's will cause the connection state to be updated on the UI thread
                     if (reportStateChange && connectionState != CONNECTION_ONLINE) {
                         connectionState = CONNECTION_ONLINE;
-                        eventManager.postEvent(new Event(this, 6));
+                        eventManager.postEvent(new Event(this, IEvent_Fields.CODE_CONNECTION_STATE_CHANGED));
                     }
                     else if (!reportStateChange && connectionState != CONNECTION_OFFLINE) {
                         connectionState = CONNECTION_OFFLINE;
-                        eventManager.postEvent(new Event(this, 6));
+                        eventManager.postEvent(new Event(this, IEvent_Fields.CODE_CONNECTION_STATE_CHANGED));
                     }
                 }
                 // Cancellation is checked again after each pass, so a cancel raised during a

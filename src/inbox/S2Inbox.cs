@@ -191,7 +191,7 @@ namespace com.prirevia.mobile.inbox {
                     String progressMessage = this.resourceManager.formatString("SYNC_DOWNLOADING_X_PERCENT_COMPLETE", new String[] {
                                 Convert.ToString(((this.inbox.size()*100 
                                     + (offset*50/size[0]))/newInboxItems.Count))});
-                    this.eventManager.postEvent(new Event(this, 14, progressMessage));
+                    this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, progressMessage));
                     if (VM.wouldLog(S2Inbox.CLASS, 3)) {
 						VM.log(S2Inbox.CLASS, 3, ("downloading render " + renderID 
 							+ ", page " + pageIndex 
@@ -214,7 +214,7 @@ namespace com.prirevia.mobile.inbox {
             // (inbox size * 100 + 50) / wanted count.
             String message = this.resourceManager.formatString("SYNC_DOWNLOADING_X_PERCENT_COMPLETE", new String[] {
                         Convert.ToString((((this.inbox.size()*100) + 50)/newInboxItems.Count))});
-            this.eventManager.postEvent(new Event(this, 14, message));
+            this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
             if (VM.wouldLog(S2Inbox.CLASS, 0)) {
                 VM.log(S2Inbox.CLASS, 0, message);
             }
@@ -259,7 +259,7 @@ namespace com.prirevia.mobile.inbox {
             // numerator.
             message = this.resourceManager.formatString("SYNC_DOWNLOADING_X_PERCENT_COMPLETE", new String[] {
                         Convert.ToString(((this.inbox.size()*100)/newInboxItems.Count))});
-            this.eventManager.postEvent(new Event(this, 14, message));
+            this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
             if (VM.wouldLog(S2Inbox.CLASS, 0)) {
                 VM.log(S2Inbox.CLASS, 0, message);
             }
@@ -376,7 +376,7 @@ namespace com.prirevia.mobile.inbox {
                             if (VM.wouldLog(S2Inbox.CLASS, 3)) {
                                 VM.log(S2Inbox.CLASS, 3, message);
                             }
-                            this.eventManager.postEvent(new Event(this, 14, message));
+                            this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
                             successful = false;
                         }
                     }
@@ -389,10 +389,10 @@ namespace com.prirevia.mobile.inbox {
                 }
                 finally {
                     if (successful) {
-                        this.eventManager.postEvent(new Event(this, 14, this.resourceManager.loadString("INBOX_SUCCESSFULLY_REFRESHED_REPORTS")));
+                        this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, this.resourceManager.loadString("INBOX_SUCCESSFULLY_REFRESHED_REPORTS")));
                     }
                     else {
-                        this.eventManager.postEvent(new Event(this, 14, this.resourceManager.loadString("INBOX_PROBLEM_REFRESHING_REPORTS")));
+                        this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, this.resourceManager.loadString("INBOX_PROBLEM_REFRESHING_REPORTS")));
                     }
                 }
             }
@@ -611,7 +611,7 @@ namespace com.prirevia.mobile.inbox {
                     if ((this.newInboxItems.Count != this.Enclosing_Instance.inbox.size())) {
                         String message = this.Enclosing_Instance.resourceManager.formatString("SYNC_DOWNLOADING_X_PERCENT_COMPLETE", new String[] {
                                     Convert.ToString(((this.Enclosing_Instance.inbox.size()*100)/this.newInboxItems.Count))});
-                        this.Enclosing_Instance.eventManager.postEvent(new Event(this, 14, message));
+                        this.Enclosing_Instance.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
                         if (VM.wouldLog(S2Inbox.CLASS, 0)) {
                             VM.log(S2Inbox.CLASS, 0, message);
                         }
@@ -659,7 +659,7 @@ namespace com.prirevia.mobile.inbox {
                                 if (VM.wouldLog(S2Inbox.CLASS, 2)) {
                                     VM.log(S2Inbox.CLASS, 2, message);
                                 }
-                                this.Enclosing_Instance.eventManager.postEvent(new Event(this, 14, message));
+                                this.Enclosing_Instance.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
                                 successful = false;
                             }
                             catch (Exception cme) {
@@ -672,7 +672,7 @@ namespace com.prirevia.mobile.inbox {
                                 if (VM.wouldLog(S2Inbox.CLASS, 3)) {
                                     VM.log(S2Inbox.CLASS, 3, message);
                                 }
-                                this.Enclosing_Instance.eventManager.postEvent(new Event(this, 14, message));
+                                this.Enclosing_Instance.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
                                 successful = false;
                             }
                             finally {
@@ -693,7 +693,7 @@ namespace com.prirevia.mobile.inbox {
                     }
                     if (successful) {
                         String message = this.Enclosing_Instance.resourceManager.loadString("SYNC_SYNCHRONIZED");
-                        this.Enclosing_Instance.eventManager.postEvent(new Event(this, 14, message));
+                        this.Enclosing_Instance.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
                         if (VM.wouldLog(S2Inbox.CLASS, 0)) {
                             VM.log(S2Inbox.CLASS, 0, message);
                         }

@@ -261,7 +261,7 @@ namespace com.prirevia.mobile.location
 			switch (code)
 			{
 				// Only code 8, a server settings change, is handled; every other event is ignored.
-				case 8: 
+				case IEvent_Fields.CODE_SETTINGS_CHANGED: 
 					// event triggered by a change in the server settings
 					serverSettings = (IConfiguration) event_Renamed.Argument;
 					// Any running provider is stopped before refreshState runs, so refreshState

@@ -6,6 +6,7 @@ namespace com.prirevia.mobile.logging{
     using CMStringHelper = com.prirevia.mobile.common.CMStringHelper;
     using VMOptions = com.prirevia.mobile.vm.VMOptions;
     using IEvent = com.prirevia.mobile.event_Renamed.IEvent;
+    using IEvent_Fields = com.prirevia.mobile.event_Renamed.IEvent_Fields;
     using IEventListener = com.prirevia.mobile.event_Renamed.IEventListener;
     using IEventManager = com.prirevia.mobile.event_Renamed.IEventManager;
 
@@ -84,7 +85,7 @@ namespace com.prirevia.mobile.logging{
         {
             switch (@event.Code)
             {
-                case 11: // options changed
+                case IEvent_Fields.CODE_OPTIONS_CHANGED:
                     // Event code 11 carries a VMOptions argument, and the same resize rule as the
                     // MinSeverity setter is applied.
                     minSeverity = ((VMOptions) @event.Argument).MinSeverity;

@@ -51,7 +51,7 @@ namespace com.prirevia.mobile.vm
 				this.demo = value;
 				if (oldState != getAuthenticationState())
 				{
-					eventManager.postEvent(new Event(options, 10));
+					eventManager.postEvent(new Event(options, IEvent_Fields.CODE_AUTHENTICATION_STATE_CHANGED));
 				}
 			}
 			
@@ -78,7 +78,7 @@ namespace com.prirevia.mobile.vm
 			leaseStartTimeMillis = 0;
 			if (oldState != getAuthenticationState())
 			{
-				eventManager.postEvent(new Event(options, 10));
+				eventManager.postEvent(new Event(options, IEvent_Fields.CODE_AUTHENTICATION_STATE_CHANGED));
 			}
 		}
 		
@@ -132,7 +132,7 @@ namespace com.prirevia.mobile.vm
 				
 				if (oldState != getAuthenticationState())
 				{
-					eventManager.postEvent(new Event(options, 10));
+					eventManager.postEvent(new Event(options, IEvent_Fields.CODE_AUTHENTICATION_STATE_CHANGED));
 				}
 			}
 		}
@@ -159,7 +159,7 @@ namespace com.prirevia.mobile.vm
 				
 				if (oldState != getAuthenticationState())
 				{
-					eventManager.postEvent(new Event(options, 10));
+					eventManager.postEvent(new Event(options, IEvent_Fields.CODE_AUTHENTICATION_STATE_CHANGED));
 				}
 			}			
 		}

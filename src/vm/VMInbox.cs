@@ -119,7 +119,7 @@ namespace com.prirevia.mobile.vm
 				{
 					this.welcome = value;
 				}
-				eventManager.postEvent(new Event(this, 17, this));
+				eventManager.postEvent(new Event(this, IEvent_Fields.CODE_WELCOME_CHANGED, this));
 			}
 			
 		}
@@ -320,7 +320,7 @@ namespace com.prirevia.mobile.vm
 			if (findItemFromSourcePath(welcome) == null)
 				return ;
 			welcome = null;
-			eventManager.postEvent(new Event(this, 17, this));
+			eventManager.postEvent(new Event(this, IEvent_Fields.CODE_WELCOME_CHANGED, this));
 		}
 		
 		public InboxItem getWelcomeItem()

@@ -1129,7 +1129,7 @@ namespace com.prirevia.mobile.vm
 		{
 			switch (event_Renamed.Code)
 			{
-				case 8:
+				case IEvent_Fields.CODE_SETTINGS_CHANGED:
 				{
 					IConfiguration config = (IConfiguration) event_Renamed.Argument;
 					if (config.getString("CredentialCache.DurationHours", null) != null)

@@ -32,7 +32,7 @@ namespace com.prirevia.mobile.client.tasks {
             Report[] reports = serverManager.search(keyword, taskMonitor);
             // reports.Length is read here, so the search must return an array rather than null.
             if (VM.wouldLog(CLASS, 1)) VM.log(CLASS, 1, "search " + reports.Length + " reports(s)");
-            this.eventManager.postEvent(new Event(this, 4, reports));
+            this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_SEARCH_DONE, reports));
             return reports;
         }
     }

@@ -6,6 +6,7 @@ namespace com.prirevia.mobile.winmo.core
 	using com.prirevia.mobile.common;
 	using ILGLogger = com.prirevia.mobile.logging.ILGLogger;
 	using IEvent = com.prirevia.mobile.event_Renamed.IEvent;
+	using IEvent_Fields = com.prirevia.mobile.event_Renamed.IEvent_Fields;
 	using IEventListener = com.prirevia.mobile.event_Renamed.IEventListener;
 	using IEventManager = com.prirevia.mobile.event_Renamed.IEventManager;
 	using VM = com.prirevia.mobile.vm.VM;
@@ -95,7 +96,7 @@ namespace com.prirevia.mobile.winmo.core
 			{
 				
 				// Event code 11 carries a VMOptions argument; every other event is ignored.
-				case 11: 
+				case IEvent_Fields.CODE_OPTIONS_CHANGED: 
 					options = (VMOptions) e.Argument;
 					severity = options.MinSeverity;
 					break;
