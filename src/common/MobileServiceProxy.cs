@@ -405,7 +405,7 @@ namespace com.prirevia.mobile.common {
                 // Only prompts whose type is 5 are cast to PSearchAndSelect. Only the one whose Id
                 // matches the prompt that was searched gets its options replaced. Other prompts in
                 // the response are ignored.
-                if (p.type() == 5) {
+                if (p.type() == Prompt.SEARCHANDSELECT) {
                     PSearchAndSelect ss1 = (PSearchAndSelect) p;
                     if (ss1.Id.Equals(ss.Id)) {
                         ss.resetOptions(ss1.Options);

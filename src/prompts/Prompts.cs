@@ -295,7 +295,7 @@ namespace com.prirevia.mobile.prompts
 			for (int j = 0; j < pitems.Count; j++)
 			{
 				Prompt p = (Prompt) pitems[j];
-				if (p.type() == 2) // list box
+				if (p.type() == Prompt.LIST) // list box
 				{
 					PListBox lb = (PListBox) p;
 					if (lb.listValues().Length == 0)
@@ -408,7 +408,7 @@ namespace com.prirevia.mobile.prompts
 				{
 					sb.Append(p.toPromptAnswers(null));
 				}
-				else if (p.type() == 2) // list box
+				else if (p.type() == Prompt.LIST) // list box
 				{
 					PListBox pLB = (PListBox) p;
                     IList sarr = pLB.listValues();

@@ -97,14 +97,14 @@ namespace com.prirevia.mobile.client.tasks
 			
 			// Check if the user should be asked for sending GPS warm-up request
 			// if the GPS warm-up is enabled and set to always on.
-			if (options.GPSAlwaysOn == 1)
+			if (options.GPSAlwaysOn == VMOptions.GPS_ALWAYS_ON_ASK)
 			{
 				// With GPSAlwaysOn = 1 the user is asked on every call. With 2 the request is sent
 				// without asking, and any other value never sends.
 				lastAnswer = client.askYesNoQuestion(resManager.loadString("OPTIONS_GPS_ALWAY_ON"), resManager.loadString("LOCATION_GPS_ALWAYS_ON"));
 				return lastAnswer == IClientApplication_Fields.YES;
 			}
-			else if (options.GPSAlwaysOn == 2)
+			else if (options.GPSAlwaysOn == VMOptions.GPS_ALWAYS_ON_ALWAYS)
 			{
 				return true;
 			}

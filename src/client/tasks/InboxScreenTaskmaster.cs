@@ -129,7 +129,7 @@ namespace com.prirevia.mobile.client.tasks {
             }
 
             switch (this.options.AuthenticationState) {
-                case 0: 
+                case com.prirevia.mobile.vm.VMOptions.AUTH_STATE_NOT_AUTHENTICATED: 
                     return TASK_LOG_ON;
             }
 
@@ -164,7 +164,7 @@ namespace com.prirevia.mobile.client.tasks {
 
                     // Flag bit 2 means the item has been read, so the opposite mark action is
                     // offered.
-                    if ((itemFlags & 2) > 0) {
+                    if ((itemFlags & com.prirevia.mobile.vm.InboxItem.FLAG_ALREADY_OPENED) > 0) {
                             tasks |= TASK_MARK_UNREAD;
                     } else {
                         tasks |= TASK_MARK_READ;
@@ -196,7 +196,7 @@ namespace com.prirevia.mobile.client.tasks {
                     }
 
                     //delete is not offered in the demo
-                    if (authState != 3) {
+                    if (authState != com.prirevia.mobile.vm.VMOptions.AUTH_STATE_DEMO) {
                         tasks |= TASK_DELETE;
 
                         //it is only meaningful to offer Delete All if there are
@@ -219,10 +219,10 @@ namespace com.prirevia.mobile.client.tasks {
             // State 2 adds log off and then falls through to state 1's tasks; the demo (state 3)
             // offers its exit.
             switch (authState) {
-                case 2: 
+                case com.prirevia.mobile.vm.VMOptions.AUTH_STATE_AUTHENTICATED: 
                     tasks |= TASK_LOG_OFF;
-                    goto case 1;
-                case 1: 
+                    goto case com.prirevia.mobile.vm.VMOptions.AUTH_STATE_ANONYMOUS;
+                case com.prirevia.mobile.vm.VMOptions.AUTH_STATE_ANONYMOUS: 
                     tasks |= TASK_BROWSE_PORTAL | TASK_SEARCH;
                     com.prirevia.mobile.inbox.IInboxSource inboxSource = this.inbox.InboxSource;
                     // Refresh is only offered when an inbox source exists.
@@ -232,13 +232,13 @@ namespace com.prirevia.mobile.client.tasks {
                     }
 
                     break;
-                case 3: 
+                case com.prirevia.mobile.vm.VMOptions.AUTH_STATE_DEMO: 
                     tasks |= TASK_EXIT_DEMO_INBOX;
                     break;
             }
 
             //Don't show log on task in the demo
-            if (authState != 3) {
+            if (authState != com.prirevia.mobile.vm.VMOptions.AUTH_STATE_DEMO) {
                 tasks |= TASK_LOG_ON;
             }
 

@@ -282,18 +282,18 @@ namespace com.prirevia.mobile.winmo.ui
 		private int getReportIcon(int flags)
 		{
 			int icon;
-			switch (flags & 10)
+			switch (flags & (InboxItem.FLAG_ALREADY_OPENED | InboxItem.FLAG_IS_HOME_RENDER))
 			{
 				case 0:
 					icon = 0;
 					break;
-				case 2:
+				case InboxItem.FLAG_ALREADY_OPENED:
 					icon = 1;
 					break;
-				case 8:
+				case InboxItem.FLAG_IS_HOME_RENDER:
 					icon = 2;
 					break;
-				case 10:
+				case InboxItem.FLAG_ALREADY_OPENED | InboxItem.FLAG_IS_HOME_RENDER:
 					icon = 3;
 					break;
 				default:

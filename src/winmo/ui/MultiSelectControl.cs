@@ -71,7 +71,7 @@ namespace com.prirevia.mobile.winmo.ui
 
 				// Type 3 entries are cast straight to DateTime, so every selected entry must
 				// already be one or the cast throws.
-				case 3:
+				case Prompt.DATETIME:
 					System.DateTime[] result2 = new System.DateTime[selected.Count];
 					for (int i = 0; i < selected.Count; i++)
 					{
@@ -79,8 +79,8 @@ namespace com.prirevia.mobile.winmo.ui
 					}
 					return result2;
 
-				case 1:
-				case 2:
+				case Prompt.TEXT:
+				case Prompt.LIST:
 					string[] result = new string[selected.Count];
 					for (int i = 0; i < selected.Count; i++)
 					{

@@ -44,7 +44,7 @@ namespace com.prirevia.mobile.winmo.ui
 			// the controller. An empty prompt list also takes the automatic path.
 			for (int i = 0; i < prompts2.Length; i++)
 			{
-				if (prompts2[i].type() != 2 || ((PListBox) prompts2[i]).Options.Count != 0)
+				if (prompts2[i].type() != Prompt.LIST || ((PListBox) prompts2[i]).Options.Count != 0)
 				{
 					autoPrompt = false;
 				}

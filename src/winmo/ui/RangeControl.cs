@@ -48,7 +48,7 @@ namespace com.prirevia.mobile.winmo.ui
             // Focus throw later.
             switch (item.type())
             {
-                case 3: // date time box
+                case Prompt.DATETIME: // date time box
                     PDateTimeBox dt = (PDateTimeBox)item;
                     Prompt.Range r = dt.DefaultRange;
 
@@ -77,11 +77,11 @@ namespace com.prirevia.mobile.winmo.ui
                     }
 
                     break;
-                case 2: // list box
+                case Prompt.LIST: // list box
                     start = new ListControl(rm, tp, form, (PListBox)item);
                     end = new ListControl(rm, tp, form, (PListBox)item);
                     break;
-                case 1: // text box
+                case Prompt.TEXT: // text box
                     Prompt.Range pr = item.DefaultRange;
 
                     string s = null;
