@@ -86,8 +86,8 @@ namespace com.prirevia.mobile.vm
                 CodeRecord rec;
                 for (i = 0; i < codeRecords.Count; i++) {
                     rec = (CodeRecord)codeRecords[i];
-                    if (rec.opcode == 4) {
-                        if (rec.p1 == 4) {
+                    if (rec.opcode == VM.INT_META) {
+                        if (rec.p1 == VM.P1_META_PAGECOUNT) {
                             rec.p2 = value;
                             codeRecords[i] = rec;
                             break;
@@ -162,7 +162,7 @@ namespace com.prirevia.mobile.vm
                 com.prirevia.mobile.common.CMVectorHelper.growBeforeAppend(db.codeRecords);
                 db.codeRecords.Add(code);
                 // The terminating opcode 0 record is kept in the table before the loop stops.
-                if (code.opcode == 0) {
+                if (code.opcode == VM.INT_END) {
                     break;
                 }
             }
@@ -557,10 +557,10 @@ namespace com.prirevia.mobile.vm
 
             // Remembers where the thumbnail and dashboard code records sit, so a blob written
             // later can be linked into their p2.
-            if (opcode == 4) {
-                if (p1 == 18) {
+            if (opcode == VM.INT_META) {
+                if (p1 == VM.P1_META_THUMBNAIL_SMALL) {
                     m_smallThumbnailIndex = codeRecords.Count - 1;
-                } else if (p1 == 19) {
+                } else if (p1 == VM.P1_META_DASHBOARD) {
                     m_dashboardIndex = codeRecords.Count - 1;
                 }
             }
