@@ -42,9 +42,9 @@ namespace com.prirevia.mobile.client
 				
 				if (secondsSinceLeaseStart >= leaseDurationSeconds)
 				{
-					if (VM.wouldLog(CLASS, 2))
+					if (VM.wouldLog(CLASS, VM.WARN))
 					{
-						VM.log(CLASS, 2, "lease has expired; lease is " + secondsSinceLeaseStart + "s  old but the device still has connectivity to server.");
+						VM.log(CLASS, VM.WARN, "lease has expired; lease is " + secondsSinceLeaseStart + "s  old but the device still has connectivity to server.");
 					}
 					return true;
 				}
@@ -77,9 +77,9 @@ namespace com.prirevia.mobile.client
 			// with an older value.
 			options.LeaseStartTimeMillis = leaseStartTimeInMillis;
 			options.save();
-			if (VM.wouldLog(CLASS, 1))
+			if (VM.wouldLog(CLASS, VM.INFO))
 			{
-				VM.log(CLASS, 1, "lease renewed");
+				VM.log(CLASS, VM.INFO, "lease renewed");
 			}
 		}
 		
@@ -114,9 +114,9 @@ namespace com.prirevia.mobile.client
 				// options.
 				leaseDurationSeconds = (int) options.LeaseDurationSeconds;
 				leaseStartTimeInMillis = options.LeaseStartTimeMillis;
-				if (VM.wouldLog(CLASS, 2))
+				if (VM.wouldLog(CLASS, VM.WARN))
 				{
-					VM.log(CLASS, 2, "lease duration set to " + leaseDurationSeconds + "s");
+					VM.log(CLASS, VM.WARN, "lease duration set to " + leaseDurationSeconds + "s");
 				}
 			}
 		}

@@ -465,8 +465,8 @@ namespace com.prirevia.mobile.common {
         /// download into a pre-allocated buffer.
         /// </summary>
         public virtual byte[] downloadDB(int renderID, int pageIndex, int[] totalLength, bool compressed, ITaskMonitor taskMonitor) {
-            if (VM.wouldLog(CLASS, 0)) {
-                VM.log(CLASS, 0, "starting to download DB");
+            if (VM.wouldLog(CLASS, VM.DEBUG)) {
+                VM.log(CLASS, VM.DEBUG, "starting to download DB");
             }
             IServerRequest request = serverRequestFactory.createServerRequest(IServerRequestFactory.REQUEST_TYPE_GET);
             request.setArgument(CMUrlConstants.PARAM_OPERATION[0], CMUrlConstants.SERVLET_DOWNLOAD_DB);
@@ -475,8 +475,8 @@ namespace com.prirevia.mobile.common {
             request.setArgument(CMUrlConstants.PARAM_COMPRESSED[0], (compressed ? CMUrlConstants.VALUE_BOOLEAN_TRUE : CMUrlConstants.VALUE_BOOLEAN_FALSE));
             DBResponseHandler db = new DBResponseHandler();
             doServerCommand(request, db, taskMonitor);
-            if (VM.wouldLog(CLASS, 0)) {
-                VM.log(CLASS, 0, "finished downloading DB");
+            if (VM.wouldLog(CLASS, VM.DEBUG)) {
+                VM.log(CLASS, VM.DEBUG, "finished downloading DB");
             }
             // totalLength must have at least one element. Its first slot receives the handler's
             // total length, which may differ from the length of the returned array.
@@ -489,8 +489,8 @@ namespace com.prirevia.mobile.common {
         /// buffer. The user can also use this method to download a subbuffer, from any part of the report.
         /// </summary>
         public virtual int downloadDB(int renderID, int pageIndex, byte[] bytes, int offset, bool compressed, ITaskMonitor taskMonitor) {
-            if (VM.wouldLog(CLASS, 0)) {
-                VM.log(CLASS, 0, "starting to download DB");
+            if (VM.wouldLog(CLASS, VM.DEBUG)) {
+                VM.log(CLASS, VM.DEBUG, "starting to download DB");
             }
             IServerRequest request = serverRequestFactory.createServerRequest(IServerRequestFactory.REQUEST_TYPE_GET);
             request.setArgument(CMUrlConstants.PARAM_OPERATION[0], CMUrlConstants.SERVLET_DOWNLOAD_DB);
@@ -503,8 +503,8 @@ namespace com.prirevia.mobile.common {
             request.setArgument(CMUrlConstants.PARAM_COMPRESSED[0], (compressed ? CMUrlConstants.VALUE_BOOLEAN_TRUE : CMUrlConstants.VALUE_BOOLEAN_FALSE));
             DBResponseHandler db = new DBResponseHandler(bytes, offset);
             doServerCommand(request, db, taskMonitor);
-            if (VM.wouldLog(CLASS, 0)) {
-                VM.log(CLASS, 0, "finished downloading DB");
+            if (VM.wouldLog(CLASS, VM.DEBUG)) {
+                VM.log(CLASS, VM.DEBUG, "finished downloading DB");
             }
             return db.BytesReceived;
         }
@@ -589,8 +589,8 @@ namespace com.prirevia.mobile.common {
             // A null monitor is replaced by the NULL monitor, so the cancellation calls below
             // never need their own null checks.
             if (taskMonitor == null) {
-                if (VM.wouldLog(CLASS, 0)) {
-                    VM.log(CLASS, 0, "taskmonitor is null for request " + request.ToString());
+                if (VM.wouldLog(CLASS, VM.DEBUG)) {
+                    VM.log(CLASS, VM.DEBUG, "taskmonitor is null for request " + request.ToString());
                 }
                 taskMonitor = ITaskMonitor_Fields.NULL;
             }
@@ -671,8 +671,8 @@ namespace com.prirevia.mobile.common {
                             System.String name = headerCookies[i].Substring(0, (idx) - (0));
                             System.String value_Renamed = headerCookies[i].Substring(idx + 1);
                             cookieManager.setCookie(name, value_Renamed);
-                            if (VM.wouldLog(CLASS, 0)) {
-                                VM.log(CLASS, 0, "received cookie '" + name + "'");
+                            if (VM.wouldLog(CLASS, VM.DEBUG)) {
+                                VM.log(CLASS, VM.DEBUG, "received cookie '" + name + "'");
                             }
                         }
                     }
@@ -684,8 +684,8 @@ namespace com.prirevia.mobile.common {
                     if (clientHandler.canHandle(response)) {
                         replacementRequest = clientHandler.handle(originalRequest, request, response, taskMonitor);
                         handled = true;
-                        if (VM.wouldLog(CLASS, 1)) {
-                            VM.log(CLASS, 1, "response handled by " + clientHandler.GetType().FullName);
+                        if (VM.wouldLog(CLASS, VM.INFO)) {
+                            VM.log(CLASS, VM.INFO, "response handled by " + clientHandler.GetType().FullName);
                         }
                     }
                     else {
@@ -696,13 +696,13 @@ namespace com.prirevia.mobile.common {
                             if (recoverableResponseHandlers[i].canHandle(response)) {
                                 replacementRequest = recoverableResponseHandlers[i].handle(originalRequest, request, response, taskMonitor);
                                 handled = true;
-                                if (VM.wouldLog(CLASS, 1)) {
-                                    VM.log(CLASS, 1, "response handled by " + recoverableResponseHandlers[i].GetType().FullName);
+                                if (VM.wouldLog(CLASS, VM.INFO)) {
+                                    VM.log(CLASS, VM.INFO, "response handled by " + recoverableResponseHandlers[i].GetType().FullName);
                                 }
                                 break;
                             }
-                            if (VM.wouldLog(CLASS, 0)) {
-                                VM.log(CLASS, 0, "handler " + recoverableResponseHandlers[i].GetType().FullName + " declined to handle response");
+                            if (VM.wouldLog(CLASS, VM.DEBUG)) {
+                                VM.log(CLASS, VM.DEBUG, "handler " + recoverableResponseHandlers[i].GetType().FullName + " declined to handle response");
                             }
                         }
                     }
@@ -715,8 +715,8 @@ namespace com.prirevia.mobile.common {
                         // A handled response with no replacement request is the only normal way
                         // out of the loop. The lease is renewed only on that path.
                         if (replacementRequest == null) {
-                            if (VM.wouldLog(CLASS, 0)) {
-                                VM.log(CLASS, 0, "server command completed successfully");
+                            if (VM.wouldLog(CLASS, VM.DEBUG)) {
+                                VM.log(CLASS, VM.DEBUG, "server command completed successfully");
                             }
                             if (leaseKeyChecker != null) {
                                 leaseKeyChecker.renewLease();
@@ -731,8 +731,8 @@ namespace com.prirevia.mobile.common {
                         str.Append(" starting with '");
                         str.Append(response.ToString());
                         str.Append("'"); // the length may vary
-                        if (VM.wouldLog(CLASS, 3)) {
-                            VM.log(CLASS, 3, str.ToString());
+                        if (VM.wouldLog(CLASS, VM.ERROR)) {
+                            VM.log(CLASS, VM.ERROR, str.ToString());
                         }
                         // An unhandled response ends the command with error 1157. The message
                         // carries the response code and the response's own text.
@@ -756,8 +756,8 @@ namespace com.prirevia.mobile.common {
                     // error 1103 instead of being sent.
                     if (requestCount > MAX_URL_REPEATS) {
                         System.String s = "too many retries";
-                        if (VM.wouldLog(CLASS, 3)) {
-                            VM.log(CLASS, 3, s);
+                        if (VM.wouldLog(CLASS, VM.ERROR)) {
+                            VM.log(CLASS, VM.ERROR, s);
                         }
                         reportStateChange = true;
                         throw new CMException(1103, s);

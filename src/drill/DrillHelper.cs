@@ -26,9 +26,9 @@ namespace com.prirevia.mobile.drill
                 if (contexts.Count == 0)
                 {
                     string errorMessage = "no drill-through context available";
-                    if (VM.wouldLog(CLASS, 3))
+                    if (VM.wouldLog(CLASS, VM.ERROR))
                     {
-                        VM.log(CLASS, 3, errorMessage);
+                        VM.log(CLASS, VM.ERROR, errorMessage);
                     }
                     throw new CMException(2025, errorMessage);
                 }
@@ -43,18 +43,18 @@ namespace com.prirevia.mobile.drill
                     int index = context.DrillIndex;
                     if (index < 0 || index >= targetsOnWid.Count)
                     {
-                        if (VM.wouldLog(CLASS, 3))
+                        if (VM.wouldLog(CLASS, VM.ERROR))
                         {
-                            VM.log(CLASS, 3, "getContextWID:" + ContextWID);
+                            VM.log(CLASS, VM.ERROR, "getContextWID:" + ContextWID);
                         }
-                        if (VM.wouldLog(CLASS, 3))
+                        if (VM.wouldLog(CLASS, VM.ERROR))
                         {
-                            VM.log(CLASS, 3, "this.drillTargetSize" + drillTargets.Count + " drillTarget size:" + targetsOnWid.Count);
+                            VM.log(CLASS, VM.ERROR, "this.drillTargetSize" + drillTargets.Count + " drillTarget size:" + targetsOnWid.Count);
                         }
                         string errorMessage = "invalid drill through target index: " + index;
-                        if (VM.wouldLog(CLASS, 3))
+                        if (VM.wouldLog(CLASS, VM.ERROR))
                         {
-                            VM.log(CLASS, 3, errorMessage);
+                            VM.log(CLASS, VM.ERROR, errorMessage);
                         }
                         throw new CMException(2025, errorMessage);
                     }
@@ -128,9 +128,9 @@ namespace com.prirevia.mobile.drill
             else
             {
                 string errorMessage = "either drillContext or drillTargetInfo is null";
-                if (VM.wouldLog(CLASS, 3))
+                if (VM.wouldLog(CLASS, VM.ERROR))
                 {
-                    VM.log(CLASS, 3, errorMessage);
+                    VM.log(CLASS, VM.ERROR, errorMessage);
                 }
                 throw new CMException(2025, errorMessage);
             }
@@ -152,9 +152,9 @@ namespace com.prirevia.mobile.drill
             else
             {
                 string errorMessage = "either drillContext or drillTargetInfo is null";
-                if (VM.wouldLog(CLASS, 3))
+                if (VM.wouldLog(CLASS, VM.ERROR))
                 {
-                    VM.log(CLASS, 3, errorMessage);
+                    VM.log(CLASS, VM.ERROR, errorMessage);
                 }
                 throw new CMException(2025, errorMessage);
             }
@@ -177,9 +177,9 @@ namespace com.prirevia.mobile.drill
             else
             {
                 string errorMessage = "either drillContext or drillTargetInfo is null";
-                if (VM.wouldLog(CLASS, 3))
+                if (VM.wouldLog(CLASS, VM.ERROR))
                 {
-                    VM.log(CLASS, 3, errorMessage);
+                    VM.log(CLASS, VM.ERROR, errorMessage);
                 }
                 throw new CMException(2025, errorMessage);
             }

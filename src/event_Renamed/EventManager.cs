@@ -69,9 +69,9 @@ namespace com.prirevia.mobile.event_Renamed
 					}
 					catch (System.Exception t)
 					{
-						if (VM.wouldLog(CLASS, 3))
+						if (VM.wouldLog(CLASS, VM.ERROR))
 						{
-							VM.log(CLASS, 3, t);
+							VM.log(CLASS, VM.ERROR, t);
 						}
 					}
 				}

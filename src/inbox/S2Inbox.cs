@@ -55,8 +55,8 @@ namespace com.prirevia.mobile.inbox {
         /// </summary>
         public virtual CMIntSet Inbox {
             set {
-                if (VM.wouldLog(S2Inbox.CLASS, 0)) {
-                    VM.log(S2Inbox.CLASS, 0, "received new inbox items");
+                if (VM.wouldLog(S2Inbox.CLASS, VM.DEBUG)) {
+                    VM.log(S2Inbox.CLASS, VM.DEBUG, "received new inbox items");
                 }
                 this.cancelSync();
                 this.syncer = new S2Inbox.SyncInboxRunnable(this, value);
@@ -148,8 +148,8 @@ namespace com.prirevia.mobile.inbox {
             else {
                 this.mobileServiceProxy.getAbout(taskMonitor, false);
             }
-            if (VM.wouldLog(S2Inbox.CLASS, 0)) {
-                VM.log(S2Inbox.CLASS, 0, "refreshed");
+            if (VM.wouldLog(S2Inbox.CLASS, VM.DEBUG)) {
+                VM.log(S2Inbox.CLASS, VM.DEBUG, "refreshed");
             }
         }
         
@@ -163,8 +163,8 @@ namespace com.prirevia.mobile.inbox {
         /// </summary>
         private int downloadRender(int renderID, int pageIndex, CMIntSet newInboxItems) {
             int totalPages = 0;
-            if (VM.wouldLog(S2Inbox.CLASS, 3)) {
-                VM.log(S2Inbox.CLASS, 3, ("don\'t have render " + renderID 
+            if (VM.wouldLog(S2Inbox.CLASS, VM.ERROR)) {
+                VM.log(S2Inbox.CLASS, VM.ERROR, ("don\'t have render " + renderID 
                     + ", page " + pageIndex 
                     + "; getting it"));
             }
@@ -174,8 +174,8 @@ namespace com.prirevia.mobile.inbox {
             // buffer is then grown to that size and filled by further ranged calls from the
             // current offset.
             if ((renderBuf.Length != size[0])) {
-                if (VM.wouldLog(S2Inbox.CLASS, 3)) {
-                    VM.log(S2Inbox.CLASS, 3, ("partial response; rcvd " + renderBuf.Length 
+                if (VM.wouldLog(S2Inbox.CLASS, VM.ERROR)) {
+                    VM.log(S2Inbox.CLASS, VM.ERROR, ("partial response; rcvd " + renderBuf.Length 
                         + "/" + size[0] + " bytes"));
                 }
                 int offset = renderBuf.Length;
@@ -192,31 +192,31 @@ namespace com.prirevia.mobile.inbox {
                                 Convert.ToString(((this.inbox.size()*100 
                                     + (offset*50/size[0]))/newInboxItems.Count))});
                     this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, progressMessage));
-                    if (VM.wouldLog(S2Inbox.CLASS, 3)) {
-						VM.log(S2Inbox.CLASS, 3, ("downloading render " + renderID 
+                    if (VM.wouldLog(S2Inbox.CLASS, VM.ERROR)) {
+						VM.log(S2Inbox.CLASS, VM.ERROR, ("downloading render " + renderID 
 							+ ", page " + pageIndex 
 							+ " at offset " + offset 
 							+ "; " + progressMessage));
                     }
                     int newBytes = this.mobileServiceProxy.downloadDB(renderID, pageIndex, renderBuf, offset, true, ITaskMonitor_Fields.NULL);
                     offset = (offset + newBytes);
-                    if (VM.wouldLog(S2Inbox.CLASS, 3)) {
-                        VM.log(S2Inbox.CLASS, 3, ("partial response; have " + offset 
+                    if (VM.wouldLog(S2Inbox.CLASS, VM.ERROR)) {
+                        VM.log(S2Inbox.CLASS, VM.ERROR, ("partial response; have " + offset 
                             + "/" + size[0] 
                             + " bytes"));
                     }
                 }
             }
-            if (VM.wouldLog(S2Inbox.CLASS, 3)) {
-                VM.log(S2Inbox.CLASS, 3, ("downloaded render " + renderID + ", page " + pageIndex));
+            if (VM.wouldLog(S2Inbox.CLASS, VM.ERROR)) {
+                VM.log(S2Inbox.CLASS, VM.ERROR, ("downloaded render " + renderID + ", page " + pageIndex));
             }
             // After the transfer and before parsing, the current render counts as half done:
             // (inbox size * 100 + 50) / wanted count.
             String message = this.resourceManager.formatString("SYNC_DOWNLOADING_X_PERCENT_COMPLETE", new String[] {
                         Convert.ToString((((this.inbox.size()*100) + 50)/newInboxItems.Count))});
             this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
-            if (VM.wouldLog(S2Inbox.CLASS, 0)) {
-                VM.log(S2Inbox.CLASS, 0, message);
+            if (VM.wouldLog(S2Inbox.CLASS, VM.DEBUG)) {
+                VM.log(S2Inbox.CLASS, VM.DEBUG, message);
             }
 
             S2Inbox.InboxEntry entry = new S2Inbox.InboxEntry();
@@ -246,22 +246,22 @@ namespace com.prirevia.mobile.inbox {
                 this.inbox.put(renderID, pageIndex, entry);
             }
             if ((this.inboxListener != null)) {
-                if (VM.wouldLog(S2Inbox.CLASS, 0)) {
-                    VM.log(S2Inbox.CLASS, 0, ("notifying inbox of render " + renderID));
+                if (VM.wouldLog(S2Inbox.CLASS, VM.DEBUG)) {
+                    VM.log(S2Inbox.CLASS, VM.DEBUG, ("notifying inbox of render " + renderID));
                 }
                 this.inboxListener.inboxChanged(true);
             }
 
-			if (VM.wouldLog(S2Inbox.CLASS, 0)) {
-				VM.log(S2Inbox.CLASS, 0, "done background task for render " + renderID);
+			if (VM.wouldLog(S2Inbox.CLASS, VM.DEBUG)) {
+				VM.log(S2Inbox.CLASS, VM.DEBUG, "done background task for render " + renderID);
 			}
             // This count is taken after the put, so a new render now adds a full 100 to the
             // numerator.
             message = this.resourceManager.formatString("SYNC_DOWNLOADING_X_PERCENT_COMPLETE", new String[] {
                         Convert.ToString(((this.inbox.size()*100)/newInboxItems.Count))});
             this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
-            if (VM.wouldLog(S2Inbox.CLASS, 0)) {
-                VM.log(S2Inbox.CLASS, 0, message);
+            if (VM.wouldLog(S2Inbox.CLASS, VM.DEBUG)) {
+                VM.log(S2Inbox.CLASS, VM.DEBUG, message);
             }
             return totalPages;
         }
@@ -317,8 +317,8 @@ namespace com.prirevia.mobile.inbox {
                                 }
                             }
                             if (addIt) {
-                                if (VM.wouldLog(S2Inbox.CLASS, 0)) {
-                                    VM.log(S2Inbox.CLASS, 0, ((("reading cache entry \'" + entries[i].filename) 
+                                if (VM.wouldLog(S2Inbox.CLASS, VM.DEBUG)) {
+                                    VM.log(S2Inbox.CLASS, VM.DEBUG, ((("reading cache entry \'" + entries[i].filename) 
                                         + "\'")));
                                 }
                                 int user = -1;
@@ -373,8 +373,8 @@ namespace com.prirevia.mobile.inbox {
                             String message = this.resourceManager.formatString(Convert.ToString(2031), new String[] {
                                         entries[i].filename, 
                                         ex.ToString()});
-                            if (VM.wouldLog(S2Inbox.CLASS, 3)) {
-                                VM.log(S2Inbox.CLASS, 3, message);
+                            if (VM.wouldLog(S2Inbox.CLASS, VM.ERROR)) {
+                                VM.log(S2Inbox.CLASS, VM.ERROR, message);
                             }
                             this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
                             successful = false;
@@ -382,8 +382,8 @@ namespace com.prirevia.mobile.inbox {
                     }
                 }
                 catch (Exception ex) {
-                    if (VM.wouldLog(S2Inbox.CLASS, 2)) {
-                        VM.log(S2Inbox.CLASS, 2, "unexpected error while reading cache", ex);
+                    if (VM.wouldLog(S2Inbox.CLASS, VM.WARN)) {
+                        VM.log(S2Inbox.CLASS, VM.WARN, "unexpected error while reading cache", ex);
                     }
                     successful = false;
                 }
@@ -425,8 +425,8 @@ namespace com.prirevia.mobile.inbox {
                     this.enclosingInstance.mobileServiceProxy.getAbout(null, false);
                 }
                 catch (CMException ex) {
-                    if (VM.wouldLog(S2Inbox.CLASS, 3)) {
-                        VM.log(S2Inbox.CLASS,  3, "couldn\'t refresh", ex);
+                    if (VM.wouldLog(S2Inbox.CLASS, VM.ERROR)) {
+                        VM.log(S2Inbox.CLASS,  VM.ERROR, "couldn\'t refresh", ex);
                     }
                 }
             }
@@ -593,8 +593,8 @@ namespace com.prirevia.mobile.inbox {
                                 this.Enclosing_Instance.cache.delete(entry.filename);
                             }
                             catch (Exception cex) {
-                                if (VM.wouldLog(S2Inbox.CLASS, 2)) {
-                                    VM.log(S2Inbox.CLASS, 2, ("error deleting render \'" 
+                                if (VM.wouldLog(S2Inbox.CLASS, VM.WARN)) {
+                                    VM.log(S2Inbox.CLASS, VM.WARN, ("error deleting render \'" 
                                                     + (entry.filename + "\'")), cex);
                                 }
                             }
@@ -612,8 +612,8 @@ namespace com.prirevia.mobile.inbox {
                         String message = this.Enclosing_Instance.resourceManager.formatString("SYNC_DOWNLOADING_X_PERCENT_COMPLETE", new String[] {
                                     Convert.ToString(((this.Enclosing_Instance.inbox.size()*100)/this.newInboxItems.Count))});
                         this.Enclosing_Instance.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
-                        if (VM.wouldLog(S2Inbox.CLASS, 0)) {
-                            VM.log(S2Inbox.CLASS, 0, message);
+                        if (VM.wouldLog(S2Inbox.CLASS, VM.DEBUG)) {
+                            VM.log(S2Inbox.CLASS, VM.DEBUG, message);
                         }
                         successful = true;
                     }
@@ -656,8 +656,8 @@ namespace com.prirevia.mobile.inbox {
                                 }
                                 String message = cme.getLocalizedMessage(this.Enclosing_Instance.resourceManager) 
                                             + (" (" + (renderID + ")"));
-                                if (VM.wouldLog(S2Inbox.CLASS, 2)) {
-                                    VM.log(S2Inbox.CLASS, 2, message);
+                                if (VM.wouldLog(S2Inbox.CLASS, VM.WARN)) {
+                                    VM.log(S2Inbox.CLASS, VM.WARN, message);
                                 }
                                 this.Enclosing_Instance.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
                                 successful = false;
@@ -669,8 +669,8 @@ namespace com.prirevia.mobile.inbox {
                                 String message = this.Enclosing_Instance.resourceManager.formatString(Convert.ToString(2031), new String[] {
                                             Convert.ToString(renderID), 
                                             cme.ToString()});
-                                if (VM.wouldLog(S2Inbox.CLASS, 3)) {
-                                    VM.log(S2Inbox.CLASS, 3, message);
+                                if (VM.wouldLog(S2Inbox.CLASS, VM.ERROR)) {
+                                    VM.log(S2Inbox.CLASS, VM.ERROR, message);
                                 }
                                 this.Enclosing_Instance.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
                                 successful = false;
@@ -694,14 +694,14 @@ namespace com.prirevia.mobile.inbox {
                     if (successful) {
                         String message = this.Enclosing_Instance.resourceManager.loadString("SYNC_SYNCHRONIZED");
                         this.Enclosing_Instance.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_DETAIL, message));
-                        if (VM.wouldLog(S2Inbox.CLASS, 0)) {
-                            VM.log(S2Inbox.CLASS, 0, message);
+                        if (VM.wouldLog(S2Inbox.CLASS, VM.DEBUG)) {
+                            VM.log(S2Inbox.CLASS, VM.DEBUG, message);
                         }
                     }
                 }
                 catch (Exception t) {
-                    if (VM.wouldLog(S2Inbox.CLASS, 3)) {
-                        VM.log(S2Inbox.CLASS, 3, ("unexpected error while processing new " 
+                    if (VM.wouldLog(S2Inbox.CLASS, VM.ERROR)) {
+                        VM.log(S2Inbox.CLASS, VM.ERROR, ("unexpected error while processing new " 
                                         + "inbox"), t);
                     }
                 }

@@ -52,9 +52,9 @@ namespace com.prirevia.mobile.location
                         catch (Exception e2)
                         {
                             System.String msg = "unable to obtain location: first error '" + e1.ToString() + "', second error '" + e2.ToString() + "'";
-                            if (VM.wouldLog(CLASS, 3))
+                            if (VM.wouldLog(CLASS, VM.ERROR))
                             {
-                                VM.log(CLASS, 3, msg);
+                                VM.log(CLASS, VM.ERROR, msg);
                             }
                             throw new CMException(1502, msg, e1);
                         }
@@ -278,9 +278,9 @@ namespace com.prirevia.mobile.location
 					}
 					catch (CMException e)
 					{
-                        if (VM.wouldLog(CLASS, 3))
+                        if (VM.wouldLog(CLASS, VM.ERROR))
                         {
-                            VM.log(CLASS, 3, e);
+                            VM.log(CLASS, VM.ERROR, e);
                         }
 					}
 					break;

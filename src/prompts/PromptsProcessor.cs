@@ -56,23 +56,23 @@ namespace com.prirevia.mobile.prompts
 			for (; iter.MoveNext(); )
 			{
 				PromptControl control = (PromptControl) iter.Current;
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "control: " + control);
+					VM.log(CLASS, VM.DEBUG, "control: " + control);
 				}
 				try
 				{
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "control prompt: " + control.Prompt);
+						VM.log(CLASS, VM.DEBUG, "control prompt: " + control.Prompt);
 					}
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "control name: " + control.Prompt.Name);
+						VM.log(CLASS, VM.DEBUG, "control name: " + control.Prompt.Name);
 					}
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "control value: " + control.value_Renamed());
+						VM.log(CLASS, VM.DEBUG, "control value: " + control.value_Renamed());
 					}
 					// A value that isAcceptable rejects without throwing is silently left unset
 					// and not reported.

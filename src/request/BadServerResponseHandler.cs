@@ -66,25 +66,25 @@ namespace com.prirevia.mobile.request
 		/// </param>
 		public virtual IServerRequest handle(IServerRequest originalRequest, IServerRequest request, IServerResponse response, ITaskMonitor taskMonitor)
 		{
-			if (VM.wouldLog(CLASS, 1))
+			if (VM.wouldLog(CLASS, VM.INFO))
 			{
 				// The original request and the response are both dereferenced here, before the
 				// null check on the response further down.
-				VM.log(CLASS, 1, "BadServerResponseHandler.handle: " + originalRequest.ToString());
+				VM.log(CLASS, VM.INFO, "BadServerResponseHandler.handle: " + originalRequest.ToString());
 			}
 			
-			if (VM.wouldLog(CLASS, 1))
+			if (VM.wouldLog(CLASS, VM.INFO))
 			{
-				VM.log(CLASS, 1, "BadServerResponseHandler.handle responseCode: " + response.ResponseCode);
+				VM.log(CLASS, VM.INFO, "BadServerResponseHandler.handle responseCode: " + response.ResponseCode);
 			}
 			
 			// 1156: URL unreachable message
 			Exception cause;
 			if (response != null)
 			{
-				if (VM.wouldLog(CLASS, 2))
+				if (VM.wouldLog(CLASS, VM.WARN))
 				{
-					VM.log(CLASS, 2, "received HTTP response: " + response.ResponseCode);
+					VM.log(CLASS, VM.WARN, "received HTTP response: " + response.ResponseCode);
 				}
 				cause = new CMException(1156, new System.String[]{System.Convert.ToString(response.ResponseCode)});
 			}
@@ -97,9 +97,9 @@ namespace com.prirevia.mobile.request
 				// The loop ends only by returning a request or by an exception, so a cancelled
 				// task is the one way out besides entering an address that options accept.
 				taskMonitor.throwIfCancelled();
-				if (VM.wouldLog(CLASS, 1))
+				if (VM.wouldLog(CLASS, VM.INFO))
 				{
-					VM.log(CLASS, 1, "BadServerResponseHandler.handle: calling promptServerUrl");
+					VM.log(CLASS, VM.INFO, "BadServerResponseHandler.handle: calling promptServerUrl");
 				}
 				serverUrl = credentialPrompter.promptServerUrl(options.getServerUrl(), cause);
 				try

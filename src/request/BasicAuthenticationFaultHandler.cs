@@ -89,8 +89,8 @@ namespace com.prirevia.mobile.request
 			}
 			options.setCredentials(AUTHENTICATION_TYPE_BASIC, currentCredentials);
 			options.save();
-			if (VM.wouldLog(CLASS, 0))
-				VM.log(CLASS, 0, "prompted and saved basic credentials");
+			if (VM.wouldLog(CLASS, VM.DEBUG))
+				VM.log(CLASS, VM.DEBUG, "prompted and saved basic credentials");
 			return originalRequest.copy();
 		}
 

@@ -88,9 +88,9 @@ namespace com.prirevia.mobile.request
                 }
                 catch (System.FormatException)
                 {
-                    if (VM.wouldLog(CLASS, 2))
+                    if (VM.wouldLog(CLASS, VM.WARN))
                     {
-                        VM.log(CLASS, 2, "invalid length header '" + totalLengthHeader + "'");
+                        VM.log(CLASS, VM.WARN, "invalid length header '" + totalLengthHeader + "'");
                     }
                 }
             }
@@ -108,9 +108,9 @@ namespace com.prirevia.mobile.request
                 }
                 catch (System.FormatException)
                 {
-                    if (VM.wouldLog(CLASS, 2))
+                    if (VM.wouldLog(CLASS, VM.WARN))
                     {
-                        VM.log(CLASS, 2, "invalid offset header '" + offsetHeader + "'");
+                        VM.log(CLASS, VM.WARN, "invalid offset header '" + offsetHeader + "'");
                     }
                 }
             }

@@ -66,17 +66,17 @@ namespace com.prirevia.mobile.request
 			}
 			catch (System.Xml.XmlException xe)
 			{
-				if (VM.wouldLog(CLASS, 3))
+				if (VM.wouldLog(CLASS, VM.ERROR))
 				{
-					VM.log(CLASS, 3, xe);
+					VM.log(CLASS, VM.ERROR, xe);
 				}
 				throw new CMException(1106, xe);
 			}
 			catch (System.IO.IOException ioe)
 			{
-				if (VM.wouldLog(CLASS, 3))
+				if (VM.wouldLog(CLASS, VM.ERROR))
 				{
-					VM.log(CLASS, 3, ioe);
+					VM.log(CLASS, VM.ERROR, ioe);
 				}
 				throw new CMException(1106, ioe);
 			}
@@ -185,23 +185,23 @@ namespace com.prirevia.mobile.request
                     HTFormElement[] badFormElements = new HTFormElement[badCreds.Count];
                     badCreds.CopyTo(badFormElements);
                     CMExceptionMissingCredentials missing = new CMExceptionMissingCredentials(badFormElements);
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, missing.ToString());
+						VM.log(CLASS, VM.DEBUG, missing.ToString());
 					}
 					throw missing;
 				}
 				if (previous == null)
 				{
 					previous = Hashtable.Synchronized(new Hashtable());
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "no cached credentials for signature \'" + signature + "\'");
+						VM.log(CLASS, VM.DEBUG, "no cached credentials for signature \'" + signature + "\'");
 					}
 				}
-				else if (VM.wouldLog(CLASS, 0))
+				else if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "retrieved cached credentials for signature \'" + signature + "\'");
+					VM.log(CLASS, VM.DEBUG, "retrieved cached credentials for signature \'" + signature + "\'");
 				}
 				
 				// With no prompter the status stays 0, so the cached values are submitted without
@@ -211,9 +211,9 @@ namespace com.prirevia.mobile.request
 				{
                     taskMonitor.throwIfCancelled();
                     PromptStatus = credentialPrompter.promptCredentials(parseHandler.PageTitle, parseHandler.FormElements, request.AnonymousEnabled ? 1 : 0);
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "finished prompting for credentials");
+						VM.log(CLASS, VM.DEBUG, "finished prompting for credentials");
 					}
 				}
 				
@@ -265,26 +265,26 @@ namespace com.prirevia.mobile.request
                         if (badFormElements != null && badFormElements.Length > 0)
                         {
                             CMExceptionMissingCredentials missing = new CMExceptionMissingCredentials(badFormElements);
-                            if (VM.wouldLog(CLASS, 3))
+                            if (VM.wouldLog(CLASS, VM.ERROR))
                             {
-                                VM.log(CLASS, 3, missing.ToString());
+                                VM.log(CLASS, VM.ERROR, missing.ToString());
                             }
                             throw missing;
                         }
                         
 						anotherRequest.RequestMethod = IServerRequestFactory.REQUEST_TYPE_POST;
-						if (VM.wouldLog(CLASS, 0))
+						if (VM.wouldLog(CLASS, VM.DEBUG))
 						{
-							VM.log(CLASS, 0, "processed form; supplied credentials");
+							VM.log(CLASS, VM.DEBUG, "processed form; supplied credentials");
 						}
 						return anotherRequest;
 					
 					
 					case 1: 
 						// user cancelled
-						if (VM.wouldLog(CLASS, 1))
+						if (VM.wouldLog(CLASS, VM.INFO))
 						{
-							VM.log(CLASS, 1, "HtmlResponseHandler.handle: throwing CancellationException");
+							VM.log(CLASS, VM.INFO, "HtmlResponseHandler.handle: throwing CancellationException");
 						}
 						throw new CancellationException();
 					
@@ -300,9 +300,9 @@ namespace com.prirevia.mobile.request
 						// (the stored cookie doesn't get cleared by the removeArgument)
 						options.setCookie("CRN", null);
 						
-						if (VM.wouldLog(CLASS, 0))
+						if (VM.wouldLog(CLASS, VM.DEBUG))
 						{
-							VM.log(CLASS, 0, "processed form; wants anonymous");
+							VM.log(CLASS, VM.DEBUG, "processed form; wants anonymous");
 						}
 						return anotherRequestA;
 					
@@ -321,46 +321,46 @@ namespace com.prirevia.mobile.request
 				// resent without the logon action.
 				if (e.Equals("CAM-AAA-0135") || e.Equals("AAA-AUT-0013") || e.Equals("CAM-AAA-0136") || e.Equals("CAM-AAA-0179"))
 				{
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "CAM-AAA-0135 logged into all available namespaces");
+						VM.log(CLASS, VM.DEBUG, "CAM-AAA-0135 logged into all available namespaces");
 					}
 					// already logged in. just submit again without trying to log in.
 					IServerRequest anotherRequestLogon = request.copy();
 					anotherRequestLogon.removeArgument("h_CAM_action");
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "logged into all namespaces; not forcing logon");
+						VM.log(CLASS, VM.DEBUG, "logged into all namespaces; not forcing logon");
 					}
 					return anotherRequestLogon;
 				}
 				else if (e.Equals("DPR-ERR-2022"))
 				{
 					String msg = "Received DPR-ERR-2022 from server which indicates that the Mobile Service is misconfigured or missing.";
-					if (VM.wouldLog(CLASS, 3))
-						VM.log(CLASS, 3, msg);
+					if (VM.wouldLog(CLASS, VM.ERROR))
+						VM.log(CLASS, VM.ERROR, msg);
 					throw new CMException(1145);
 				}
 				else if (e.Equals("DPR-ERR-2058"))
 				{
 					String msg = "Received DPR-ERR-2058 from server which indicates that the dispatcher hasn't finished initializing.";
-					if (VM.wouldLog(CLASS, 3))
-						VM.log(CLASS, 3, msg);
+					if (VM.wouldLog(CLASS, VM.ERROR))
+						VM.log(CLASS, VM.ERROR, msg);
 					throw new CMException(1151);
 				}
 				else if (e.Equals("DPR-ERR-2014"))
 				{
 					String msg = "Received DPR-ERR-2014 from server which indicates that the dispatcher can't find an instance of the Mobile service to load-balance the request to.";
-					if (VM.wouldLog(CLASS, 3))
-						VM.log(CLASS, 3, msg);
+					if (VM.wouldLog(CLASS, VM.ERROR))
+						VM.log(CLASS, VM.ERROR, msg);
 					throw new CMException(1167);
 				}
 				else if (e.Equals("CAM-AAA-0203"))
 				{
 					//logoff always
 					String msg = "Received CAM-AAA-0203 from the server, which indicates a security problem. You will need to log in again.";
-					if (VM.wouldLog(CLASS, 3))
-						VM.log(CLASS, 3, msg);
+					if (VM.wouldLog(CLASS, VM.ERROR))
+						VM.log(CLASS, VM.ERROR, msg);
 					
 					// Controller must have been set through the property before this point or this
 					// call fails.
@@ -369,9 +369,9 @@ namespace com.prirevia.mobile.request
 					return anotherRequestLogon;
 				}
 				String msgA = "Received error " + e + " from server; page text is \'" + parseHandler.PageText + "\'";
-				if (VM.wouldLog(CLASS, 3))
+				if (VM.wouldLog(CLASS, VM.ERROR))
 				{
-					VM.log(CLASS, 3, msgA);
+					VM.log(CLASS, VM.ERROR, msgA);
 				}
 				// An unrecognised error code is raised as 1152 with the code as an argument and
 				// the page text attached.
@@ -421,9 +421,9 @@ namespace com.prirevia.mobile.request
 			if (pageText.IndexOf("Your credentials are not valid for") >= 0)
 			{
 				String msg = "Received Siteminder login failure page";
-				if (VM.wouldLog(CLASS, 1))
+				if (VM.wouldLog(CLASS, VM.INFO))
 				{
-					VM.log(CLASS, 1, msg);
+					VM.log(CLASS, VM.INFO, msg);
 				}
 				
 				controller.logoff();
@@ -436,15 +436,15 @@ namespace com.prirevia.mobile.request
 			else if (pageText.IndexOf("The IBM Prirevia gateway is unable to connect to the IBM Prirevia BI server") >= 0)
 			{
 				String msg = "Server isn't running";
-				if (VM.wouldLog(CLASS, 1))
+				if (VM.wouldLog(CLASS, VM.INFO))
 				{
-					VM.log(CLASS, 1, msg);
+					VM.log(CLASS, VM.INFO, msg);
 				}
 				throw new CMException(1159);
 			}
-			if (VM.wouldLog(CLASS, 3))
+			if (VM.wouldLog(CLASS, VM.ERROR))
 			{
-				VM.log(CLASS, 3, "no error code: " + pageText);
+				VM.log(CLASS, VM.ERROR, "no error code: " + pageText);
 			}
 			// A page that matched nothing above is treated as unreadable and fails with 1106 plus
 			// its text.
@@ -467,9 +467,9 @@ namespace com.prirevia.mobile.request
 				hfe = formElements[i];
 				if (hfe.Name == null)
 				{
-					if (VM.wouldLog(CLASS, 2))
+					if (VM.wouldLog(CLASS, VM.WARN))
 					{
-						VM.log(CLASS, 2, "ignoring form element with null name");
+						VM.log(CLASS, VM.WARN, "ignoring form element with null name");
 					}
 					continue;
 				}

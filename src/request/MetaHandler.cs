@@ -23,9 +23,9 @@ namespace com.prirevia.mobile.request
 				if (this.handlers[i].canHandle(response))
 				{
 					this.active = this.handlers[i];
-					if (VM.wouldLog(MetaHandler.CLASS, 0))
+					if (VM.wouldLog(MetaHandler.CLASS, VM.DEBUG))
 					{
-						VM.log(MetaHandler.CLASS, 0, "Active response handler: " + this.active.GetType());
+						VM.log(MetaHandler.CLASS, VM.DEBUG, "Active response handler: " + this.active.GetType());
 					}
 					return true;
 				}
@@ -34,9 +34,9 @@ namespace com.prirevia.mobile.request
 		}
 		public virtual IServerRequest handle(IServerRequest originalRequest, IServerRequest request, IServerResponse response, ITaskMonitor taskMonitor)
 		{
-			if (VM.wouldLog(MetaHandler.CLASS, 0))
+			if (VM.wouldLog(MetaHandler.CLASS, VM.DEBUG))
 			{
-				VM.log(MetaHandler.CLASS, 0, "Handling resonse with " + this.active.GetType());
+				VM.log(MetaHandler.CLASS, VM.DEBUG, "Handling resonse with " + this.active.GetType());
 			}
 			return this.active.handle(originalRequest, request, response, taskMonitor);
 		}

@@ -64,9 +64,9 @@ namespace com.prirevia.mobile.request
             }
 
             // here's where to tell the application that we don't support this auth protocol.
-            if (VM.wouldLog(CLASS, 3))
+            if (VM.wouldLog(CLASS, VM.ERROR))
             {
-                VM.log(CLASS, 3, "unsupported HTTP authenticate protocol: " + authenticateString);
+                VM.log(CLASS, VM.ERROR, "unsupported HTTP authenticate protocol: " + authenticateString);
             }
 
             // for now - raise the exception.

@@ -43,8 +43,8 @@ namespace com.prirevia.mobile.request
 			}
 			if (!envelope.Fault)
 				throw new CMException(1157, "no fault in SOAP response");
-			if (VM.wouldLog(CLASS, 3))
-				VM.log(CLASS, 3, "SOAP fault " + envelope.FaultCode + ": " + envelope.FaultString);
+			if (VM.wouldLog(CLASS, VM.ERROR))
+				VM.log(CLASS, VM.ERROR, "SOAP fault " + envelope.FaultCode + ": " + envelope.FaultString);
 			throw new CMException(1162, new String[]{envelope.FaultString}, envelope.FaultCode);
 		}
 	}

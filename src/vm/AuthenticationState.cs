@@ -43,9 +43,9 @@ namespace com.prirevia.mobile.vm
 		{
 			set
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "Setting demo mode: " + value);
+					VM.log(CLASS, VM.DEBUG, "Setting demo mode: " + value);
 				}
 				int oldState = getAuthenticationState();
 				this.demo = value;
@@ -65,9 +65,9 @@ namespace com.prirevia.mobile.vm
 		
 		public virtual void  clear()
 		{
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, "Clearing authentication state...");
+				VM.log(CLASS, VM.DEBUG, "Clearing authentication state...");
 			}
 			// The state is sampled before and after the reset so event 10 is posted only on a real
 			// change, not on every call.
@@ -84,9 +84,9 @@ namespace com.prirevia.mobile.vm
 		
 		public virtual void  clearCredentials()
 		{
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, "Clearing credentials...");
+				VM.log(CLASS, VM.DEBUG, "Clearing credentials...");
 			}
 			credentials.Clear();
 		}
@@ -102,9 +102,9 @@ namespace com.prirevia.mobile.vm
 		
 		public virtual void  setSessionCookieProperty(string property, string value)
 		{
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, "Setting the session cookie property: " + property + " to: " + value);
+				VM.log(CLASS, VM.DEBUG, "Setting the session cookie property: " + property + " to: " + value);
 			}
 			if (sessionCookie == null)
 			{
@@ -117,9 +117,9 @@ namespace com.prirevia.mobile.vm
 		{
 			set
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "Setting the passport to: " + value);
+					VM.log(CLASS, VM.DEBUG, "Setting the passport to: " + value);
 				}
 				int oldState = getAuthenticationState();
 				
@@ -141,9 +141,9 @@ namespace com.prirevia.mobile.vm
 		{
 			set
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "Setting the session cookie to: " + value);
+					VM.log(CLASS, VM.DEBUG, "Setting the session cookie to: " + value);
 				}
 				int oldState = getAuthenticationState();
 				
@@ -166,9 +166,9 @@ namespace com.prirevia.mobile.vm
 
 		public virtual void  setCredentials(string signature, Hashtable credentials)
 		{
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, "Setting credentials...");
+				VM.log(CLASS, VM.DEBUG, "Setting credentials...");
 			}
 			
 			CredentialsEntry entry = new CredentialsEntry();
@@ -212,9 +212,9 @@ namespace com.prirevia.mobile.vm
 				this.credentials[signature] = entry;
 			}
 
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, "cached credentials for '" + signature + "'");
+				VM.log(CLASS, VM.DEBUG, "cached credentials for '" + signature + "'");
 			}
 		}
 
@@ -223,9 +223,9 @@ namespace com.prirevia.mobile.vm
 			CredentialsEntry entry = (CredentialsEntry) credentials[signature];
 			if (entry == null)
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "no cached credentials for '" + signature + "'");
+					VM.log(CLASS, VM.DEBUG, "no cached credentials for '" + signature + "'");
 				}
 				return null;
 			}
@@ -237,9 +237,9 @@ namespace com.prirevia.mobile.vm
 			{
 				if (credentialsShouldExpireAt < (DateTime.Now.Ticks - 621355968000000000L) / 10000L)
 				{
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "credentials expired for '" + signature + "'");
+						VM.log(CLASS, VM.DEBUG, "credentials expired for '" + signature + "'");
 					}
 					return null;
 				}
@@ -279,9 +279,9 @@ namespace com.prirevia.mobile.vm
 				}
 			}
 
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, "found credentials for '" + signature + "'");
+				VM.log(CLASS, VM.DEBUG, "found credentials for '" + signature + "'");
 			}
 			return result; // this set of credentials is signature-tied
 		}
@@ -379,9 +379,9 @@ namespace com.prirevia.mobile.vm
 			
 			set
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "Setting credential cache duration: " + value);
+					VM.log(CLASS, VM.DEBUG, "Setting credential cache duration: " + value);
 				}
 				credentialCacheDurationSeconds = value;
 			}
@@ -397,9 +397,9 @@ namespace com.prirevia.mobile.vm
 
 			set
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "Setting lease duration: " + value);
+					VM.log(CLASS, VM.DEBUG, "Setting lease duration: " + value);
 				}
 				leaseDurationSeconds = value;
 			}
@@ -415,9 +415,9 @@ namespace com.prirevia.mobile.vm
 
 			set
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "Setting lease start: " + value);
+					VM.log(CLASS, VM.DEBUG, "Setting lease start: " + value);
 				}
 				leaseStartTimeMillis = value;
 			}

@@ -53,8 +53,8 @@ namespace com.prirevia.mobile.vm {
                     zoomImage = this.cache.onCacheLoadImage(key);
                 }
                 catch (System.IO.IOException e) {
-                    if (VM.wouldLog(CLASS, 3)) {
-                        VM.log(CLASS, 3, "failed to load " + key, (System.Exception) e);
+                    if (VM.wouldLog(CLASS, VM.ERROR)) {
+                        VM.log(CLASS, VM.ERROR, "failed to load " + key, (System.Exception) e);
                     }
                 }
             }
@@ -75,8 +75,8 @@ namespace com.prirevia.mobile.vm {
             // make sure we call onImageDispose
             if (oldImage != null && oldImage != image) {
                 //some image caches (like the palmos one) will need to dispose images
-                if (VM.wouldLog(CLASS, 2)) {
-                    VM.log(CLASS, 2, "found old cache item for " + key);
+                if (VM.wouldLog(CLASS, VM.WARN)) {
+                    VM.log(CLASS, VM.WARN, "found old cache item for " + key);
                 }
                 oldImage.onImageDispose();
             }

@@ -63,9 +63,9 @@ namespace com.prirevia.mobile.vm
 			}
 			catch (Exception x)
 			{
-				if (VM.wouldLog(CLASS, 3))
+				if (VM.wouldLog(CLASS, VM.ERROR))
 				{
-					VM.log(CLASS, 3, "no drill targets loaded", x);
+					VM.log(CLASS, VM.ERROR, "no drill targets loaded", x);
 				}
 				drillTargets = ArrayList.Synchronized(new ArrayList(10));
 			}

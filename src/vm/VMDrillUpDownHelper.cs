@@ -67,9 +67,9 @@ namespace com.prirevia.mobile.vm
 			}
 			catch (CMException x)
 			{
-				if (VM.wouldLog(CLASS, 3))
+				if (VM.wouldLog(CLASS, VM.ERROR))
 				{
-					VM.log(CLASS, 3, "no drillup/down context loaded", x);
+					VM.log(CLASS, VM.ERROR, "no drillup/down context loaded", x);
 				}
 				context = null;
 				widgetId = -1;

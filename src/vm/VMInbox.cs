@@ -812,9 +812,9 @@ namespace com.prirevia.mobile.vm
 		
 		public void  onSerializableSave(BinaryWriter out_Renamed)
 		{
-			if (VM.wouldLog(CLASS, 2))
+			if (VM.wouldLog(CLASS, VM.WARN))
 			{
-				VM.log(CLASS, 2, "Saving inbox - version: " + CURRENT_VERSION);
+				VM.log(CLASS, VM.WARN, "Saving inbox - version: " + CURRENT_VERSION);
 			}
 			// Field order is version byte, opened list, deleted IDs, favourites joined by
 			// newlines, then welcome with an empty string for null. The readVersion methods read
@@ -833,9 +833,9 @@ namespace com.prirevia.mobile.vm
 			clearFavourites();
 			removeWelcome();
 			int type = in_Renamed.ReadByte();
-			if (VM.wouldLog(CLASS, 2))
+			if (VM.wouldLog(CLASS, VM.WARN))
 			{
-				VM.log(CLASS, 2, "Loading inbox - version: " + type);
+				VM.log(CLASS, VM.WARN, "Loading inbox - version: " + type);
 			}
 			switch (type)
 			{

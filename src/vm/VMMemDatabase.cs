@@ -225,8 +225,8 @@ namespace com.prirevia.mobile.vm
             }
 
 
-            if (VM.wouldLog(CLASS, 1)) {
-                VM.log(CLASS, 1, "loaded: code records=" + Convert.ToString(db.codeRecords.Count)
+            if (VM.wouldLog(CLASS, VM.INFO)) {
+                VM.log(CLASS, VM.INFO, "loaded: code records=" + Convert.ToString(db.codeRecords.Count)
                         + ", string records=" + Convert.ToString(db.stringRecords.Count)
                         + ", blob records=" + Convert.ToString(db.blobRecords.Count));
             }
@@ -318,8 +318,8 @@ namespace com.prirevia.mobile.vm
                     db.blobRecords.Add(blobRecord);
                 }
 
-                if (VM.wouldLog(CLASS, 1)) {
-                    VM.log(CLASS, 1, "loaded: code records=" + Convert.ToString(db.codeRecords.Count)
+                if (VM.wouldLog(CLASS, VM.INFO)) {
+                    VM.log(CLASS, VM.INFO, "loaded: code records=" + Convert.ToString(db.codeRecords.Count)
                             + ", string records=" + Convert.ToString(db.stringRecords.Count) + ", blob records=" + Convert.ToString(db.blobRecords.Count));
                 }
 
@@ -327,8 +327,8 @@ namespace com.prirevia.mobile.vm
 
             }
             catch (IOException e) {
-                if (VM.wouldLog(CLASS, 3)) {
-                    VM.log(CLASS, 3, e);
+                if (VM.wouldLog(CLASS, VM.ERROR)) {
+                    VM.log(CLASS, VM.ERROR, e);
                 }
                 throw new com.prirevia.mobile.common.CMException(1207, e);
             }

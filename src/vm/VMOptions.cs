@@ -897,19 +897,19 @@ namespace com.prirevia.mobile.vm
 					{
 						optionsListener.serverChanged();
 					}
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "server URL changed; cleared all state");
+						VM.log(CLASS, VM.DEBUG, "server URL changed; cleared all state");
 					}
 				}
-				else if (VM.wouldLog(CLASS, 0))
+				else if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "server URL changed; instructed not to clear state");
+					VM.log(CLASS, VM.DEBUG, "server URL changed; instructed not to clear state");
 				}
 			}
-			else if (VM.wouldLog(CLASS, 0))
+			else if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, "server URL didn't change");
+				VM.log(CLASS, VM.DEBUG, "server URL didn't change");
 			}
 		}
 
@@ -1076,9 +1076,9 @@ namespace com.prirevia.mobile.vm
 		/// </summary>
 		public virtual void save()
 		{
-			if (VM.wouldLog(CLASS, 1))
+			if (VM.wouldLog(CLASS, VM.INFO))
 			{
-				VM.log(CLASS, 1, "saving options...");
+				VM.log(CLASS, VM.INFO, "saving options...");
 			}
 			try
 			{
@@ -1087,9 +1087,9 @@ namespace com.prirevia.mobile.vm
 			catch (Exception x)
 			{
 				string message = "failed to save options: " + x.ToString();
-				if (VM.wouldLog(CLASS, 3))
+				if (VM.wouldLog(CLASS, VM.ERROR))
 				{
-					VM.log(CLASS, 3, message);
+					VM.log(CLASS, VM.ERROR, message);
 				}
 				// Any serializer failure is turned into a CMException, so callers only need to
 				// catch that type.
@@ -1194,9 +1194,9 @@ namespace com.prirevia.mobile.vm
 						enableHotGPS = config.getBoolean("Location.EnableHotGPS", false);
 					}
 
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "received server settings");
+						VM.log(CLASS, VM.DEBUG, "received server settings");
 					}
 					// The settings are already applied in memory, so a failed save is only logged
 					// and does not abort event handling.
@@ -1206,9 +1206,9 @@ namespace com.prirevia.mobile.vm
 					}
 					catch (CMException x)
 					{
-						if (VM.wouldLog(CLASS, 3))
+						if (VM.wouldLog(CLASS, VM.ERROR))
 						{
-							VM.log(CLASS, 3, x);
+							VM.log(CLASS, VM.ERROR, x);
 						}
 					}
 					break;
@@ -1280,9 +1280,9 @@ namespace com.prirevia.mobile.vm
 			// technology/platform identification information
 			if (about != null)
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "Saving server About");
+					VM.log(CLASS, VM.DEBUG, "Saving server About");
 				}
 				// This flag tells the loader whether five About strings follow; readVersion18
 				// reads them only when it is true.
@@ -1315,9 +1315,9 @@ namespace com.prirevia.mobile.vm
 			// write out the detailed minor2
 			if (about != null && about.versionMinor2 != null)
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "Saving server About minor2");
+					VM.log(CLASS, VM.DEBUG, "Saving server About minor2");
 				}
 				out_Renamed.Write(true); // set flag so we're recognized on load
 
@@ -1399,9 +1399,9 @@ namespace com.prirevia.mobile.vm
 					break;
 
 				default:
-					if (VM.wouldLog(CLASS, 3))
+					if (VM.wouldLog(CLASS, VM.ERROR))
 					{
-						VM.log(CLASS, 3, "invalid or unsupported version: " + version);
+						VM.log(CLASS, VM.ERROR, "invalid or unsupported version: " + version);
 					}
 					// Files older than version 15 are refused, with no attempt at partial reading.
 					throw new IOException("invalid version");

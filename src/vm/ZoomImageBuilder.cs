@@ -33,9 +33,9 @@ namespace com.prirevia.mobile.vm
             // A non-positive size returns a 1x1 image so callers always get a non-null image.
             if(cx <= 0 || cy <= 0)
             {
-                if(VM.wouldLog(CLASS, 2))
+                if(VM.wouldLog(CLASS, VM.WARN))
                 {
-                    VM.log(CLASS, 2, "empty image size");
+                    VM.log(CLASS, VM.WARN, "empty image size");
                 }
                 return state.Painter.createImage(1, 1);
             }

@@ -124,19 +124,19 @@ namespace com.prirevia.mobile.client.tasks
 		{
 			try
 			{
-				VM.log(CLASS, 3, "Start to send location warm-up request...");
+				VM.log(CLASS, VM.ERROR, "Start to send location warm-up request...");
                         
                 // Reading Location is the warm-up itself; the value is discarded. Any exception is
                 // logged at level 3 and swallowed, so the thread ends quietly.
                 var location = locationService.Location;
                 
-				VM.log(CLASS, 3, "The location warm-up request sent successfully!");
+				VM.log(CLASS, VM.ERROR, "The location warm-up request sent successfully!");
 			}
 			catch (System.Exception e)
 			{
-				if (VM.wouldLog(CLASS, 3))
+				if (VM.wouldLog(CLASS, VM.ERROR))
 				{
-					VM.log(CLASS, 3, e);
+					VM.log(CLASS, VM.ERROR, e);
 				}
 			}
         }

@@ -28,10 +28,10 @@ namespace com.prirevia.mobile.client.tasks {
         /// before also returning it.
         /// </summary>
         public virtual Object run(ITaskMonitor taskMonitor) {
-            if (VM.wouldLog(CLASS, 1)) VM.log(CLASS, 1, "searching reports...");
+            if (VM.wouldLog(CLASS, VM.INFO)) VM.log(CLASS, VM.INFO, "searching reports...");
             Report[] reports = serverManager.search(keyword, taskMonitor);
             // reports.Length is read here, so the search must return an array rather than null.
-            if (VM.wouldLog(CLASS, 1)) VM.log(CLASS, 1, "search " + reports.Length + " reports(s)");
+            if (VM.wouldLog(CLASS, VM.INFO)) VM.log(CLASS, VM.INFO, "search " + reports.Length + " reports(s)");
             this.eventManager.postEvent(new Event(this, IEvent_Fields.CODE_SEARCH_DONE, reports));
             return reports;
         }

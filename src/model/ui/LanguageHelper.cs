@@ -58,9 +58,9 @@ namespace com.prirevia.mobile.model.ui
 				}
 			}
 			
-			if (VM.wouldLog(CLASS, 3))
+			if (VM.wouldLog(CLASS, VM.ERROR))
 			{
-				VM.log(CLASS, 3, "language not found: " + language);
+				VM.log(CLASS, VM.ERROR, "language not found: " + language);
 			}
 			return 0;
 		}

@@ -25,8 +25,8 @@ namespace com.prirevia.mobile.vm.instruction{
 							renderState.Flow = p1;
 							break;
 						default:
-							if (VM.wouldLog(CLASS, 3)) {
-								VM.log(CLASS, 3, "invalid flow: " + p1);
+							if (VM.wouldLog(CLASS, VM.ERROR)) {
+								VM.log(CLASS, VM.ERROR, "invalid flow: " + p1);
 							}
 							break;
 					}

@@ -36,9 +36,9 @@ namespace com.prirevia.mobile.vm.instruction
 						
 						// An unknown alignment is logged and the node keeps its current alignment.
 						default: 
-							if (VM.wouldLog(CLASS, 2))
+							if (VM.wouldLog(CLASS, VM.WARN))
 							{
-								VM.log(CLASS, 2, "invalid text alignment: " + p1);
+								VM.log(CLASS, VM.WARN, "invalid text alignment: " + p1);
 							}
 							return ;
 						

@@ -59,24 +59,24 @@ namespace com.prirevia.mobile.vm.layout
 			}
 			updateHeightsAndWidths(table, mainPart, state);
 	
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				if (VM.wouldLog(CLASS, 0))
+				if (VM.wouldLog(CLASS, VM.DEBUG))
 				{
-					VM.log(CLASS, 0, "table geometries:");
+					VM.log(CLASS, VM.DEBUG, "table geometries:");
 				}
 				for (int i = 0; i < table.RowCount; i++)
 				{
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "- row [" + i + "].height=" + table.getRowHeight(i));
+						VM.log(CLASS, VM.DEBUG, "- row [" + i + "].height=" + table.getRowHeight(i));
 					}
 				}
 				for (int i = 0; i < table.ColumnCount; i++)
 				{
-					if (VM.wouldLog(CLASS, 0))
+					if (VM.wouldLog(CLASS, VM.DEBUG))
 					{
-						VM.log(CLASS, 0, "- column [" + i + "].width=" + table.getColumnWidth(i));
+						VM.log(CLASS, VM.DEBUG, "- column [" + i + "].width=" + table.getColumnWidth(i));
 					}
 				}
 			}
@@ -174,9 +174,9 @@ namespace com.prirevia.mobile.vm.layout
 			{
 				x += table.getColumnWidth(i);
 			}
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, "part starts at " + com.prirevia.mobile.common.CMStringHelper.formatPoint(x, y));
+				VM.log(CLASS, VM.DEBUG, "part starts at " + com.prirevia.mobile.common.CMStringHelper.formatPoint(x, y));
 			}
 			VMRect rect = new VMRect(x, y, 1, 1);
 			for (int i = 0; i < part.ChildCount; i++)

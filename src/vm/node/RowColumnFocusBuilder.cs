@@ -181,8 +181,8 @@ namespace com.prirevia.mobile.vm.node{
             TableNode table = selectedCell.Table;
             CellNode foundCell = table.findTableCell(rowIndex, columnIndex);
             if (foundCell == null) {
-                if (VM.wouldLog(CLASS, 2)) {
-                    VM.log(CLASS, 2, "failed to find part for cell row=" + rowIndex + ", col=" + columnIndex);
+                if (VM.wouldLog(CLASS, VM.WARN)) {
+                    VM.log(CLASS, VM.WARN, "failed to find part for cell row=" + rowIndex + ", col=" + columnIndex);
                 }
                 return;
             }
@@ -232,8 +232,8 @@ namespace com.prirevia.mobile.vm.node{
                 // spans.
                 if (maxColumnIndex != -1 && mungedCell.Column > maxColumnIndex) {
 					//this cell exceeds the maximum number of columns to render, it is dropped
-					if (VM.wouldLog(CLASS, 0)) {
-						VM.log(CLASS, 0, "cell in column " + mungedCell.Column + " needs to be dropped");
+					if (VM.wouldLog(CLASS, VM.DEBUG)) {
+						VM.log(CLASS, VM.DEBUG, "cell in column " + mungedCell.Column + " needs to be dropped");
 					}
 					return;
                 }

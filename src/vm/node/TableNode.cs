@@ -827,9 +827,9 @@ namespace com.prirevia.mobile.vm.node
 				return ;
 			}
 
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, ToString() + " paint begin");
+				VM.log(CLASS, VM.DEBUG, ToString() + " paint begin");
 			}
 			try
 			{
@@ -886,9 +886,9 @@ namespace com.prirevia.mobile.vm.node
 				state.popCurrentNode(0);
 			}
 			
-			if (VM.wouldLog(CLASS, 0))
+			if (VM.wouldLog(CLASS, VM.DEBUG))
 			{
-				VM.log(CLASS, 0, ToString() + " paint end");
+				VM.log(CLASS, VM.DEBUG, ToString() + " paint end");
 			}
 		}
 

@@ -43,9 +43,9 @@ namespace com.prirevia.mobile.vm.node
             default:
                 // Unexpected node types report no visible sides, so isVisible treats them as
                 // hidden.
-                if (VM.wouldLog(CLASS, 3))
+                if (VM.wouldLog(CLASS, VM.ERROR))
                 {
-                    VM.log(CLASS, 3, "unexpected node type: " + node);
+                    VM.log(CLASS, VM.ERROR, "unexpected node type: " + node);
                 }
                 return 0;
             }
@@ -81,9 +81,9 @@ namespace com.prirevia.mobile.vm.node
                     }
 
                 default:
-                    if (VM.wouldLog(CLASS, 3))
+                    if (VM.wouldLog(CLASS, VM.ERROR))
                     {
-                        VM.log(CLASS, 3, "unexpected node type: " + node);
+                        VM.log(CLASS, VM.ERROR, "unexpected node type: " + node);
                     }
                     break;
             }

@@ -161,9 +161,9 @@ namespace com.prirevia.mobile.vm.node
 			// no row.
 			if (relativeRow < 0)
 			{
-				if (VM.wouldLog(CLASS, 3))
+				if (VM.wouldLog(CLASS, VM.ERROR))
 				{
-					VM.log(CLASS, 3, "attempted to add invalid cell");
+					VM.log(CLASS, VM.ERROR, "attempted to add invalid cell");
 				}
 				return ;
 			}

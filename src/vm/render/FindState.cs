@@ -40,9 +40,9 @@ namespace com.prirevia.mobile.vm.render
 
 		public virtual void addFoundNode(Node node)
 		{
-			if (VM.wouldLog(CLASS,  1))
+			if (VM.wouldLog(CLASS,  VM.INFO))
 			{
-				VM.log(CLASS,  1, "found node: " + node.ToString());
+				VM.log(CLASS,  VM.INFO, "found node: " + node.ToString());
 			}
 			nodesFound.Add(node);
 		}

@@ -28,9 +28,9 @@ namespace com.prirevia.mobile.vm.render
 			{
 				try
 				{
-					if (VM.wouldLog(CLASS,  1))
+					if (VM.wouldLog(CLASS,  VM.INFO))
 					{
-						VM.log(CLASS,  1, "build begin");
+						VM.log(CLASS,  VM.INFO, "build begin");
 					}
 					// This is milliseconds since the Unix epoch, taken from DateTime ticks, and is
 					// used only to time the log message.
@@ -53,9 +53,9 @@ namespace com.prirevia.mobile.vm.render
 					scene.Selection.buildSelectableNodes();
 
 					long millis2= (DateTime.Now.Ticks - 621355968000000000L) / 10000L;
-					if (VM.wouldLog(CLASS,  1))
+					if (VM.wouldLog(CLASS,  VM.INFO))
 					{
-						VM.log(CLASS,  1, "build end in " + Convert.ToString(millis2 - millis) + "ms");
+						VM.log(CLASS,  VM.INFO, "build end in " + Convert.ToString(millis2 - millis) + "ms");
 					}
 				}
 				finally
@@ -84,9 +84,9 @@ namespace com.prirevia.mobile.vm.render
             bool zoomEnabled = zoomLevel != 100;
             try
 			{
-				if (VM.wouldLog(CLASS,  1))
+				if (VM.wouldLog(CLASS,  VM.INFO))
 				{
-					VM.log(CLASS,  1, "layout begin");
+					VM.log(CLASS,  VM.INFO, "layout begin");
 				}
 
 				long localStartTicks= (DateTime.Now.Ticks - 621355968000000000L) / 10000L;
@@ -151,16 +151,16 @@ namespace com.prirevia.mobile.vm.render
 				}
 
 				long localEndTicks= (DateTime.Now.Ticks - 621355968000000000L) / 10000L;
-				if (VM.wouldLog(CLASS,  1))
+				if (VM.wouldLog(CLASS,  VM.INFO))
 				{
-					VM.log(CLASS,  1, "layout end in " + Convert.ToString(localEndTicks - localStartTicks) + "ms");
+					VM.log(CLASS,  VM.INFO, "layout end in " + Convert.ToString(localEndTicks - localStartTicks) + "ms");
 				}
 				
-				if (VM.wouldLog(CLASS,  0))
+				if (VM.wouldLog(CLASS,  VM.DEBUG))
 				{
-					if (VM.wouldLog(CLASS,  0))
+					if (VM.wouldLog(CLASS,  VM.DEBUG))
 					{
-						VM.log(CLASS,  0, "tree after layout:");
+						VM.log(CLASS,  VM.DEBUG, "tree after layout:");
 					}
 					scene.RootNode.logTree("", layoutState);
 				}
@@ -196,9 +196,9 @@ namespace com.prirevia.mobile.vm.render
 				}
 				else
 				{
-					if (VM.wouldLog(CLASS,  1))
+					if (VM.wouldLog(CLASS,  VM.INFO))
 					{
-						VM.log(CLASS,  1, "focus begin");
+						VM.log(CLASS,  VM.INFO, "focus begin");
 					}
 					long localStartMillis= (DateTime.Now.Ticks - 621355968000000000L) / 10000L;
 
@@ -222,9 +222,9 @@ namespace com.prirevia.mobile.vm.render
 					hints = new VMScene.Hints();
 					if (selectedNode.createFocusTree(temp.RootNode, focus, hints) == null)
 					{
-						if (VM.wouldLog(CLASS,  2))
+						if (VM.wouldLog(CLASS,  VM.WARN))
 						{
-							VM.log(CLASS,  2, "failed to create focus tree");
+							VM.log(CLASS,  VM.WARN, "failed to create focus tree");
 						}
 						result = null;
 					}
@@ -249,16 +249,16 @@ namespace com.prirevia.mobile.vm.render
 						}
 
 						long localEndMillis= (DateTime.Now.Ticks - 621355968000000000L) / 10000L;
-						if (VM.wouldLog(CLASS,  1))
+						if (VM.wouldLog(CLASS,  VM.INFO))
 						{
-							VM.log(CLASS,  1, "focus end in " + Convert.ToString(localEndMillis - localStartMillis) + "ms");
+							VM.log(CLASS,  VM.INFO, "focus end in " + Convert.ToString(localEndMillis - localStartMillis) + "ms");
 						}
 
-						if (VM.wouldLog(CLASS,  0))
+						if (VM.wouldLog(CLASS,  VM.DEBUG))
 						{
-							if (VM.wouldLog(CLASS,  0))
+							if (VM.wouldLog(CLASS,  VM.DEBUG))
 							{
-								VM.log(CLASS,  0, "focus tree:");
+								VM.log(CLASS,  VM.DEBUG, "focus tree:");
 							}
 							temp.RootNode.logTree("", (RenderState) null);
 						}

@@ -80,7 +80,7 @@ namespace com.prirevia.mobile.winmo.core
             }
             catch (Exception e)
             {
-                VM.log(GetType(), 2, "failed to load bitmap " + fileName, e);
+                VM.log(GetType(), VM.WARN, "failed to load bitmap " + fileName, e);
                 return null;
             }
 
@@ -139,12 +139,12 @@ namespace com.prirevia.mobile.winmo.core
             }
             catch (FileNotFoundException e)
             {
-                VM.log(CLASS, 2, "error trying to read '" + filename + "'", e);
+                VM.log(CLASS, VM.WARN, "error trying to read '" + filename + "'", e);
                 return null;
             }
             catch (Exception e)
             {
-                VM.log(CLASS, 2, "error trying to read '" + filename + "'", e);
+                VM.log(CLASS, VM.WARN, "error trying to read '" + filename + "'", e);
                 deleteIfError = true;
                 return null;
             }

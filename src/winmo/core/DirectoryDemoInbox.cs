@@ -29,7 +29,7 @@ namespace com.prirevia.mobile.winmo.core
             }
             catch( Exception e )
             {
-                VM.log( this.GetType(), 2, "failed to parse render ID from '"+filename+"'", e );
+                VM.log( this.GetType(), VM.WARN, "failed to parse render ID from '"+filename+"'", e );
                 renderID = 0;
             }
             
@@ -61,7 +61,7 @@ namespace com.prirevia.mobile.winmo.core
             {
                 // A file that fails to load is logged and skipped, so it never shows up in the
                 // inbox.
-                VM.log( this.GetType(), 3, "failed to load: "+filename, e );
+                VM.log( this.GetType(), VM.ERROR, "failed to load: "+filename, e );
             }
         }
 

@@ -56,8 +56,8 @@ namespace com.prirevia.mobile.winmo.core
 
 			logger.next();
 			logger.log(ToString());
-			if (VM.wouldLog(CLASS, 0))
-				VM.log(CLASS, 0, ToString());
+			if (VM.wouldLog(CLASS, VM.DEBUG))
+				VM.log(CLASS, VM.DEBUG, ToString());
 
 			HttpWebRequest r;
 			lock (this)

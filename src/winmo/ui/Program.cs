@@ -153,7 +153,7 @@ namespace com.prirevia.mobile.winmo.ui
             }
             catch (Exception e)
             {
-                VM.log(typeof(Program), 3, e);
+                VM.log(typeof(Program), VM.ERROR, e);
                 MessageBox.Show(e.Message, "IBM Prirevia Mobile", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
             }
         }

@@ -125,7 +125,7 @@ namespace com.prirevia.mobile.winmo.ui
 					}
 					catch (Exception e)
 					{
-						VM.log(CLASS, 3, e);
+						VM.log(CLASS, VM.ERROR, e);
 					}
 				}
 			));

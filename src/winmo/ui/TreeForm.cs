@@ -353,7 +353,7 @@ namespace com.prirevia.mobile.winmo.ui
 							}
 							catch (Exception e1)
 							{
-								VM.log(CLASS, 3, e1);
+								VM.log(CLASS, VM.ERROR, e1);
 								// Stops the animation for every loading node, not only this one.
 								timer.Enabled = false;
 								VoidVoidDelegate badResultsReceived = delegate()
