@@ -29,7 +29,7 @@ namespace com.prirevia.mobile.common {
         public virtual System.Object peek() 
         {
             if (m_top == -1) {
-                throw new CMException(1003, "stack empty");
+                throw new CMException(CMErrors.STACK, "stack empty");
             }
             
             return m_items[m_top];
@@ -39,7 +39,7 @@ namespace com.prirevia.mobile.common {
         {
             // The stack never grows; pushing onto a full stack throws error 1003.
             if (m_top == m_items.Length - 1) {
-                throw new CMException(1003, "stack overflow");
+                throw new CMException(CMErrors.STACK, "stack overflow");
             }
             
             m_items[m_top = m_top + 1] = item;
@@ -48,7 +48,7 @@ namespace com.prirevia.mobile.common {
         public virtual System.Object pop() 
         {
             if (m_top == -1) {
-                throw new CMException(1003, "stack empty");
+                throw new CMException(CMErrors.STACK, "stack empty");
             }
             
             // The popped slot keeps its reference until it is overwritten.

@@ -736,7 +736,7 @@ namespace com.prirevia.mobile.common {
                         }
                         // An unhandled response ends the command with error 1157. The message
                         // carries the response code and the response's own text.
-                        throw new CMException(1157, str.ToString());
+                        throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, str.ToString());
                     }
                     // the request received isn't of the expected response, close the connection anyway otherwise
                     // the next request will encounter a socket busy exception
@@ -760,7 +760,7 @@ namespace com.prirevia.mobile.common {
                             VM.log(CLASS, VM.ERROR, s);
                         }
                         reportStateChange = true;
-                        throw new CMException(1103, s);
+                        throw new CMException(CMErrors.SERVER_LOGIN_FAILED, s);
                     }
                     // A handler that returned a replacement request makes the loop send that
                     // request next. The handler still receives originalRequest on every pass, so
@@ -771,7 +771,7 @@ namespace com.prirevia.mobile.common {
                     // Every CMException except code 1502 clears the effective server URL. The next
                     // request therefore has to resolve the server again. Other exception types
                     // leave it in place.
-                    if (cmEx.ErrorCode != 1502) {
+                    if (cmEx.ErrorCode != CMErrors.LOCATION_CANNOT_READ) {
                         options.clearEffectiveServerUrl();
                     }
                     throw cmEx;

@@ -428,7 +428,7 @@ namespace com.prirevia.mobile.common
 		{
 			if (m_top == - 1)
 			{
-				throw new CMException(1003, "stack empty");
+				throw new CMException(CMErrors.STACK, "stack empty");
 			}
 			return m_items[m_top];
 		}
@@ -437,7 +437,7 @@ namespace com.prirevia.mobile.common
 		{
 			if (m_top == m_items.Length - 1)
 			{
-				throw new CMException(1003, "stack overflow");
+				throw new CMException(CMErrors.STACK, "stack overflow");
 			}
 			m_items[++m_top] = item;
 		}
@@ -446,7 +446,7 @@ namespace com.prirevia.mobile.common
 		{
 			if (m_top == - 1)
 			{
-				throw new CMException(1003, "stack empty");
+				throw new CMException(CMErrors.STACK, "stack empty");
 			}
 			return m_items[m_top--];
 		}

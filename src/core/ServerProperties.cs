@@ -49,7 +49,7 @@ public class ServerProperties{
 				VM.log(CLASS,LogLevel.ERROR,msg, e);
 			}
 
-            throw new CMException(1002, new System.String[]{"UTF-8"}, msg, e);
+            throw new CMException(CMErrors.UNSUPPORTED_ENCODING, new System.String[]{"UTF-8"}, msg, e);
 		}
 
 		try {

@@ -2,6 +2,7 @@ namespace com.prirevia.mobile.drill
 {
     using System.Collections;
     using CMException = com.prirevia.mobile.common.CMException;
+    using CMErrors = com.prirevia.mobile.common.CMErrors;
     using VM = com.prirevia.mobile.vm.VM;
     using XMLHelper = com.prirevia.mobile.xml.XMLHelper;
 
@@ -30,7 +31,7 @@ namespace com.prirevia.mobile.drill
                     {
                         VM.log(CLASS, VM.ERROR, errorMessage);
                     }
-                    throw new CMException(2025, errorMessage);
+                    throw new CMException(CMErrors.ERROR_DRILLTHROUGH_FAILURE, errorMessage);
                 }
 
                 string[] targetLabels = new string[contexts.Count];
@@ -56,7 +57,7 @@ namespace com.prirevia.mobile.drill
                         {
                             VM.log(CLASS, VM.ERROR, errorMessage);
                         }
-                        throw new CMException(2025, errorMessage);
+                        throw new CMException(CMErrors.ERROR_DRILLTHROUGH_FAILURE, errorMessage);
                     }
                     DrillTargetInfo target = (DrillTargetInfo) targetsOnWid[index];
                     targetLabels[ti] = target.Label;
@@ -132,7 +133,7 @@ namespace com.prirevia.mobile.drill
                 {
                     VM.log(CLASS, VM.ERROR, errorMessage);
                 }
-                throw new CMException(2025, errorMessage);
+                throw new CMException(CMErrors.ERROR_DRILLTHROUGH_FAILURE, errorMessage);
             }
         }
 
@@ -156,7 +157,7 @@ namespace com.prirevia.mobile.drill
                 {
                     VM.log(CLASS, VM.ERROR, errorMessage);
                 }
-                throw new CMException(2025, errorMessage);
+                throw new CMException(CMErrors.ERROR_DRILLTHROUGH_FAILURE, errorMessage);
             }
         }
 
@@ -181,7 +182,7 @@ namespace com.prirevia.mobile.drill
                 {
                     VM.log(CLASS, VM.ERROR, errorMessage);
                 }
-                throw new CMException(2025, errorMessage);
+                throw new CMException(CMErrors.ERROR_DRILLTHROUGH_FAILURE, errorMessage);
             }
         }
 

@@ -56,7 +56,7 @@ namespace com.prirevia.mobile.location
                             {
                                 VM.log(CLASS, VM.ERROR, msg);
                             }
-                            throw new CMException(1502, msg, e1);
+                            throw new CMException(CMErrors.LOCATION_CANNOT_READ, msg, e1);
                         }
                     }
                 }

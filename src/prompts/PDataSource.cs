@@ -114,19 +114,19 @@ namespace com.prirevia.mobile.prompts
 			if (isNull(value_Renamed))
 			{
 				if (Required)
-					throw new CMException(1404, new String[]{Label});
+					throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 				return true;
 			}
 			if (value_Renamed is String)
 			{
 				if (findSignon((String) value_Renamed) == null)
-					throw new CMException(1405, new String[]{Label});
+					throw new CMException(CMErrors.VALIDATE_INVALID_SELECTION, new String[]{Label});
 				return true;
 			}
 			if (!(value_Renamed is String[]))
 				throw new System.ArgumentException("Must be instance of String or String[]");
 			if (Required && isEmpty(((String[]) value_Renamed)[0]))
-				throw new CMException(1404, new String[]{Label});
+				throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 			return true;
 		}
 		

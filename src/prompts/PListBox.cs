@@ -80,19 +80,19 @@ namespace com.prirevia.mobile.prompts
 			if (isNull(value_Renamed))
 			{
 				if (Required)
-					throw new CMException(1404, new String[]{Label});
+					throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 				return true;
 			}
 			Object[] values = (value_Renamed is String) ? new Object[]{value_Renamed} : (Object[]) value_Renamed;
 			String[] s = new String[values.Length];
 			Array.Copy(values, s, values.Length);
 			if (Required && isEmpty(s))
-				throw new CMException(1404, new String[]{Label});
+				throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 			
 			for (int i = 0; i < s.Length; i++)
 			{
 				if (!isEmpty(s[i]) && !options.ContainsKey(s[i]) && !options.ContainsValue(s[i]))
-					throw new CMException(1405, new String[]{Label});
+					throw new CMException(CMErrors.VALIDATE_INVALID_SELECTION, new String[]{Label});
 			}
 			return true;
 		}

@@ -215,7 +215,7 @@ namespace com.prirevia.mobile.prompts
 			{
 				if (Required)
 				{
-					throw new CMException(1404, new String[]{Label});
+					throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 				}
 				return true;
 			}
@@ -226,7 +226,7 @@ namespace com.prirevia.mobile.prompts
 				{
 					if (Required)
 					{
-						throw new CMException(1404, new String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 					}
 				}
 				

@@ -3,6 +3,7 @@ namespace com.prirevia.mobile.prompts
 	using System;
 	using System.Text;
 	using CMException = com.prirevia.mobile.common.CMException;
+	using CMErrors = com.prirevia.mobile.common.CMErrors;
 	using CMLinkedHashtable = com.prirevia.mobile.common.CMLinkedHashtable;
 	using CMStringHelper = com.prirevia.mobile.common.CMStringHelper;
 	using XMLHelper = com.prirevia.mobile.xml.XMLHelper;
@@ -105,7 +106,7 @@ namespace com.prirevia.mobile.prompts
             if (isNull(value_Renamed))
             {
                 if (Required)
-                    throw new CMException(1404, new String[]{Label});
+                    throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
                 return true;
             }
 
@@ -118,10 +119,10 @@ namespace com.prirevia.mobile.prompts
 						throw new System.ArgumentException("Must be instance of String[][]");
 					String[][] s = (String[][]) value_Renamed;
 					if (Required && isEmpty(s))
-						throw new CMException(1404, new String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 					
 					if (NumericOnly && ! isNumeric(s))
-						throw new CMException(1401, new String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_NUMERIC_ONLY, new String[]{Label});
 				}
 				else
 				{
@@ -130,10 +131,10 @@ namespace com.prirevia.mobile.prompts
 					
 					String[] s = (String[]) value_Renamed;
 					if (Required && isEmpty(s))
-						throw new CMException(1404, new String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 					
 					if ( ! isEmpty(s) && NumericOnly && ! isNumeric(s))
-						throw new CMException(1401, new String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_NUMERIC_ONLY, new String[]{Label});
 				}
 			}
 			else
@@ -145,10 +146,10 @@ namespace com.prirevia.mobile.prompts
 					
 					String[] s = (String[]) value_Renamed;
 					if (Required && isEmpty(s))
-						throw new CMException(1404, new String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 					
 					if (! isEmpty(s) && NumericOnly && !isNumeric(s))
-						throw new CMException(1401, new String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_NUMERIC_ONLY, new String[]{Label});
 				}
 				else
 				{
@@ -157,10 +158,10 @@ namespace com.prirevia.mobile.prompts
 					
 					String s = (String) value_Renamed;
 					if (Required && isEmpty(s))
-						throw new CMException(1404, new String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_REQUIRED, new String[]{Label});
 					
 					if (! isEmpty(s) && NumericOnly && !isNumeric(s))
-						throw new CMException(1401, new String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_NUMERIC_ONLY, new String[]{Label});
 				}
 			}
 			return true;

@@ -218,7 +218,7 @@ namespace com.prirevia.mobile.prompts
 			{
 				if (Required)
 				{
-					throw new CMException(1404, new System.String[]{Label});
+					throw new CMException(CMErrors.VALIDATE_REQUIRED, new System.String[]{Label});
 					
 				}
 				return true;
@@ -233,7 +233,7 @@ namespace com.prirevia.mobile.prompts
 					// here only when the array counts as empty.
 					if (this.Required && Prompt.isEmpty(s))
 					{
-						throw new CMException(1404, new System.String[]{Label});
+						throw new CMException(CMErrors.VALIDATE_REQUIRED, new System.String[]{Label});
 					}
 				}
 				return true;

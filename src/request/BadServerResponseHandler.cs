@@ -86,10 +86,10 @@ namespace com.prirevia.mobile.request
 				{
 					VM.log(CLASS, VM.WARN, "received HTTP response: " + response.ResponseCode);
 				}
-				cause = new CMException(1156, new System.String[]{System.Convert.ToString(response.ResponseCode)});
+				cause = new CMException(CMErrors.SERVER_BAD_HTTP_RESPONSE_CODE, new System.String[]{System.Convert.ToString(response.ResponseCode)});
 			}
 			else
-				cause = new CMException(1156, new System.String[]{"404"});
+				cause = new CMException(CMErrors.SERVER_BAD_HTTP_RESPONSE_CODE, new System.String[]{"404"});
 			
 			String serverUrl;
 			while (true)

@@ -83,7 +83,7 @@ namespace com.prirevia.mobile.request
                     totalLength = System.Int32.Parse(totalLengthHeader);
                     if (bytes != null && bytes.Length != totalLength)
                     {
-                        throw new CMException(2019, "internal error while downloading render; total length is " + totalLength + " bytes but provided buffer is " + bytes.Length + " bytes");
+                        throw new CMException(CMErrors.ERROR_RENDER_READ_FAILED, "internal error while downloading render; total length is " + totalLength + " bytes but provided buffer is " + bytes.Length + " bytes");
                     }
                 }
                 catch (System.FormatException)
@@ -103,7 +103,7 @@ namespace com.prirevia.mobile.request
                     int actualOffset = System.Int32.Parse(offsetHeader);
                     if (actualOffset != offset)
                     {
-                        throw new CMException(2019, "couldn't download render; requested offset " + offset + " but received offset " + actualOffset);
+                        throw new CMException(CMErrors.ERROR_RENDER_READ_FAILED, "couldn't download render; requested offset " + offset + " but received offset " + actualOffset);
                     }
                 }
                 catch (System.FormatException)
@@ -120,7 +120,7 @@ namespace com.prirevia.mobile.request
             // plus length 200 against a total of 1000 throws.
             if (offset + length > totalLength)
             {
-                throw new CMException(2019, "couldn't download render; too many bytes returned (offset " + offset + ", length " + length + ", total length " + totalLength);
+                throw new CMException(CMErrors.ERROR_RENDER_READ_FAILED, "couldn't download render; too many bytes returned (offset " + offset + ", length " + length + ", total length " + totalLength);
             }
 
             if (bytes == null)
@@ -152,7 +152,7 @@ namespace com.prirevia.mobile.request
             }
             catch (System.IO.IOException e)
             {
-                throw new CMException(2003, e);
+                throw new CMException(CMErrors.ERROR_CONNECT_TO_MOBILE_SERVER_FAILED, e);
             }
             return null;
         }

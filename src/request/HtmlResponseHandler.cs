@@ -70,7 +70,7 @@ namespace com.prirevia.mobile.request
 				{
 					VM.log(CLASS, VM.ERROR, xe);
 				}
-				throw new CMException(1106, xe);
+				throw new CMException(CMErrors.SERVER_RESPONSE_PARSE_ERROR, xe);
 			}
 			catch (System.IO.IOException ioe)
 			{
@@ -78,7 +78,7 @@ namespace com.prirevia.mobile.request
 				{
 					VM.log(CLASS, VM.ERROR, ioe);
 				}
-				throw new CMException(1106, ioe);
+				throw new CMException(CMErrors.SERVER_RESPONSE_PARSE_ERROR, ioe);
 			}
 			
 			string redirectString = parseHandler.RefreshUrl;
@@ -339,21 +339,21 @@ namespace com.prirevia.mobile.request
 					String msg = "Received DPR-ERR-2022 from server which indicates that the Mobile Service is misconfigured or missing.";
 					if (VM.wouldLog(CLASS, VM.ERROR))
 						VM.log(CLASS, VM.ERROR, msg);
-					throw new CMException(1145);
+					throw new CMException(CMErrors.SERVER_DPR_ERR_2022);
 				}
 				else if (e.Equals("DPR-ERR-2058"))
 				{
 					String msg = "Received DPR-ERR-2058 from server which indicates that the dispatcher hasn't finished initializing.";
 					if (VM.wouldLog(CLASS, VM.ERROR))
 						VM.log(CLASS, VM.ERROR, msg);
-					throw new CMException(1151);
+					throw new CMException(CMErrors.SERVER_DPR_ERR_2058);
 				}
 				else if (e.Equals("DPR-ERR-2014"))
 				{
 					String msg = "Received DPR-ERR-2014 from server which indicates that the dispatcher can't find an instance of the Mobile service to load-balance the request to.";
 					if (VM.wouldLog(CLASS, VM.ERROR))
 						VM.log(CLASS, VM.ERROR, msg);
-					throw new CMException(1167);
+					throw new CMException(CMErrors.SERVER_DPR_ERR_2014);
 				}
 				else if (e.Equals("CAM-AAA-0203"))
 				{
@@ -375,7 +375,7 @@ namespace com.prirevia.mobile.request
 				}
 				// An unrecognised error code is raised as 1152 with the code as an argument and
 				// the page text attached.
-				throw new CMException(1152, new String[]{e}, parseHandler.PageText);
+				throw new CMException(CMErrors.SERVER_SERVER_ERROR, new String[]{e}, parseHandler.PageText);
 			}
 			
 			if (!skipToPageText && parseHandler.FormAction != null && parseHandler.FormAction.Length > 0)
@@ -440,7 +440,7 @@ namespace com.prirevia.mobile.request
 				{
 					VM.log(CLASS, VM.INFO, msg);
 				}
-				throw new CMException(1159);
+				throw new CMException(CMErrors.SERVER_NOT_AVAILABLE);
 			}
 			if (VM.wouldLog(CLASS, VM.ERROR))
 			{
@@ -448,7 +448,7 @@ namespace com.prirevia.mobile.request
 			}
 			// A page that matched nothing above is treated as unreadable and fails with 1106 plus
 			// its text.
-			throw new CMException(1106, pageText);
+			throw new CMException(CMErrors.SERVER_RESPONSE_PARSE_ERROR, pageText);
 		}
 		
 		/// <summary>

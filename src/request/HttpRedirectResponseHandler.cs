@@ -35,7 +35,7 @@ namespace com.prirevia.mobile.request {
             if (h == null || h.Length == 0) {
                 // A redirect without a Location header cannot be followed, so it fails with error
                 // 1156, which carries the response code.
-                throw new com.prirevia.mobile.common.CMException(1156, new System.String[]{System.Convert.ToString(response.ResponseCode)}, "no 'Location' header provided");
+                throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.SERVER_BAD_HTTP_RESPONSE_CODE, new System.String[]{System.Convert.ToString(response.ResponseCode)}, "no 'Location' header provided");
             }
 
             // The Location value is resolved through the options, which may turn it into a full

@@ -105,7 +105,7 @@ namespace com.prirevia.mobile.request
 				catch (IOException e)
 				{
 					// I/O failures are rethrown as CMException 2003.
-					throw new CMException(2003, e);
+					throw new CMException(CMErrors.ERROR_CONNECT_TO_MOBILE_SERVER_FAILED, e);
 				}
 			}
 			return null;

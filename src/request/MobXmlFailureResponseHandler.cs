@@ -4,6 +4,7 @@ namespace com.prirevia.mobile.request
     using System.IO;
     using System.Xml;
     using CMException = com.prirevia.mobile.common.CMException;
+    using CMErrors = com.prirevia.mobile.common.CMErrors;
     using CMStringHelper = com.prirevia.mobile.common.CMStringHelper;
 	using ICMXMLParserFactory = com.prirevia.mobile.common.ICMXMLParserFactory;
 	using IXMLParser = com.prirevia.mobile.xml.IXMLParser;
@@ -55,9 +56,9 @@ namespace com.prirevia.mobile.request
                 IXMLParser xmlParser = xmlParserFactory.create();
                 xmlResponseHandler.doParse(xmlParser, response.InputStream);
                 if (xmlResponseHandler.success())
-                    throw new CMException(1157, "failure response handler was mistakenly given a successful response");
+                    throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, "failure response handler was mistakenly given a successful response");
                 
-                if (xmlResponseHandler.ErrorCode == 1112)
+                if (xmlResponseHandler.ErrorCode == CMErrors.SERVER_AUTHENTICATION_FAILED)
                 {
                     IServerRequest newRequest = request.copy();
                     newRequest.setArgument("h_CAM_action", "logonAs");
@@ -68,11 +69,11 @@ namespace com.prirevia.mobile.request
             }
             catch (XmlException ex)
             {
-                throw new CMException(1157, ex);
+                throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, ex);
             }
             catch (System.IO.IOException ex)
             {
-                throw new CMException(1157, ex);
+                throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, ex);
             }
 		}
 		private void  InitBlock()

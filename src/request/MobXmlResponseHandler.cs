@@ -47,7 +47,7 @@ namespace com.prirevia.mobile.request {
 					}
 					// A reply that fails to parse is reported with the same code, 1157, as an XML
 					// or IO exception.
-					throw new CMException(1157, "failed to parse response");
+					throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, "failed to parse response");
 				}
 				System.Collections.Hashtable settings = xmlResponseHandler.Settings;
 				// Each value is passed on only when the reply carries it, so values the listener
@@ -67,9 +67,9 @@ namespace com.prirevia.mobile.request {
 				// Returning null means no follow-up request is made.
 				return null;
 			} catch (XmlException e) {
-				throw new CMException(1157, e);
+				throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, e);
 			} catch (System.IO.IOException e) {
-				throw new CMException(1157, e);
+				throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, e);
 			}
 		}
 	}

@@ -2,6 +2,7 @@ namespace com.prirevia.mobile.request
 {
 	using System;
 	using CMException = com.prirevia.mobile.common.CMException;
+	using CMErrors = com.prirevia.mobile.common.CMErrors;
 	using ICMXMLParserFactory = com.prirevia.mobile.common.ICMXMLParserFactory;
 	using ITaskMonitor = com.prirevia.mobile.task.ITaskMonitor;
 	using VM = com.prirevia.mobile.vm.VM;
@@ -35,17 +36,17 @@ namespace com.prirevia.mobile.request
 			}
 			catch (System.Xml.XmlException e)
 			{
-				throw new CMException(1157, e);
+				throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, e);
 			}
 			catch (System.IO.IOException e)
 			{
-				throw new CMException(1157, e);
+				throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, e);
 			}
 			if (!envelope.Fault)
-				throw new CMException(1157, "no fault in SOAP response");
+				throw new CMException(CMErrors.SERVER_INVALID_RESPONSE, "no fault in SOAP response");
 			if (VM.wouldLog(CLASS, VM.ERROR))
 				VM.log(CLASS, VM.ERROR, "SOAP fault " + envelope.FaultCode + ": " + envelope.FaultString);
-			throw new CMException(1162, new String[]{envelope.FaultString}, envelope.FaultCode);
+			throw new CMException(CMErrors.SERVER_BUS_OPERATION_FAILED, new String[]{envelope.FaultString}, envelope.FaultCode);
 		}
 	}
 }

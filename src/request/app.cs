@@ -242,7 +242,7 @@ namespace com.prirevia.mobile.request
                         }
                         else
                         {
-                            throw new CMException(1006, uri);
+                            throw new CMException(CMErrors.MALFORMED_URL, uri);
                         }
                         break;
 
@@ -276,7 +276,7 @@ namespace com.prirevia.mobile.request
                         }
                         else if (chars[i] == '?')
                         {
-                            throw new CMException(1006, uri);
+                            throw new CMException(CMErrors.MALFORMED_URL, uri);
                         }
                         else
                         {
@@ -299,7 +299,7 @@ namespace com.prirevia.mobile.request
                             }
                             catch (FormatException)
                             {
-                                throw new CMException(1006, uri);
+                                throw new CMException(CMErrors.MALFORMED_URL, uri);
                             }
                             response.leadingSlash = true;
                             builder = new StringBuilder();
@@ -307,7 +307,7 @@ namespace com.prirevia.mobile.request
                         }
                         else
                         {
-                            throw new CMException(1006, uri);
+                            throw new CMException(CMErrors.MALFORMED_URL, uri);
                         }
                         break;
 
@@ -349,27 +349,27 @@ namespace com.prirevia.mobile.request
                     break;
 
                 case URI.HOST_OR_PATH_1:
-                    throw new CMException(1006, uri);
+                    throw new CMException(CMErrors.MALFORMED_URL, uri);
                 case URI.HOST_OR_PATH_2:
                     response.leadingSlash = true;
                     break;
                 case URI.HOST:
                     if (builder.Length == 0)
-                        throw new CMException(1006, uri);
+                        throw new CMException(CMErrors.MALFORMED_URL, uri);
                     response.host = builder.ToString();
                     // A host with no port always falls back to 80.
                     response.port = 80;
                     break;
                 case URI.PORT:
                     if (builder.Length == 0)
-                        throw new CMException(1006, uri);
+                        throw new CMException(CMErrors.MALFORMED_URL, uri);
                     try
                     {
                         response.port = (int)Int32.Parse(builder.ToString());
                     }
                     catch (FormatException)
                     {
-                        throw new CMException(1006, uri);
+                        throw new CMException(CMErrors.MALFORMED_URL, uri);
                     }
                     break;
                 case URI.PATH:

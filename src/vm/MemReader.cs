@@ -5,6 +5,7 @@ namespace com.prirevia.mobile.vm
     using System.Collections.Generic;
     using System.IO;
     using CMException = com.prirevia.mobile.common.CMException;
+    using CMErrors = com.prirevia.mobile.common.CMErrors;
 
     public sealed class MemReader : IVMReader
 	{
@@ -35,7 +36,7 @@ namespace com.prirevia.mobile.vm
 			}
 			catch (System.IndexOutOfRangeException)
 			{
-				throw new CMException(1200, "bad blob ID: " + blobID);
+				throw new CMException(CMErrors.VM_BAD_PARAMETER, "bad blob ID: " + blobID);
 			}
 		}
 		
@@ -77,7 +78,7 @@ namespace com.prirevia.mobile.vm
 				
 				int magic = reader.readInt();
 				if (magic != MAGIC)
-					throw new CMException(2016, "invalid demo file");
+					throw new CMException(CMErrors.ERROR_DATABASE_OPEN_FAILED, "invalid demo file");
 				
 				int version = reader.readInt();
 				switch (version)
@@ -86,13 +87,13 @@ namespace com.prirevia.mobile.vm
 						break;
 					
 					default: 
-						throw new CMException(2016, "unsupported demo version: " + version);
+						throw new CMException(CMErrors.ERROR_DATABASE_OPEN_FAILED, "unsupported demo version: " + version);
 					
 				}
 				
 				int ncode = reader.readInt();
 				if (ncode < 0)
-					throw new CMException(2016, "illegal code record count: " + ncode);
+					throw new CMException(CMErrors.ERROR_DATABASE_OPEN_FAILED, "illegal code record count: " + ncode);
 				
 				List<byte> opcodeList = new List<byte>();
 				List<int> p1List = new List<int>();
@@ -111,7 +112,7 @@ namespace com.prirevia.mobile.vm
 				
 				int nstring = reader.readInt();
 				if (nstring < 0)
-					throw new CMException(2016, "illegal string record count: " + nstring);
+					throw new CMException(CMErrors.ERROR_DATABASE_OPEN_FAILED, "illegal string record count: " + nstring);
 				
 				List<string> stringList = new List<string>();
 				for (int i = 0; i < nstring; ++i)
@@ -119,13 +120,13 @@ namespace com.prirevia.mobile.vm
 					int index = reader.readInt();
 					stringList.Add(reader.readString());
 					if (index != i)
-						throw new CMException(2016, "bad string order at string #" + i);
+						throw new CMException(CMErrors.ERROR_DATABASE_OPEN_FAILED, "bad string order at string #" + i);
 				}
 				string[] string_value = stringList.ToArray();
 				
 				int nblob = reader.readInt();
 				if (nblob < 0)
-					throw new CMException(2016, "illegal blob record count: " + nblob);
+					throw new CMException(CMErrors.ERROR_DATABASE_OPEN_FAILED, "illegal blob record count: " + nblob);
 				
 				List<byte[]> blobList = new List<byte[]>();
 				for (int i = 0; i < nblob; ++i)
@@ -133,12 +134,12 @@ namespace com.prirevia.mobile.vm
 					int index = reader.readInt();
 					int length = reader.readInt();
 					if (length < 0)
-						throw new CMException(2016, "illegal blob length: " + length);
+						throw new CMException(CMErrors.ERROR_DATABASE_OPEN_FAILED, "illegal blob length: " + length);
 					
 					blobList.Add(readBlob(reader, length));
 					
 					if (index != i)
-						throw new CMException(2016, "bad blob order at string #" + i);
+						throw new CMException(CMErrors.ERROR_DATABASE_OPEN_FAILED, "bad blob order at string #" + i);
 				}
 				byte[][] blob_value = blobList.ToArray();
 				
@@ -146,7 +147,7 @@ namespace com.prirevia.mobile.vm
 			}
 			catch (System.IO.IOException ex)
 			{
-				throw new CMException(2016, ex);
+				throw new CMException(CMErrors.ERROR_DATABASE_OPEN_FAILED, ex);
 			}
 		}
 

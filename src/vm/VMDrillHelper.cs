@@ -32,7 +32,7 @@ namespace com.prirevia.mobile.vm
 				if (scene == null)
 				{
 					string message = "scene is null";
-					throw new CMException(2025, message);
+					throw new CMException(CMErrors.ERROR_DRILLTHROUGH_FAILURE, message);
 				}
 				return base.DrillTargetLabels;
 			}

@@ -184,7 +184,7 @@ namespace com.prirevia.mobile.vm
                 // The id always equals the count here by construction; a mismatch is reported with
                 // error 1207.
                 if (rec.id != db.stringRecords.Count) {
-                    throw new com.prirevia.mobile.common.CMException(1207, "bad string order at string #" + rec.id);
+                    throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED, "bad string order at string #" + rec.id);
                 }
                 com.prirevia.mobile.common.CMVectorHelper.growBeforeAppend(db.stringRecords);
                 db.stringRecords.Add(rec);
@@ -206,7 +206,7 @@ namespace com.prirevia.mobile.vm
                     break;
                 }
                 if (rec.id != db.blobRecords.Count) {
-                    throw new com.prirevia.mobile.common.CMException(1207, "bad blob order at blob #" + rec.id);
+                    throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED, "bad blob order at blob #" + rec.id);
                 }
                 com.prirevia.mobile.common.CMVectorHelper.growBeforeAppend(db.blobRecords);
                 db.blobRecords.Add(rec);
@@ -247,7 +247,7 @@ namespace com.prirevia.mobile.vm
                 // Read the magic number
                 int magic = stream.readInt();
                 if (magic != MAGIC) {
-                    throw new com.prirevia.mobile.common.CMException(1207, "invalid demo file");
+                    throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED, "invalid demo file");
                 }
 
                 // Read the version number
@@ -256,13 +256,13 @@ namespace com.prirevia.mobile.vm
                     case VERSION:
                         break;
                     default:
-                        throw new com.prirevia.mobile.common.CMException(1207, "unsupported demo version: " + version);
+                        throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED, "unsupported demo version: " + version);
                 }
 
                 // Read the code table
                 version = stream.readInt();
                 if (version < 0) {
-                    throw new com.prirevia.mobile.common.CMException(1207, "illegal code record count: " + version);
+                    throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED, "illegal code record count: " + version);
                 }
                 for (int i = 0; i < version; ++i) {
                     CodeRecord codeRecord = new CodeRecord();
@@ -279,7 +279,7 @@ namespace com.prirevia.mobile.vm
                 // Read the string table
                 version = stream.readInt();
                 if (version < 0) {
-                    throw new com.prirevia.mobile.common.CMException(1207, "illegal string record count: " + version);
+                    throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED, "illegal string record count: " + version);
                 }
                 for (int i = 0; i < version; ++i) {
                     StringRecord stringRecord = new StringRecord();
@@ -288,7 +288,7 @@ namespace com.prirevia.mobile.vm
                     // Stored ids must run 0, 1, 2 and so on, because readers first look a record
                     // up by its position.
                     if (stringRecord.id != i) {
-                        throw new com.prirevia.mobile.common.CMException(1207,
+                        throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED,
                             "bad string order at string #" + i);
                     }
                     com.prirevia.mobile.common.CMVectorHelper.growBeforeAppend(db.stringRecords);
@@ -298,20 +298,20 @@ namespace com.prirevia.mobile.vm
                 // Read the blob table
                 version = stream.readInt();
                 if (version < 0) {
-                    throw new com.prirevia.mobile.common.CMException(1207, "illegal blob record count: " + version);
+                    throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED, "illegal blob record count: " + version);
                 }
                 for (int i = 0; i < version; ++i) {
                     BlobRecord blobRecord = new BlobRecord();
                     blobRecord.id = stream.readInt();
                     int lenBlob = stream.readInt();
                     if (lenBlob < 0) {
-                        throw new com.prirevia.mobile.common.CMException(1207, "illegal blob length: " + lenBlob);
+                        throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED, "illegal blob length: " + lenBlob);
                     }
                     // The declared blob length is not trusted for a single allocation; readBlob
                     // copies the data in chunks instead.
                     blobRecord.blob = readBlob(stream, lenBlob);
                     if (blobRecord.id != i) {
-                        throw new com.prirevia.mobile.common.CMException(1207,
+                        throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED,
                             "bad blob order at string #" + i);
                     }
                     com.prirevia.mobile.common.CMVectorHelper.growBeforeAppend(db.blobRecords);
@@ -330,7 +330,7 @@ namespace com.prirevia.mobile.vm
                 if (VM.wouldLog(CLASS, VM.ERROR)) {
                     VM.log(CLASS, VM.ERROR, e);
                 }
-                throw new com.prirevia.mobile.common.CMException(1207, e);
+                throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_DEMO_LOAD_FAILED, e);
             }
         }
 
@@ -483,7 +483,7 @@ namespace com.prirevia.mobile.vm
                 }
             }
 
-            throw new com.prirevia.mobile.common.CMException(1200, "bad string ID: " + stringID);
+            throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_BAD_PARAMETER, "bad string ID: " + stringID);
         }
 
         /// <summary>
@@ -510,7 +510,7 @@ namespace com.prirevia.mobile.vm
             } catch (IndexOutOfRangeException) {
 
             }
-            throw new com.prirevia.mobile.common.CMException(1200, "bad blob ID: " + blobID);
+            throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_BAD_PARAMETER, "bad blob ID: " + blobID);
         }
 
         /// <summary>

@@ -874,7 +874,7 @@ namespace com.prirevia.mobile.vm
 				{
 					// resourceManager may be null, because the constructor does not check it; this
 					// line needs it to be set.
-					throw new CMException(2000, resourceManager.loadString("SERVER_ENTER_URL"));
+					throw new CMException(CMErrors.ERROR_GENERIC, resourceManager.loadString("SERVER_ENTER_URL"));
 				}
 				serverUrl = newServerUrl;
 				effectiveServerUrl = newEffectiveServerURI;
@@ -891,7 +891,7 @@ namespace com.prirevia.mobile.vm
 					cookies.Clear();
 					if (optionsListener == null)
 					{
-						throw new CMException(2000, "OptionsListener not set!");
+						throw new CMException(CMErrors.ERROR_GENERIC, "OptionsListener not set!");
 					}
 					else
 					{
@@ -981,7 +981,7 @@ namespace com.prirevia.mobile.vm
 
 			if (returnValue == null)
 			{
-				throw new CMException(1006, new string[]{guess});
+				throw new CMException(CMErrors.MALFORMED_URL, new string[]{guess});
 			}
 
 			// HTTPS URIs are allowed
@@ -990,7 +990,7 @@ namespace com.prirevia.mobile.vm
 			// scheme is rejected with code 1011.
 			if (!protocol.ToUpper().Equals("http".ToUpper()) && !protocol.ToUpper().Equals("https".ToUpper()))
 			{
-				throw new CMException(1011, protocol);
+				throw new CMException(CMErrors.INVALID_URL_SCHEME, protocol);
 			}
 			return returnValue;
 		}
@@ -1093,7 +1093,7 @@ namespace com.prirevia.mobile.vm
 				}
 				// Any serializer failure is turned into a CMException, so callers only need to
 				// catch that type.
-				throw new CMException(1208, message);
+				throw new CMException(CMErrors.VM_OPTIONS_ERROR, message);
 			}
 		}
 

@@ -264,7 +264,7 @@ namespace com.prirevia.mobile.vm
 			Page page = findPage(pageIndex);
 			if (page == null)
 			{
-				throw new CMException(1200, "invalid page number: " + pageIndex);
+				throw new CMException(CMErrors.VM_BAD_PARAMETER, "invalid page number: " + pageIndex);
 			}
 
 			VMScene scene = new VMScene(this, pageIndex, "", 1, cxViewport, cyViewport, host, clientApplication, cache);
@@ -282,11 +282,11 @@ namespace com.prirevia.mobile.vm
 
 			if (parentScene == null)
 			{
-				throw new CMException(1200, "null parent scene");
+				throw new CMException(CMErrors.VM_BAD_PARAMETER, "null parent scene");
 			}
 			if (focusNode == null)
 			{
-				throw new CMException(1200, "null selected node");
+				throw new CMException(CMErrors.VM_BAD_PARAMETER, "null selected node");
 			}
 
 			// focus on single node
@@ -309,11 +309,11 @@ namespace com.prirevia.mobile.vm
 
 			if (parentScene == null)
 			{
-				throw new CMException(1200, "null parent scene");
+				throw new CMException(CMErrors.VM_BAD_PARAMETER, "null parent scene");
 			}
 			if (parentScene.Selection.SelectedNode == null)
 			{
-				throw new CMException(1200, "nothing selected in parent");
+				throw new CMException(CMErrors.VM_BAD_PARAMETER, "nothing selected in parent");
 			}
 
 			// The focus path appends '-' plus 'c' or 'r' and the selected node path to the parent
@@ -342,7 +342,7 @@ namespace com.prirevia.mobile.vm
 					{
 						VM.log(CLASS, VM.WARN, msg);
 					}
-					throw new CMException(1200, msg);
+					throw new CMException(CMErrors.VM_BAD_PARAMETER, msg);
 
 			}
 
@@ -360,7 +360,7 @@ namespace com.prirevia.mobile.vm
 			Page page = findPage(pageIndex);
 			if (page == null)
 			{
-				throw new CMException(1200, "invalid page number: " + pageIndex);
+				throw new CMException(CMErrors.VM_BAD_PARAMETER, "invalid page number: " + pageIndex);
 			}
 
 			return page.startAddress;

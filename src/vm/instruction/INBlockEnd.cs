@@ -25,7 +25,7 @@ namespace com.prirevia.mobile.vm.instruction
                 // top of the stack means the nesting is broken, and the build fails before the
                 // wrong node is popped.
                 if (buildState.CurrentNode.Type != 9) {
-                    throw new com.prirevia.mobile.common.CMException(1202, "mismatched block end");
+                    throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_BAD_PROGRAM, "mismatched block end");
                 }
                 buildState.popCurrentNode(0);
             }

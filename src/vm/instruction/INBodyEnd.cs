@@ -18,7 +18,7 @@ namespace com.prirevia.mobile.vm.instruction{
 					// The current node must be of type 1, else code 1202 is thrown and the node
 					// stack is left as it was.
 					if(1 != currentNode.Type){
-						throw new CMException(1202, "mismatched body end");
+						throw new CMException(CMErrors.VM_BAD_PROGRAM, "mismatched body end");
 					}
 					buildState.popCurrentNode(0);
 		            break;

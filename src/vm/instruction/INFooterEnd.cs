@@ -13,7 +13,7 @@ namespace com.prirevia.mobile.vm.instruction
                 render.BuildState buildState = (render.BuildState)state;
                 // A footer end must close the group its footer begin opened.
                 if (buildState.CurrentNode.Type != Node.TYPE_GROUP) {
-                    throw new com.prirevia.mobile.common.CMException(1202, "mismatched footer end");
+                    throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_BAD_PROGRAM, "mismatched footer end");
                 }
                 buildState.popCurrentNode(0);
             }

@@ -22,7 +22,7 @@ namespace com.prirevia.mobile.vm.instruction
 					// stream is unbalanced.
 					if (bstate.CurrentNode.Type != VMState.CELLHEADER_NODE)
 					{
-						throw new com.prirevia.mobile.common.CMException(1202, "mismatched header end");
+						throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_BAD_PROGRAM, "mismatched header end");
 					}
 					bstate.popCurrentNode(0);
 					break;

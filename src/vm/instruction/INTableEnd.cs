@@ -37,7 +37,7 @@ namespace com.prirevia.mobile.vm.instruction
 						default: 
 							// Any other current node means table begin and end are unbalanced, and
 							// the build stops.
-							throw new com.prirevia.mobile.common.CMException(1200, "invalid table end");
+							throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_BAD_PARAMETER, "invalid table end");
 						
 					}
 					break;

@@ -21,7 +21,7 @@ namespace com.prirevia.mobile.vm.instruction
             if (state.exec == 0) {
 
                 if (state.CurrentNode.Type != 2) {
-                    throw new com.prirevia.mobile.common.CMException(1202, "TableFreeze not in table scope");
+                    throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_BAD_PROGRAM, "TableFreeze not in table scope");
                 }
 
                 TableNode tableNode = (TableNode)state.CurrentNode;

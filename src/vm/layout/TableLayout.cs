@@ -28,7 +28,7 @@ namespace com.prirevia.mobile.vm.layout
 			//
 			if (mainPart == null)
 			{
-				throw new com.prirevia.mobile.common.CMException(1202, "table has no main part");
+				throw new com.prirevia.mobile.common.CMException(com.prirevia.mobile.common.CMErrors.VM_BAD_PROGRAM, "table has no main part");
 			}
 			if (topLeftPart != null)
 			{

@@ -45,7 +45,7 @@ namespace com.prirevia.mobile.vm.render
 					Executive.executeProgram(buildState, startAddress, endAddress, endInstruction);
 					if (buildState.CurrentNode != scene.RootNode)
 					{
-						throw new CMException(1202, "badly nested scene objects");
+						throw new CMException(CMErrors.VM_BAD_PROGRAM, "badly nested scene objects");
 					}
 					// The root is popped only after the nesting check succeeds.
 					buildState.popCurrentNode(0);

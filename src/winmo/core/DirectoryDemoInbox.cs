@@ -156,7 +156,7 @@ namespace com.prirevia.mobile.winmo.core
             if( item == null || item.renderMeta == null )
             {
                 // An unknown ID throws here, whereas getMetadata returns null.
-                throw new CMException( 2019, "can't find render ID "+renderID );
+                throw new CMException( CMErrors.ERROR_RENDER_READ_FAILED, "can't find render ID "+renderID );
             }
 
             if (taskMonitor != null)

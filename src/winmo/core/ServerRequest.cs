@@ -114,13 +114,13 @@ namespace com.prirevia.mobile.winmo.core
 			{
 				if (cancelled)
 					throw new CancellationException();
-				throw new CMException(2003, e);
+				throw new CMException(CMErrors.ERROR_CONNECT_TO_MOBILE_SERVER_FAILED, e);
 			}
 			catch (System.IO.IOException e)
 			{
 				if (cancelled)
 					throw new CancellationException();
-				throw new CMException(2003, e);
+				throw new CMException(CMErrors.ERROR_CONNECT_TO_MOBILE_SERVER_FAILED, e);
 			}
 			finally
 			{
