@@ -365,102 +365,102 @@ namespace com.prirevia.mobile.winmo.ui
 		{
 			lock (_drawLock)
 			{
-			if (oldLastStep == lastStep && !contentChanged)
-			{
-				TimeSpan ts = System.DateTime.Now.Subtract(lastStep);
-				if (ts.TotalMilliseconds > WAIT_WHEN_NO_MESSAGES_TIME)
+				if (oldLastStep == lastStep && !contentChanged)
 				{
-					// The modulo cycles through the 19 frames while currentImageIndex keeps
-					// growing; a frame not yet loaded is skipped.
-					Bitmap img = bitmaps[currentImageIndex % NUMBER_OF_IMAGES];
-					if (img != null)
+					TimeSpan ts = System.DateTime.Now.Subtract(lastStep);
+					if (ts.TotalMilliseconds > WAIT_WHEN_NO_MESSAGES_TIME)
 					{
-						Graphics g = Graphics.FromImage(backBuffer);
-						lock (_lock)
+						// The modulo cycles through the 19 frames while currentImageIndex keeps
+						// growing; a frame not yet loaded is skipped.
+						Bitmap img = bitmaps[currentImageIndex % NUMBER_OF_IMAGES];
+						if (img != null)
 						{
-							g.DrawImage(frontBuffer, 0, 0);
-						}
-						g.DrawImage(img, this.model.SpriteLeft, this.model.SpriteTop);
-						g.Dispose();
-						// Buffers are swapped under _lock because OnPaint reads frontBuffer under
-						// the same lock.
-						lock (_lock)
-						{
-							Bitmap t = backBuffer;
-							backBuffer = frontBuffer;
-							frontBuffer = t;
-						}
-
-						if (taskState == State.RUNNING)
-						{
-							VoidVoidDelegate dele = delegate
+							Graphics g = Graphics.FromImage(backBuffer);
+							lock (_lock)
 							{
-								// Spinner frames are square, so the height is used for both sides.
-								Invalidate(new Rectangle(this.model.SpriteLeft, this.model.SpriteTop, img.Height, img.Height));
-							};
-
-							try
-							{
-								// Invoke marshals the invalidate onto the UI thread; it throws
-								// once the form is gone, and that is ignored.
-								Invoke(dele);
+								g.DrawImage(frontBuffer, 0, 0);
 							}
-							catch (System.Exception t)
+							g.DrawImage(img, this.model.SpriteLeft, this.model.SpriteTop);
+							g.Dispose();
+							// Buffers are swapped under _lock because OnPaint reads frontBuffer under
+							// the same lock.
+							lock (_lock)
 							{
+								Bitmap t = backBuffer;
+								backBuffer = frontBuffer;
+								frontBuffer = t;
+							}
+
+							if (taskState == State.RUNNING)
+							{
+								VoidVoidDelegate dele = delegate
+								{
+									// Spinner frames are square, so the height is used for both sides.
+									Invalidate(new Rectangle(this.model.SpriteLeft, this.model.SpriteTop, img.Height, img.Height));
+								};
+
+								try
+								{
+									// Invoke marshals the invalidate onto the UI thread; it throws
+									// once the form is gone, and that is ignored.
+									Invoke(dele);
+								}
+								catch (System.Exception t)
+								{
+								}
 							}
 						}
 					}
 				}
-			}
-			else
-			{
-				oldLastStep = lastStep;
-				contentChanged = false;
+				else
+				{
+					oldLastStep = lastStep;
+					contentChanged = false;
 				
 
-				Graphics g = Graphics.FromImage(backBuffer);
-				g.Clear(SystemColors.Window);
-				g.DrawImage(logo, model.LogoLeft, model.LogoTop);
+					Graphics g = Graphics.FromImage(backBuffer);
+					g.Clear(SystemColors.Window);
+					g.DrawImage(logo, model.LogoLeft, model.LogoTop);
 
-				SolidBrush brush = new SolidBrush(Color.Black);
-				wrappedTextPainter.paintText(g, titleFont, brush, text1, model.TitleLeft, model.TitleTop, model.TextWidth, titleFontHeight);
-				if (totalSteps > 0)
-				{
-					SolidBrush gaugeBrush = new SolidBrush(Color.Blue);
-					Pen rectPen = new Pen(Color.Black, 1);
-					g.FillRectangle(gaugeBrush, (model.GaugeLeft), (model.GaugeTop), stepSize * step, GAUGE_HEIGHT);
-					g.DrawRectangle(rectPen, (model.GaugeLeft), (model.GaugeTop), model.GaugeWidth, GAUGE_HEIGHT);
-				}
-				wrappedTextPainter.paintText(g, labelFont, brush, text2, model.LabelLeft, model.LabelTop, model.TextWidth, labelFontHeight);
-				// Drawn last so the one-pixel frame stays on top of the other content.
-				g.DrawRectangle(new Pen(Color.Black), 0, 0, model.BoxWidth, model.BoxHeight);
-
-				g.Dispose();
-
-				lock (_lock)
-				{
-					Bitmap t = backBuffer;
-					backBuffer = frontBuffer;
-					frontBuffer = t;
-				}
-
-
-				if (taskState == State.RUNNING)
-				{
-					VoidVoidDelegate dele = delegate
+					SolidBrush brush = new SolidBrush(Color.Black);
+					wrappedTextPainter.paintText(g, titleFont, brush, text1, model.TitleLeft, model.TitleTop, model.TextWidth, titleFontHeight);
+					if (totalSteps > 0)
 					{
-						Invalidate();
-					};
-
-					try
-					{
-						Invoke(dele);
+						SolidBrush gaugeBrush = new SolidBrush(Color.Blue);
+						Pen rectPen = new Pen(Color.Black, 1);
+						g.FillRectangle(gaugeBrush, (model.GaugeLeft), (model.GaugeTop), stepSize * step, GAUGE_HEIGHT);
+						g.DrawRectangle(rectPen, (model.GaugeLeft), (model.GaugeTop), model.GaugeWidth, GAUGE_HEIGHT);
 					}
-					catch (System.Exception t)
+					wrappedTextPainter.paintText(g, labelFont, brush, text2, model.LabelLeft, model.LabelTop, model.TextWidth, labelFontHeight);
+					// Drawn last so the one-pixel frame stays on top of the other content.
+					g.DrawRectangle(new Pen(Color.Black), 0, 0, model.BoxWidth, model.BoxHeight);
+
+					g.Dispose();
+
+					lock (_lock)
 					{
+						Bitmap t = backBuffer;
+						backBuffer = frontBuffer;
+						frontBuffer = t;
+					}
+
+
+					if (taskState == State.RUNNING)
+					{
+						VoidVoidDelegate dele = delegate
+						{
+							Invalidate();
+						};
+
+						try
+						{
+							Invoke(dele);
+						}
+						catch (System.Exception t)
+						{
+						}
 					}
 				}
-			}
 			}
 		}
 
