@@ -1,5 +1,4 @@
 using System;
-using com.prirevia.mobile.vm.render;
 using com.prirevia.mobile.event_Renamed;
 using System.Collections;
 
