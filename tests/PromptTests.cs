@@ -70,6 +70,7 @@ namespace com.prirevia.mobile.tests
             Assert.Contains("<start><inclusive>true</inclusive><useValue>9</useValue></start><end><inclusive>true</inclusive><useValue>10</useValue></end>", answers);
             answers = Item(Parse(), "span").toPromptAnswers(new string[] { "10", "9" });
             Assert.Contains("<start><inclusive>true</inclusive><useValue>9</useValue></start>", answers);
+            Assert.Contains("<useValue>R&amp;D</useValue></start>", Prompt.createPRangeValue("R&D", "Sales", true));
         }
 
         [Fact]

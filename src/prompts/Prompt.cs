@@ -621,10 +621,10 @@ namespace com.prirevia.mobile.prompts
 			buffer.Append("<RangePValue><inclusive>" + temp + "</inclusive>");
 
 			if (start != null && start.Trim().Length != 0)
-				buffer.Append("<start><inclusive>" + temp + "</inclusive><useValue>" + start + "</useValue></start>");
+				buffer.Append("<start><inclusive>" + temp + "</inclusive><useValue>" + XMLHelper.encodeXml(start) + "</useValue></start>");
 			
 			if (end != null && end.Trim().Length != 0)
-				buffer.Append("<end><inclusive>" + temp + "</inclusive><useValue>" + end + "</useValue></end>");
+				buffer.Append("<end><inclusive>" + temp + "</inclusive><useValue>" + XMLHelper.encodeXml(end) + "</useValue></end>");
 			
 			buffer.Append("</RangePValue>");
 			
