@@ -90,6 +90,12 @@ namespace com.prirevia.mobile.tests
         }
 
         [Fact]
+        public void ATimeTypedAsTextIsReadAsATimeOfDay()
+        {
+            Assert.Equal(new DateTime(1, 1, 1, 13, 5, 0), new PDateTimeBox(PDateTimeBox.TIME).createAcceptableValueFromString("13:05"));
+        }
+
+        [Fact]
         public void DateRangeEndingBeforeItStartsIsRejected()
         {
             Prompt until = Item(Parse(), "until");

@@ -332,7 +332,7 @@ namespace com.prirevia.mobile.prompts
         }
         public override System.Object createAcceptableValueFromString(String s)
         {
-            DateTime d = CMStringHelper.parseDate(s);
+            DateTime d = parse(s);
             return d;
         }
         /// <summary>
