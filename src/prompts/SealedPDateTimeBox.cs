@@ -148,7 +148,7 @@ namespace com.prirevia.mobile.prompts
 								if (!s[i][0].Equals(DateTime.MinValue) && !s[i][1].Equals(DateTime.MinValue) && s[i][0].CompareTo(s[i][1]) > 0)
 									throw new CMException(CMException.ERROR_INVALID_DATERANGE, new String[]{Label});
                                 
-								if ((firstDate != DateTime.MinValue && firstDate.CompareTo(s[i][0]) > 0) || (lastDate != DateTime.MinValue && lastDate.CompareTo(s[i][1]) < 0))
+								if ((firstDate != DateTime.MinValue && !s[i][0].Equals(DateTime.MinValue) && firstDate.CompareTo(s[i][0]) > 0) || (lastDate != DateTime.MinValue && lastDate.CompareTo(s[i][1]) < 0))
 								{
 									return false;
 								}
@@ -182,7 +182,7 @@ namespace com.prirevia.mobile.prompts
 
                             // make sure everything in the list is within the range of the first
                             // and last date as est
-                            if ((firstDate != DateTime.MinValue && firstDate.CompareTo(s[0]) > 0) || (lastDate != DateTime.MinValue && lastDate.CompareTo(s[1]) < 0))
+                            if ((firstDate != DateTime.MinValue && !s[0].Equals(DateTime.MinValue) && firstDate.CompareTo(s[0]) > 0) || (lastDate != DateTime.MinValue && lastDate.CompareTo(s[1]) < 0))
                             {
                                 return false;
                             }
