@@ -92,5 +92,16 @@ namespace com.prirevia.mobile.tests
             Assert.Equal(4, spots.Count);
             Assert.Null(spots[2]);
         }
+
+        [Fact]
+        public void ObjectStackSizeCountsItsItems()
+        {
+            CMObjectStack stack = new CMObjectStack(5);
+            Assert.Equal(0, stack.size());
+            stack.push("a");
+            stack.push("b");
+            Assert.Equal(2, stack.size());
+            Assert.Equal("a", stack.objectAt(1));
+        }
     }
 }

@@ -57,9 +57,7 @@ namespace com.prirevia.mobile.common {
         
         public virtual int size() 
         {
-            // Returns the number of free slots, not the item count: maxDepth 5 holding 2 items
-            // gives 5-1-1 = 3.
-            return m_items.Length - 1 - m_top;
+            return m_top + 1;
         }
         
         public virtual System.Object objectAt(int indexFromTop) 
