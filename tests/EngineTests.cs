@@ -91,6 +91,19 @@ namespace com.prirevia.mobile.tests
         }
 
         [Fact]
+        public void ARenderHeldWhollyInOneBlobOpensWithItsMeta()
+        {
+            VMMemDatabase wrapper = new VMMemDatabase();
+            wrapper.onWriterWriteBlob(EngineReport.sales().toBytes(), 0, -1, -1);
+
+            VMRender render = new VMRender();
+            render.openRender(42, wrapper);
+
+            Assert.Equal(2, render.PageCount);
+            Assert.Equal("Sales", render.Meta.label);
+        }
+
+        [Fact]
         public void EachPageIsBuiltFromItsOwnCode()
         {
             SceneManager manager = sceneManager(open(EngineReport.sales()));

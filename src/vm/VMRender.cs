@@ -139,14 +139,15 @@ namespace com.prirevia.mobile.vm
 			loadMeta();
 
 			int pageCount = PageCount;
-			// A page count of zero triggers a reload through VMMemDatabase; the meta is not
-			// reloaded afterwards, so PageCount still returns the first value.
+			// A page count of zero triggers a reload through VMMemDatabase, and the meta is read
+			// again from it.
 			if (pageCount == 0)
 			{
 				VMMemDatabase memDb = VMMemDatabase.fromReader(reader);
 				reader = memDb;
 
 				m_startAddress = reader.onReaderOpen();
+				loadMeta();
 				pageCount = PageCount;
 			}
 
